@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Mail;
+using System.Windows.Forms;
+
+namespace Tools
+{
+    public static class ManageMail
+    {
+        static SmtpClient m_client;
+        public static void Init(MailingParams x_mailingParams)
+        {
+        }
+
+        public static void SendMail(string x_fromMailAddr, string x_toMailAddr, string x_ccMailAddr, string x_subject, string x_body)
+        {
+            // NX79
+            try
+            {
+                // The message is opened through a mailto URI handed to the shell, so
+                // x_fromMailAddr is not used and the sender is whatever the mail program's default
+                // account is.
+                string toString = "mailto:" + x_toMailAddr;
+                if (!string.IsNullOrEmpty(x_ccMailAddr))
+                {
+                    string[] toList = x_toMailAddr.Split(';');
+                    foreach (string to in toList)
+                        x_ccMailAddr = x_ccMailAddr.Replace(to, "");
+
+                    // Removing an address leaves its separator behind; this collapses one doubled
+                    // ';' per pair but not longer runs.
+                    x_ccMailAddr = x_ccMailAddr.Replace(";;", ";");
+
+                    if (x_ccMailAddr.StartsWith(";"))
+                        x_ccMailAddr = x_ccMailAddr.Remove(0, 1);
+
+                    toString += "?Cc=" + x_ccMailAddr;
+                    toString += "&Subject=" + x_subject;
+                    toString += "&Body=" + x_body;
+                }
+                else
+                {
+                    toString += "?Subject=" + x_subject;
+                    toString += "&Body=" + x_body;
+                }
+
+                // EscapeUriString leaves '&', '?' and '=' as they are, so a subject or body that
+                // contains them splits into extra query fields.
+                toString = System.Uri.EscapeUriString(toString);
+                
+                System.Diagnostics.ProcessStartInfo x_psi = new System.Diagnostics.ProcessStartInfo(toString);
+
+                x_psi.UseShellExecute = true;
+
+                System.Diagnostics.Process.Start(x_psi);
+            }
+            catch (Exception ex)
+            {
+                // Inner message is appended with no separator.
+                string msg = ex.Message;
+                if (ex.InnerException != null && !string.IsNullOrEmpty(ex.InnerException.Message))
+                    msg += ex.InnerException.Message;
+
+                MessageBox.Show("Mail Subject = [" + x_subject + "]\nException:\n" + msg, "Error when sending mail to '" + x_toMailAddr + "'");
+            }
+        }
+    }
+}
