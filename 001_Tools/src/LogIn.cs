@@ -34,7 +34,11 @@ namespace Tools
                 return (m_TBPassword.Text == "") ? "VOID" : CryptPassword(m_TBPassword.Text);
             }
         }
-        public enum ConnectionStatus { Success, Failed, Abort };
+        /// <summary>
+        /// WrongUserOrPassword: the user name or the password is wrong. The other names are those
+        /// of the callers.
+        /// </summary>
+        public enum ConnectionStatus { Success, Failed, Abort, WrongUserOrPassword, Connected = Success, Cancel = Abort, LogInFail = WrongUserOrPassword };
         protected ConnectionStatus m_ConnectionStatus = ConnectionStatus.Abort;
         private static string DefaultUserName = "Guest";
         public static string LastUserName { get { return DefaultUserName; } }
@@ -73,7 +77,7 @@ namespace Tools
         {
             Utils.DefaultCursor();
             m_btnCancel.Click += delegate { m_ConnectionStatus = ConnectionStatus.Abort; };
-            m_btnSignIn.Click += delegate { m_ConnectionStatus = (CheckUserPassword()) ? ConnectionStatus.Success : ConnectionStatus.Failed; };
+            m_btnSignIn.Click += delegate { m_ConnectionStatus = (CheckUserPassword()) ? ConnectionStatus.Success : ConnectionStatus.WrongUserOrPassword; };
             m_TBUsername.KeyDown += delegate (object sender, KeyEventArgs x_KeysPressed)
             {
                 if (m_TBPassword.Text == "" && m_TBUsername.Text != "" && x_KeysPressed.KeyCode == Keys.Return)
@@ -108,7 +112,7 @@ namespace Tools
         {
             if (x_KeyPressed == Keys.Return)
             {
-                m_ConnectionStatus = (CheckUserPassword()) ? ConnectionStatus.Success : ConnectionStatus.Failed;
+                m_ConnectionStatus = (CheckUserPassword()) ? ConnectionStatus.Success : ConnectionStatus.WrongUserOrPassword;
                 DialogResult = DialogResult.OK;
             }
         }

@@ -17,9 +17,19 @@ namespace Tools
     /// </summary>
     public static class ManageLog
     {
+        /// <summary>
+        /// The other names are those of the callers. ToString() (text of the log button) of a
+        /// value with several names returns the one Enum's binary search lands on, so each first
+        /// name is placed where it lands: check it again when a name is added.
+        /// </summary>
         public enum Type
         {
-            PN, MPN, Case, PNAssembly, PCBA
+            Part = PN, PN = 0, PartNumber = PN, Mates = MPN, MPN = 1, Case = 2, CaseDB = Case, PNAssembly = 3, PCBA = 4,
+
+            /// <summary>
+            /// Tabs without log
+            /// </summary>
+            Test = 5
         }
 
         private struct TSetLog
@@ -456,7 +466,7 @@ namespace Tools
         /// four fill OldComment1-4; anything past eight is dropped. Nothing is sent while
         /// InitDataBase has not been called.
         /// </summary>
-        public static void SetLog(string x_strAction, string[] x_strData)
+        public static void SetLog(string x_strAction, params string[] x_strData)
         {
             List<string> lstLogRequest = new List<string>();
             lstLogRequest.Add("N°=NULL");

@@ -109,14 +109,14 @@ namespace Tools
         /// </summary>
         /// <param name="x_strPartNumber"></param>
         /// <param name="x_bRecord"></param>
-        /// <param name="x_onOrder">Is PN currently in order ?</param>
+        /// <param name="onOrder">Is PN currently in order ?</param>
         /// <returns></returns>
-        public int GetStock(string x_strPartNumber, bool x_bRecord, bool x_onOrder = false, CheckState x_reserved = CheckState.Unchecked)
+        public int GetStock(string x_strPartNumber, bool x_bRecord = false, bool onOrder = false, CheckState x_reserved = CheckState.Unchecked)
         {
             int l_nStockQty = 0;
             List<string> l_strLstCondition = new List<string>();
             l_strLstCondition.Add("Part Number=" + x_strPartNumber);
-            l_strLstCondition.Add("On Order=" + (x_onOrder ? "1" : "0"));
+            l_strLstCondition.Add("On Order=" + (onOrder ? "1" : "0"));
             if (x_reserved != CheckState.Indeterminate)
                 l_strLstCondition.Add("Reserved=" + (x_reserved == CheckState.Checked ? "1" : "0"));
             DataTable l_dt = m_ConnectedDataBase.SendRequest(MySQLRequestCreator.SelectInTable("Stock", new string[] { "Stock" }, MySQLRequestCreator.CreateCondition("Stock", l_strLstCondition.ToArray())), ManageDataBase.Access.Read);
@@ -140,7 +140,7 @@ namespace Tools
         /// <param name="x_strPartNumber"></param>
         /// <param name="x_bRecord"></param>
         /// <returns></returns>
-        public int GetStockPrep(string x_strPartNumber, bool x_bRecord)
+        public int GetStockPrep(string x_strPartNumber, bool x_bRecord = false)
         {
             int l_nStockQty = 0;
 
@@ -171,7 +171,7 @@ namespace Tools
             return l_strCondition;
         }
 
-        public int GetStockPotRet(string x_strPartNumber, bool x_bRecord)
+        public int GetStockPotRet(string x_strPartNumber, bool x_bRecord = false)
         {
             int l_nStockQty = 0;
             int l_nBomAssQty = 0;

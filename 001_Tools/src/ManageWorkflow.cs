@@ -11,7 +11,7 @@ namespace Tools
     /// <summary>
     /// Manage the storage (any change) and log of part, MPN and case status
     /// </summary>
-    public static class ManageWorkflow
+    public static partial class ManageWorkflow
     {
         // Raised exceptions
         public class WorkflowException : Exception
@@ -40,7 +40,13 @@ namespace Tools
             /// Callers perform the action but must also move the item to another status first:
             /// 'Modified', 'To Be Deleted' or 'Updated', depending on the check that returned it.
             /// </summary>
-            ChangeStatus // action authorized but changing the workflow status
+            ChangeStatus, // action authorized but changing the workflow status
+
+            // Names used by the callers for the same three answers
+            NotAllowed = False, Inhibted = False, Failed = False, Denied = False,
+            Allowed = True, Modify = True, Success = True, Done = True,
+            AllowedWithStatusChange = ChangeStatus, ModifyWithWarning = ChangeStatus,
+            SuccessWithWorkflow = ChangeStatus, AskSupplementaryAction = ChangeStatus
         }
 
         /// <summary>
@@ -67,11 +73,25 @@ namespace Tools
             /// Member names are stored as text in the LogWorkflow Type column via ToString() and
             /// matched again in RenameLogEntries and the log queries. Renaming a member breaks the
             /// link with existing log rows.
+            /// The other names are those of the callers. ToString() of a value with several
+            /// names returns the one Enum's binary search lands on, so each name stored above is
+            /// placed where it lands: check it again when a name is added.
             /// </summary>
             PN = 0,
+            Part = PN,
             MPN = 1,
+            Mates = MPN,
+            CaseDB = Case,
             Case = 2,
-            PNAssembly = 3
+            MPNPN = PNAssembly,
+            PNA = PNAssembly,
+            PNAssembly = 3,
+
+            /// <summary>
+            /// Tabs without workflow (no table, nothing logged)
+            /// </summary>
+            LaunchPcb = 4,
+            LaunchLot = 5
         }
 
         /// <summary>
@@ -79,10 +99,14 @@ namespace Tools
         /// </summary>
         public enum WorkflowStatus
         {
+            Unknow = NotFound,
             /// <summary>
             /// The numeric values are written to the WorkflowStatus columns and to
             /// PreviousStatus/NextStatus in LogWorkflow, so they must not be renumbered. NotFound
             /// is only used here as a "no filter / not requested" marker for optional parameters.
+            /// The other names are those of the callers. ToString() must give the names of the
+            /// WorkflowStatus table (compared as text, shown in messages), so each of them is
+            /// placed where Enum's binary search lands: check it again when a name is added.
             /// </summary>
             NotFound = -1,
             /// <summary>
@@ -90,16 +114,39 @@ namespace Tools
             /// when the item or log row does not exist, or when the type has no table.
             /// </summary>
             NA = 0,
+            None = NA,
             New = 1,
+            MPN_New = New,
+            /// <summary>
+            /// New item still being completed by its user (a new PN, a copied MPN)
+            /// </summary>
+            ModifiedInternaly = New,
             Verified = 2,
+            ProductionReleasedLimited = Verified,
+            ProductionReleased = Approved,
             Approved = 3,
+            /// <summary>
+            /// PCB, PCB Stencil and PCBA part numbers, released without the workflow
+            /// </summary>
+            Released = Approved,
             Modified = 4,
             Deleted = 5,
+            MPN_Deleted = Deleted,
+            /// <summary>
+            /// Case deleted
+            /// </summary>
+            Closed = Deleted,
             ToBeVerified = 6,
             ToBeDeleted = 7,
+            MPN_ToBeDeleted = ToBeDeleted,
             Rejected = 8,
             Updated = 9,
-            NotTracked = 10
+            NotTracked = 10,
+
+            /// <summary>
+            /// Only in the attachment conditions "Approved|ApprovedInBOM": no row has it
+            /// </summary>
+            ApprovedInBOM = 11
         }
 
         /// <summary>

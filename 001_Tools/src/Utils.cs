@@ -614,9 +614,9 @@ namespace Tools
         /// </summary>
         /// <param name="x_strPath">Path of the directory containing file to move</param>
         /// <param name="path_dest"> Path of the directory to move files</param>
-        /// <param name="x_erroMsg"> Out Message of the error</param>
+        /// <param name="x_erroMsg"> Message of the error</param>
         /// <returns> <see langword="true"/> if the directory has been moved, <see langword="false"/> otherwise.</returns>
-        public static bool MoveDirectory(string x_strPath, string x_strPathDest,out string x_erroMsg)
+        public static bool MoveDirectory(string x_strPath, string x_strPathDest,ref string x_erroMsg)
         {
             // l_bChangeRoot means "same root, a plain move is possible"; it becomes false when the
             // volumes differ.

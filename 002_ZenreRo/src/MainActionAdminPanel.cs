@@ -1,6 +1,6 @@
 using System;
-using ZenreRo.GUI;
-using ZenreRo.GUI.Params;
+using GUI;
+using GUI.Params;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,6 +8,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Tools;
 using Tools.CustomMessage;
+using Tools.ExtensionMethod;
 
 namespace ZenreRo
 {

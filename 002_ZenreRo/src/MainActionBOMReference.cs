@@ -4,9 +4,9 @@ using System.Data;
 using System.Windows.Forms;
 using GUI;
 using GUI.Params;
-using GUI.NavigationButtons;
+using static GUI.NavigationButtons;
 using Tools;
-using Tools.ManageDataBase;
+using static Tools.ManageDataBase;
 using Tools.CustomMessage;
 using Tools.ExtensionMethod;
 using ZenreRo.Properties;
@@ -61,7 +61,7 @@ namespace ZenreRo
                 if (l_NC || l_SC || l_RP)
                     l_strValue = m_Main.RequestSimplifier.DataPartNumber(m_Main.RequestSimplifier.DataBOM(x_strBOMID, "Part Number"), "Value");
                 // Create the Controls
-                m_Main.FormAdd = new AddInDataBase(m_Main.DVPELEC, m_Main.Params.InsertBOMReference);
+                m_Main.FormAdd = new AddInDataBase(m_Main.DVPELEC, m_Main.Params.InsertBOMReference, null);
                 // Must run before the reads and writes below so that they act on this reference's
                 // loaded fields.
                 m_Main.FormAdd.ChangeMode(x_strBOMID);

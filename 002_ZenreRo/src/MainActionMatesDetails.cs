@@ -7,7 +7,7 @@ using ZenreRo.Properties;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using Tools.ManageDataBase;
+using static Tools.ManageDataBase;
 using System.Data;
 using Newtonsoft.Json;
 using Tools.ExtensionMethod;

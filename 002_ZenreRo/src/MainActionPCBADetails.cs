@@ -78,7 +78,7 @@ namespace ZenreRo
 
             Utils.WaitCursor();
 
-            DataTable modRefTable = m_Main.DVPELEC.SendRequest(MySQLRequestCreator.SelectAllInTable("BOM", MySQLRequestCreator.CreateCondition("BOM", $"PCB={x_pcb}", "Modified=1")));
+            DataTable modRefTable = m_Main.DVPELEC.SendRequest(MySQLRequestCreator.SelectAllInTable("BOM", MySQLRequestCreator.CreateCondition("BOM", new[] { $"PCB={x_pcb}", "Modified=1" })));
             List<string> modRefLines = new List<string>();
 
             // Retrieve the table columns name to keep the same order in the import/export
@@ -224,7 +224,7 @@ namespace ZenreRo
                     if (newRowAdded)
                     {
                         // case 2c-	if 1- returns 0 match and the imported ref. is marked as 'added' then goto 4a
-                        DataTable dbBomTableMatchRefExist = m_Main.DVPELEC.SendRequest(MySQLRequestCreator.SelectAllInTable("BOM", MySQLRequestCreator.CreateCondition("BOM", $"PCB={x_pcb}", $"Part reference={newPartRef}")));
+                        DataTable dbBomTableMatchRefExist = m_Main.DVPELEC.SendRequest(MySQLRequestCreator.SelectAllInTable("BOM", MySQLRequestCreator.CreateCondition("BOM", new[] { $"PCB={x_pcb}", $"Part reference={newPartRef}" })));
                         if (dbBomTableMatchRefExist.Rows.Count == 0)
                         {
                             // case 4b	if added ref does not exist : the import ref. is imported (IMPORTED) in the new BOM with same ref and current DB PN (not import PN properties)
@@ -590,7 +590,7 @@ namespace ZenreRo
                 // Check that some references where not added
                 if (x_bWarning)
                 {
-                    if (m_Main.DVPELEC.SendRequest(MySQLRequestCreator.SelectInTable("BOM", new[] { "PCB" }, MySQLRequestCreator.CreateCondition("BOM", $"PCB={x_strPCB}", "Added=1"))).Rows.Count > 0)
+                    if (m_Main.DVPELEC.SendRequest(MySQLRequestCreator.SelectInTable("BOM", new[] { "PCB" }, MySQLRequestCreator.CreateCondition("BOM", new[] { $"PCB={x_strPCB}", "Added=1" }))).Rows.Count > 0)
                     {
                         if (MessageBox.Show("There is some manual added references in this BOM, do you want to remove them also ?", "Delete BOM", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                             strRequestCondition += " AND " + MySQLRequestCreator.CreateCondition("BOM", "Added", "0");

@@ -820,7 +820,7 @@ namespace ZenreRo
             var l_List = new List<GUI.Params.STParamsButton>();
             l_List.Add(new GUI.Params.STParamsButton()
             {
-                m_ActButton = () => { x_main.m_ActTabPN.ViewStockPn(x_form.PNSelected); },
+                m_ActButton = () => { x_main.m_ActTabPN.ViewStockPn(x_form.PNSelected, null); },
                 m_bEnable = true,
                 m_iIndex = 0,
                 m_strBtnText = "Stock...",
@@ -840,7 +840,7 @@ namespace ZenreRo
             var l_List = new List<GUI.Params.STParamsButton>();
             l_List.Add(new GUI.Params.STParamsButton()
             {
-                m_ActButton = () => { x_main.m_ActTabPN.ViewPartNumber(x_form.PNSelected); },
+                m_ActButton = () => { x_main.m_ActTabPN.ViewPartNumber(x_form.PNSelected, null); },
                 m_bEnable = true,
                 m_iIndex = 0,
                 m_relWidth = -10,
@@ -860,7 +860,7 @@ namespace ZenreRo
             });
             l_List.Add(new GUI.Params.STParamsButton()
             {
-                m_ActButton = () => { x_main.m_ActTabPN.SearchPNinPCBA(x_form.PNSelected); },
+                m_ActButton = () => { x_main.m_ActTabPN.SearchPNinPCBA(x_form.PNSelected, null); },
                 m_bEnable = true,
                 m_iIndex = 2,
                 m_relWidth = -10,
@@ -870,7 +870,7 @@ namespace ZenreRo
             });
             l_List.Add(new GUI.Params.STParamsButton()
             {
-                m_ActButton = () => { x_main.m_ActTabCase.ViewCase(x_main.RequestSimplifier.DataPartNumber(x_form.PNSelected, "Case")); },
+                m_ActButton = () => { x_main.m_ActTabCase.ViewCase(x_main.RequestSimplifier.DataPartNumber(x_form.PNSelected, "Case"), null); },
                 m_bEnable = true,
                 m_iIndex = 3,
                 m_relWidth = -10,
@@ -880,7 +880,7 @@ namespace ZenreRo
             });
             l_List.Add(new GUI.Params.STParamsButton()
             {
-                m_ActButton = () => { x_main.m_ActTabPN.DoMatesDetails(x_form.PNSelected); },
+                m_ActButton = () => { x_main.m_ActTabPN.DoMatesDetails(x_form.PNSelected, null); },
                 m_bEnable = true,
                 m_iIndex = 4,
                 m_relWidth = -10,
@@ -950,16 +950,16 @@ namespace ZenreRo
                     }
 
                     var l_tableViewer = new GUI.TableViewer(
-                        m_Db: x_main.DVPELEC,
-                        x_Filter: ManageWorkflow.FilterParams,
-                        x_SqlListParams: ManageWorkflow.SqlListParams,
-                        x_Act: null,
-                        FieldsFilter: l_filter,
-                        x_Title: "PN Workflow Log",
+                        x_ConnectedDatabase: x_main.DVPELEC,
+                        x_filterParams: ManageWorkflow.FilterParams,
+                        x_sqlListParams: ManageWorkflow.SqlListParams,
+                        x_ActionSqlList: null,
+                        x_fieldInitialization: l_filter,
+                        x_title: "PN Workflow Log",
                         x_clipboardData: null,
-                        x_f_TableViewerColorAction: WorkflowValidate.TableViewerColorAction,
-                        x_sqlNavigationListParam: null,
-                        x_Act_FieldsProvider: null);
+                        x_colorAction: WorkflowValidate.TableViewerColorAction,
+                        x_sqlListNavParam: null,
+                        x_getFieldsDictionary: null);
 
                     // The prefilled key columns are made read-only so the log stays restricted to
                     // this PN.
@@ -1345,16 +1345,16 @@ namespace ZenreRo
                     l_actFieldsProvider = x_a => WorkflowValidate.GetWorkflowLogFieldsDictionary(ManageWorkflow.Type.MPN, x_a);
 
                     var l_tableViewer = new GUI.TableViewer(
-                        m_Db: x_main.DVPELEC,
-                        x_Filter: ManageWorkflow.FilterParams,
-                        x_SqlListParams: ManageWorkflow.SqlListParams,
-                        x_Act: null,
-                        FieldsFilter: l_filter,
-                        x_Title: "MPN Workflow Log",
+                        x_ConnectedDatabase: x_main.DVPELEC,
+                        x_filterParams: ManageWorkflow.FilterParams,
+                        x_sqlListParams: ManageWorkflow.SqlListParams,
+                        x_ActionSqlList: null,
+                        x_fieldInitialization: l_filter,
+                        x_title: "MPN Workflow Log",
                         x_clipboardData: null,
-                        x_f_TableViewerColorAction: WorkflowValidate.TableViewerColorAction,
-                        x_sqlNavigationListParam: new GUI.NavigationButtons.SqlNavigationListParam(x_sqlList, "ID"),
-                        x_Act_FieldsProvider: l_actFieldsProvider); 
+                        x_colorAction: WorkflowValidate.TableViewerColorAction,
+                        x_sqlListNavParam: new GUI.NavigationButtons.SqlNavigationListParam(x_sqlList, "ID"),
+                        x_getFieldsDictionary: l_actFieldsProvider); 
 
                     foreach (var kValue in ManageWorkflow.WorkflowLogFilterIndex)
                     {
@@ -1428,7 +1428,7 @@ namespace ZenreRo
                 },
                 m_ActDClickSqlList = () =>
                 {
-                    x_main.m_ActTabCase.ViewCase(x_main.RequestSimplifier.DataPartNumber(x_form.PNSelected, "Case"));
+                    x_main.m_ActTabCase.ViewCase(x_main.RequestSimplifier.DataPartNumber(x_form.PNSelected, "Case"), null);
                 }
             };
         }

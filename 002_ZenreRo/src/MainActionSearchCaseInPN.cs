@@ -1,4 +1,4 @@
-using GUI.NavigationButtons;
+using static GUI.NavigationButtons;
 using GUI.Params;
 using System.Collections.Generic;
 using Tools;

@@ -131,7 +131,7 @@ namespace ZenreRo
         {
             return new ActionSQlList
             {
-                m_ActDClickControlSqlList = new Action(() => { x_main.m_ActTabPN.PNDetails(x_form.PartNumberSelected); }),
+                m_ActDClickControlSqlList = new Action(() => { x_main.m_ActTabPN.PNDetails(x_form.PartNumberSelected, null); }),
                 m_ActDClickSqlList = new Action(() => { x_main.m_ActTabPCBA.ViewPCBA(x_form.SelectedPCBA,x_form.m_SmartSqlList); }),
                 m_ActDClickShiftSqlList = new Action(() => { x_main.m_ActSearchPNinPCBA.PCBADetails(x_form.SelectedPCBA); }),
             };

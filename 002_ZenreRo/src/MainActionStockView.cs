@@ -338,7 +338,7 @@ namespace ZenreRo
             List<STParamsButton> l_result = new List<STParamsButton>();
             l_result.Add(new STParamsButton
             {
-                m_ActButton = () => { x_main.m_ActTabPN.PNDetails(x_form.PartNumberSelected); },
+                m_ActButton = () => { x_main.m_ActTabPN.PNDetails(x_form.PartNumberSelected, null); },
                 m_bEnable = true,
                 m_iIndex = 0,
                 m_strBtnText = "View PN/MPNs (C+DClic)",
@@ -404,7 +404,7 @@ namespace ZenreRo
         {
             ActionSQlList l_result = new ActionSQlList
             {
-                m_ActDClickControlSqlList = new Action(() => { x_main.m_ActTabPN.PNDetails(x_form.PartNumberSelected); }),
+                m_ActDClickControlSqlList = new Action(() => { x_main.m_ActTabPN.PNDetails(x_form.PartNumberSelected, null); }),
                 m_ActDClickSqlList = new Action(() => { x_main.m_ActStockView.EditStockPN(x_form.PartNumberSelected, x_form.GetInfoSelected("ID"), null, x_form.RequiredQty); }),
             };
             return l_result;

@@ -1,5 +1,5 @@
 using GUI;
-using GUI.NavigationButtons;
+using static GUI.NavigationButtons;
 using GUI.Params;
 using System;
 using System.Collections.Generic;
@@ -94,9 +94,9 @@ namespace ZenreRo
                 // sees the label.
                 Association l_association = m_Main.Params.SqlListCase.SqlList.Associations.First(x_as => x_as.Field1 == "WorkflowStatus");
                 l_association.Field2 = "Workflow Status";
-                l_indexStart = x_a.AddTextBoxWithParam("", false, x_association: l_association, x_bLockControl: true);
+                l_indexStart = x_a.AddTextBoxWithParam("", false, x_association: l_association, x_autoGetColorEnable: true);
                 x_a.AddTextBoxWithParam("WorkflowUser$Workflow User:", false);
-                x_a.AddExtraButtonArea(x_iWidthMinSize: 120, x_listButtons: m_Main.m_ActCaseView.InitButtonAreaCaseUpdate());
+                x_a.AddExtraButtonArea(x_iBtnPerCol: 2, x_iWidthButton: 120, x_ParamsButtons: m_Main.m_ActCaseView.InitButtonAreaCaseUpdate());
                 x_a.InitInsertFields();
                 // The workflow check is repeated after saving. Only SuccessWithWorkflow moves the
                 // case to the modified status, and the user gets a warning box.
@@ -178,9 +178,11 @@ namespace ZenreRo
                 {
                     Association l_association = m_Main.Params.SqlListCase.SqlList.Associations.First(x_as => x_as.Field1 == "WorkflowStatus");
                     l_association.Field2 = "Workflow Status";
-                    x_a.AddTextBoxWithParam("", false, x_association: l_association, x_bLockControl: true);
+                    x_a.AddTextBoxWithParam("", false, x_association: l_association, x_autoGetColorEnable: true);
                     x_a.AddTextBoxWithParam("WorkflowUser$Workflow User:", false);
-                    x_a.AddExtraButtonArea(x_iWidthMinSize: 120, x_listButtons: m_Main.m_ActCaseView.InitButtonAreaCaseView(), x_bCreateOpenedForms: true, x_iIndexLog: 4);
+                    // Two buttons per column, aligned like the PCBA view: the view list sets its
+                    // button widths in pairs.
+                    x_a.AddExtraButtonArea(x_iBtnPerCol: 2, x_iWidthButton: 120, x_ParamsButtons: m_Main.m_ActCaseView.InitButtonAreaCaseView(), x_autoalign: true, x_paddingHorizontal: 4);
                     x_a.InitInsertFields();
                 };
                 AddCase(x_SqlSelectionList, l_fctorAddField);

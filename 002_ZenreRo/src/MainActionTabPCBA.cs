@@ -9,9 +9,9 @@ using GUI.Params;
 using Tools;
 using Tools.CustomMessage;
 using Tools.PCBRevision;
-using GUI.NavigationButtons;
+using static GUI.NavigationButtons;
 using ZenreRo.Properties;
-using Tools.ManageDataBase;
+using static Tools.ManageDataBase;
 
 namespace ZenreRo
 {

@@ -21,7 +21,7 @@ namespace ZenreRo
             m_ManageParams = new ManageParameters();
             // bStartApp is true when the app must close, not start. Every failure below sets it or
             // ORs it in, and the form then closes on Load.
-            bool bStartApp = !ZenreRo.Tools.IniFile.GetIniParams(ref IniParameters);
+            bool bStartApp = !Tools.IniFile.GetIniParams(ref IniParameters);
             // The navigation icon order is 0 first, 1 last, 2 previous and 3 next.
             NavigationButtons.IconArray = new Icon[4];
             NavigationButtons.IconArray[0] = Properties.Resources.First;
@@ -105,7 +105,7 @@ namespace ZenreRo
 
                     // Global user access must be set before ManageVersion and the Designer filter,
                     // which read UserAccess.
-                    ZenreRo.Tools.Global.InitGlobalObject(DVPELEC);
+                    Tools.Global.InitGlobalObject(DVPELEC);
 
                     Tools.ManageLog.InitDataBase(DVPELEC);
                     Tools.ManageWorkflow.Init(DVPELEC);
@@ -236,7 +236,7 @@ namespace ZenreRo
         public MainActionMatesDetails m_ActMatesDetails;
         public MainActionAdminPanel m_ActAdminPanel;
         private WorkflowNotify m_workflowNotifyForm; 
-        public ZenreRo.Tools.IniFile.IniParameters IniParameters;
+        public Tools.IniFile.IniParameters IniParameters;
         #endregion
 
         #region Properties

@@ -415,8 +415,8 @@ namespace ZenreRo
 					m_ActButton = () => {
 						string firstLot = m_SmartSqlList.GetData(0);
 						// LaunchPcb workflows filter on a single PWB, and every other type filters
-						// on a single launch lot.
-						WorkflowValidate.FilteringMode filteringMode = x_workflowType == Tools.ManageWorkflow.Type.LaunchPcb ? WorkflowValidate.FilteringMode.SinglePWB : WorkflowValidate.FilteringMode.SingleLaunchLot;
+						// on a single launch lot: either way the type and the item are locked.
+						WorkflowValidate.FilteringMode filteringMode = WorkflowValidate.FilteringMode.TypeAndItem;
 						x_main.FormWorkflowValidate = new WorkflowValidate(x_main, m_ConnectedDataBase, x_workflowType, firstLot, new GUI.NavigationButtons.SqlNavigationListParam(m_SmartSqlList, 0), filteringMode, false);
 					},
 					m_bEnable = x_createWorkflowButton,

@@ -11,7 +11,7 @@ using GUI;
 using ZenreRo.Properties;
 using static Tools.MySQLRequestCreator;
 using Access = Tools.ManageDataBase.Access;
-using static GUI.Params;
+using GUI.Params;
 
 namespace ZenreRo
 {

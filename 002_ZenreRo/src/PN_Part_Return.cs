@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System;
 using Tools;
 using GUI;
+using Params = GUI.Params;
 using System.ComponentModel;
 using System.Drawing;
 using ZenreRo.Properties;

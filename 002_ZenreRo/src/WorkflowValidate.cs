@@ -13,6 +13,7 @@ namespace ZenreRo
     using static Tools.ManageWorkflow;
     using static Tools.Utils;
     using Type = Tools.ManageWorkflow.Type;
+    using CustomMessage = Tools.CustomMessage;
 
     /// <summary>
     /// Workflow review window for part numbers (PN), manufacturer parts (MPN) and cases. It lists

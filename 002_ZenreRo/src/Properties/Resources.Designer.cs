@@ -640,6 +640,16 @@ namespace ZenreRo.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap university_of_renbevik_science_image {
+            get {
+                object obj = ResourceManager.GetObject("university_of_renbevik_science_image", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap velberio_science_image {
             get {
                 object obj = ResourceManager.GetObject("velberio_science_image", resourceCulture);

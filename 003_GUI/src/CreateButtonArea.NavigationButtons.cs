@@ -1,18 +1,24 @@
-namespace ZenreRo
+namespace GUI
 {
     using System;
     using System.Collections.Generic;
-    using GUI;
+    using System.Drawing;
+    using GUI.Params;
 
     /// <summary>
     /// Class containing static functions for managing navigation between entries as well as providing initial button context
     /// </summary>
-    internal static class NavigationButtons
+    public static class NavigationButtons
     {
+        /// <summary>
+        /// Button icons, filled by the program: 0 first, 1 last, 2 previous and 3 next.
+        /// </summary>
+        public static Icon[] IconArray { get; set; }
+
         /// <summary>
         /// Input parameters for navigation, allows support of SqlList
         /// </summary>
-        internal class SqlNavigationListParam
+        public class SqlNavigationListParam
         {
             /// <summary>
             ///Default constructor
@@ -48,11 +54,11 @@ namespace ZenreRo
                 ColumnIndex     = -1;
                 ColumnName      = x_columnName;
             }
-            internal SqlList NavigationList { get; }
+            public SqlList NavigationList { get; }
 
-            internal int ColumnIndex { get; }
+            public int ColumnIndex { get; }
 
-            internal string ColumnName { get; }
+            public string ColumnName { get; }
         }
 
         /// <summary>
@@ -165,7 +171,7 @@ namespace ZenreRo
                ,m_strBtnText    = "Previous"
                ,m_strToolTipText = "Go to the previous row of the list"
                ,m_relWidth      = x_relativeWidth
-               ,m_icon          = Properties.Resources.Previous
+               ,m_icon          = IconArray[2]
             });
 
             SearchBtnList.Add(new STParamsButton
@@ -185,7 +191,7 @@ namespace ZenreRo
                ,m_strBtnText    = "Next"
                ,m_strToolTipText = "Go to the next row of the list"
                ,m_relWidth      = x_relativeWidth
-               ,m_icon          = Properties.Resources.Next
+               ,m_icon          = IconArray[3]
             });
 
             SearchBtnList.Add(new STParamsButton
@@ -205,7 +211,7 @@ namespace ZenreRo
                ,m_strBtnText    = "First"
                ,m_strToolTipText = "Go to the first row of the list"
                ,m_relWidth      = x_relativeWidth
-               ,m_icon          = Properties.Resources.First
+               ,m_icon          = IconArray[0]
             });
 
             SearchBtnList.Add(new STParamsButton
@@ -225,7 +231,7 @@ namespace ZenreRo
                ,m_strBtnText    = "Last"
                ,m_strToolTipText = "Go to the last row of the list"
                ,m_relWidth      = x_relativeWidth
-               ,m_icon          = Properties.Resources.Last
+               ,m_icon          = IconArray[1]
             });
 
             // The returned order is Previous, Next, First, Last. ChangeParameter places the

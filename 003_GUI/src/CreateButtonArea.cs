@@ -1,4 +1,4 @@
-namespace ZenreRo
+namespace GUI
 {
     using System;
     using System.Collections.Generic;
@@ -6,6 +6,7 @@ namespace ZenreRo
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
     using Tools;
+    using GUI.Params;
 
     /// <summary>
     /// Lays out a grid of buttons in either a GroupBox or a Panel, whichever constructor was used,

@@ -1,4 +1,4 @@
-namespace ZenreRo
+namespace GUI.Params
 {
     using System;
     using System.Drawing;
