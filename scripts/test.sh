@@ -5,4 +5,8 @@ cd "$(dirname "$0")/.."
 bash scripts/setup.sh
 export MONO_IOMAP=all
 export PATH="$PWD/stubs/bin:$PATH"
-xvfb-run -a dotnet test ZenreRo.sln --no-build -nologo
+mkdir -p /tmp/zenrero
+sh stubs/carousel.sh & CAROUSEL=$!
+trap 'kill $CAROUSEL' EXIT
+for i in $(seq 1 50); do [ -e /tmp/zenrero-sm902 ] && break; sleep 0.1; done
+LD_PRELOAD=/tmp/zenrero-ptymodem.so xvfb-run -a dotnet test ZenreRo.sln --no-build -nologo

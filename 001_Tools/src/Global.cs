@@ -13,7 +13,7 @@ namespace Tools
     /// <summary>
     /// Global utilities
     /// </summary>
-    public static partial class Global
+    public static class Global
     {
         /// <summary>
         /// Enable more information to help developer to find bugs

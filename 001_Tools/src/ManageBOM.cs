@@ -475,7 +475,7 @@ namespace Tools
                 {
                     try
                     {
-                        System.Diagnostics.Process.Start(strFileNamePath);
+                        Utils.ShellOpen(strFileNamePath);
                     }
                     catch (System.IO.FileNotFoundException)
                     {
@@ -613,8 +613,8 @@ namespace Tools
                     dataTable.Columns.Add("PCB");
                     if (xl_importConditionChange)
                         dataTable.Columns.Add("WorkflowStatus");
-                    dataTable.Columns.Add("Modified");
-                    dataTable.Columns.Add("NoExport");
+                    dataTable.Columns.Add(new DataColumn("Modified") { DefaultValue = 0 });
+                    dataTable.Columns.Add(new DataColumn("NoExport") { DefaultValue = 0 });
 
                     int iLastValidQuantityIdx = 0;
                     int iLastValidQuantity = 0;
@@ -1025,7 +1025,7 @@ namespace Tools
                 {
                     try
                     {
-                        System.Diagnostics.Process.Start(strFileNamePath);
+                        Utils.ShellOpen(strFileNamePath);
                     }
                     catch (System.IO.FileNotFoundException)
                     {
@@ -1282,7 +1282,7 @@ namespace Tools
                         if (l_strErrLog == "")
                         {
                             string pn = (string)dataTables[i].Rows[0]["Part Number"];
-                            string wkf_status = (string)dataTables[i].Rows[0]["Status"];                                
+                            string wkf_status = dataTables[i].Rows[0]["Status"].ToString();                                
                             string info = " " + (((dataTables[i].Rows.Count == 1) && (pn != "Not Mounted")) ? "! ":"  ") + 
                                                 "Item : " + i.ToString().PadRight(6) + " PN : ";
                             info += pn.PadRight(15) + " MPN added : " + (dataTables[i].Rows.Count - 1).ToString().PadRight(5);
@@ -1356,7 +1356,7 @@ namespace Tools
                 {
                     try
                     {
-                        System.Diagnostics.Process.Start(l_strFilePath);
+                        Utils.ShellOpen(l_strFilePath);
                     }
                     catch (System.IO.FileNotFoundException)
                     {

@@ -63,9 +63,9 @@ namespace Tools
 			m_WorkBook?.Close(Type.Missing, Type.Missing, Type.Missing);
 			m_Application.Quit();
 
-			Marshal.ReleaseComObject(m_WorkSheet);
-			Marshal.ReleaseComObject(m_WorkBook);
-			Marshal.ReleaseComObject(m_Application);
+			if (Marshal.IsComObject(m_WorkSheet)) Marshal.ReleaseComObject(m_WorkSheet);
+			if (Marshal.IsComObject(m_WorkBook)) Marshal.ReleaseComObject(m_WorkBook);
+			if (Marshal.IsComObject(m_Application)) Marshal.ReleaseComObject(m_Application);
 		}
 
 		/// <summary>

@@ -35,24 +35,20 @@ namespace Tools
                         x_ccMailAddr = x_ccMailAddr.Remove(0, 1);
 
                     toString += "?Cc=" + x_ccMailAddr;
-                    toString += "&Subject=" + x_subject;
-                    toString += "&Body=" + x_body;
+                    toString += "&Subject=" + System.Uri.EscapeDataString(x_subject);
+                    toString += "&Body=" + System.Uri.EscapeDataString(x_body);
                 }
                 else
                 {
-                    toString += "?Subject=" + x_subject;
-                    toString += "&Body=" + x_body;
+                    toString += "?Subject=" + System.Uri.EscapeDataString(x_subject);
+                    toString += "&Body=" + System.Uri.EscapeDataString(x_body);
                 }
 
-                // EscapeUriString leaves '&', '?' and '=' as they are, so a subject or body that
-                // contains them splits into extra query fields.
-                toString = System.Uri.EscapeUriString(toString);
-                
                 System.Diagnostics.ProcessStartInfo x_psi = new System.Diagnostics.ProcessStartInfo(toString);
 
                 x_psi.UseShellExecute = true;
 
-                System.Diagnostics.Process.Start(x_psi);
+                Utils.ShellOpen(x_psi.FileName);
             }
             catch (Exception ex)
             {

@@ -417,7 +417,7 @@ namespace Tools
             if (Directory.Exists(l_strPath))
             {
                 string l_strPCBA = m_RequestSimplifier.GetMFGDataFromDN(x_DN, "PCBA");
-                if (m_RequestSimplifier.DataPCBA(l_strPCBA, "Protected") == "1")
+                if (m_RequestSimplifier.DataPCBA(l_strPCBA, "Protected") == true.ToString())
                 {
                     MessageBox.Show("The folder is protected, you must unprotect or unarchive before to sent the DN", "Error Send Delivery Note", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return false;

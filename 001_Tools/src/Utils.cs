@@ -128,15 +128,13 @@ namespace Tools
                         // With no app given, Process.Start uses the shell association of the path.
                         if (x_appPath == "" || x_appPath == null)
                         {
-                            Process.Start(x_strPath);
+                            ShellOpen(x_strPath);
                         }
                         else
                         {
                             Process appCall = new Process();
                             appCall.StartInfo.FileName = x_appPath;
-                            // The path is passed unquoted, so a path with spaces reaches the app
-                            // as several arguments.
-                            appCall.StartInfo.Arguments = x_strPath;
+                            appCall.StartInfo.Arguments = "\"" + x_strPath + "\"";
                             appCall.Start();
                         }
                         opened = true;
@@ -164,6 +162,19 @@ namespace Tools
                 MessageBox.Show("Unknown path", "404 file not found", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             return opened;
+        }
+
+        /// <summary>
+        /// Hand a document, folder, web link or mailto: link to its associated app
+        /// </summary>
+        /// <param name="x_strTarget">Path, URL or mailto: link to open</param>
+        public static void ShellOpen(string x_strTarget)
+        {
+            // Mono has no shell association: the desktop hand-off (xdg-open) gets the target as one argument.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start(new ProcessStartInfo("xdg-open", "\"" + x_strTarget + "\"") { UseShellExecute = false });
+            else
+                Process.Start(x_strTarget);
         }
 
         /// <summary>

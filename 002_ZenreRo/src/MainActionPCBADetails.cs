@@ -417,7 +417,7 @@ namespace ZenreRo
             try
             {
                 File.WriteAllText(reportPath, strBuilderReport.ToString());
-                System.Diagnostics.Process.Start(reportPath);
+                Utils.ShellOpen(reportPath);
                 
             }
             catch (FileNotFoundException)

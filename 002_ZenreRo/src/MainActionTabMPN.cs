@@ -262,7 +262,7 @@ namespace ZenreRo
 
         private string AddMfrName()
         {
-            string l_strMFR = (InputMessage.Show("Enter the new name for the Manufacturer", "", "Add new MFR", false, Global.CharacterCasing.Normal, true, false, true)?.ToString() ?? "");
+            string l_strMFR = (InputMessage.Show("Enter the new name for the Manufacturer", "", "Add new MFR", false, 0, true, false, true)?.ToString() ?? "");
             if (!String.IsNullOrEmpty(l_strMFR))
             {
                 if (m_Main.RequestSimplifier.MfrNameExists(l_strMFR))

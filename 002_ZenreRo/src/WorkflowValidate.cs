@@ -1474,7 +1474,7 @@ namespace ZenreRo
 
             //Update database
             ChangeStatus(CurrentType, x_data, CurrentStatus, $"Reassigned by [{Global.UserAccess.Username}] to lib. [{l_addr[0]}]",
-                updateUser: true, x_recipient: l_addr[0], closePreviousWorkflow: true);
+                x_keepUser: false, x_recipient: l_addr[0], x_force: true);
 
             //Update set associated MPNs and Case
             String l_add = "";
@@ -1648,7 +1648,7 @@ namespace ZenreRo
                         {
                             if (MessageBox.Show("Do you also want to set the status to 'To Be Verified' " + l_add2 + "?", "Change Workflow Status", MessageBoxButtons.YesNo, MessageBoxIcon.Question,
                                 MessageBoxDefaultButton.Button1) == DialogResult.Yes)
-                                l_add = ChangeStatusAllMPNsAndCase(x_data, WorkflowStatus.New, WorkflowStatus.ToBeVerified, l_newLib[0], "", false, closePreviousWorkflow: true);
+                                l_add = ChangeStatusAllMPNsAndCase(x_data, WorkflowStatus.New, WorkflowStatus.ToBeVerified, l_newLib[0], "", false, x_discardForbiddenOrEmptyPdf: true);
                         }
                     }
                     else if ((CurrentStatus == WorkflowStatus.Verified) && (x_nextStatus == WorkflowStatus.Approved))
@@ -1745,7 +1745,7 @@ namespace ZenreRo
                 //Change status in database with the previous configuration
                 if (!ChangeStatus(CurrentType, x_data, x_nextStatus, l_comment, false,
                                   ((!m_chkLibrarian.Checked) && (l_control[0])) ? l_newLib[0] : "" /*librarian*/,
-                                  x_additionalComment: l_personalComment))
+                                  x_personalComment: l_personalComment))
                 {
                     // A failed write stops everything after it: no mail, no cascade refresh.
                     MessageBox.Show($"Impossible to change workflow status to '{x_nextStatus}'", "Change Workflow Status", MessageBoxButtons.OK, MessageBoxIcon.Hand);

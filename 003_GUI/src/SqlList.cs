@@ -29,7 +29,6 @@ namespace GUI
         /// </summary>
         protected string[] OrderedColumn = new string[0];
 
-        private ParamsSqlList m_Params;
         /// <summary>
         /// Colour and font rules, run again on every row after each load.
         /// </summary>
@@ -54,11 +53,7 @@ namespace GUI
         /// </summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public ParamsSqlList Params
-        {
-            get { return m_Params; }
-            set { m_Params = value; }
-        }
+        public ParamsSqlList Params { get; set; }
 
         /// <summary>
         /// True: a click selects the whole row. False: single cells are selected, for lists that
@@ -375,7 +370,7 @@ namespace GUI
             DataGridViewColumn l_FirstColumn = m_SqlListView.Columns.Cast<DataGridViewColumn>().Where(x_Col => x_Col.Visible).OrderBy(x_Col => x_Col.DisplayIndex).FirstOrDefault();
             if (l_FirstColumn == null) return;
             m_SqlListView.CurrentCell = m_SqlListView.Rows[x_iRow].Cells[l_FirstColumn.Index];
-            m_SqlListView.Rows[x_iRow].Selected = true;
+            if (RowSelection) m_SqlListView.Rows[x_iRow].Selected = true;
         }
 
         /// <summary>
