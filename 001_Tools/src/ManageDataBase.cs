@@ -326,7 +326,10 @@ namespace Tools
                 }
             }
 
-            if (l_bLog)
+            // An update or a delete is parsed before it runs (ManageLog reads the old row), an
+            // insert after it (ManageLog reads the new row for a key the database gives)
+            bool l_bInsert = GetRequestType(x_strRequest) == RequestType.Insert;
+            if (l_bLog && !l_bInsert)
                 ManageLog.InitLog(this, x_strRequest);
             try
             {
@@ -342,6 +345,8 @@ namespace Tools
                 MessageDetails.Show("Request error", "The request failed\n" + l_ex.Message, x_strRequest.Split('\n'), MessageBoxIcon.Error, false, MessageBoxButtons.OK);
                 return;
             }
+            if (l_bLog && l_bInsert)
+                ManageLog.InitLog(this, x_strRequest);
             if (l_bLog)
                 ManageLog.SetLog(this);
         }

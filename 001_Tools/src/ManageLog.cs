@@ -175,6 +175,8 @@ namespace Tools
         public static void InitDataBase(ManageDataBase x_ConnectedDataBase)
         {
             m_ConnectedDataBase = x_ConnectedDataBase;
+            // The "Log" viewers need these parameters before the first logged request
+            InitTableViewer();
         }
 
         /// <summary>
@@ -204,8 +206,8 @@ namespace Tools
         }
 
         /// <summary>
-        /// Rebuilt on every InitLog call, so FilterParams, SqlListParams and LogFilterIndex always
-        /// reflect the latest initialisation.
+        /// Built by InitDataBase and rebuilt on every InitLog call, so FilterParams, SqlListParams
+        /// and LogFilterIndex always reflect the latest initialisation.
         /// </summary>
         private static void InitTableViewer()
         {

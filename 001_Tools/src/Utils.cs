@@ -805,11 +805,11 @@ namespace Tools
             // Collect data
             DataTable _DataTable;
             // Takes the highest existing PCB name matching "JALVEVIK*", sorted as text in
-            // descending order; an empty result makes Rows[0] throw.
+            // descending order; without any, the first board is number 001.
             string Request = MySQLRequestCreator.SelectInTable("PCBAssembly", new string[] { "PCB" }, MySQLRequestCreator.CreateCondition("PCBAssembly", "PCB", "JALVEVIK*")).TrimEnd(';')
                   + " ORDER BY `PCBAssembly`.`PCB` DESC;";
             _DataTable = x_ConnectedDataBase.SendRequest(Request, ManageDataBase.Access.Read);
-            string l_strCurrentPCB = _DataTable.Rows[0][0].ToString();
+            string l_strCurrentPCB = _DataTable.Rows.Count > 0 ? _DataTable.Rows[0][0].ToString() : "JALVEVIK000";
             string[] l_strTmpString = l_strCurrentPCB.Split('_');
             // Only the part before the first '_' is incremented; the suffix is always reset to
             // "_01_01A".

@@ -400,7 +400,9 @@ namespace ZenreRo
 
             if (!bCancel)
             {
-                string[] MySQLType = Global.MySQLDataType;
+                // A copy: the length is appended to the chosen entry below, which must not change
+                // the global list offered the next time.
+                string[] MySQLType = (string[])Global.MySQLDataType.Clone();
 
                 string strFieldName = "FieldName";
                 string strDefaultValue = "NULL";

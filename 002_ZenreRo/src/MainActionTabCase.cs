@@ -43,14 +43,14 @@ namespace ZenreRo
                     }
                 });
                 x_a.AddPath("Path", false, m_Main.Params.Applications.DefaultCasePath);
-                // The picture control and ConnectImageToTB both use 12. Both calls must keep the
-                // same value, so that clicking the picture and editing the image field stay tied
-                // together.
-                x_a.AddConnectedPicture(() => { x_a.OpenImage(12); });
+                // The picture control and ConnectImageToTB both use 10, the Image text box of
+                // InsertFilterCase. Both calls must keep the same value, so that clicking the
+                // picture and editing the image field stay tied together.
+                x_a.AddConnectedPicture(() => { x_a.OpenImage(10); });
                 // Reads m_Main.FormAdd at click time, which is the form built just below.
                 x_a.AddButtonTitle("Show in case list ...", () => { m_Main.SetTabFocus("m_tabCase"); m_Main.MTabCase.GoToRow("Case", m_Main.FormAdd.GetValue("Case", "Case")); });
                 x_addComponents?.Invoke(x_a);
-                x_a.ConnectImageToTB(12);
+                x_a.ConnectImageToTB(10);
             };
             m_Main.FormAdd = new AddInDataBase(
                 m_Main.DVPELEC,

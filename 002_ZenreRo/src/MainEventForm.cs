@@ -61,10 +61,11 @@ namespace ZenreRo
 
             l_CurrentForm.Text += l_iIndexForm.ToString();
 
-            Global.NewFormOpened(l_CurrentForm);
             // The final numbered title is the key, so the removal in FormClosed must use the same
             // Text.
             m_Main.ListForms.Add(l_CurrentForm.Text, x_Form);// add the forms in a list
+            // Counted once registered, so a form closed as one too many leaves the list again.
+            Global.NewFormOpened(l_CurrentForm);
 
             // Access is checked after registration; if GetParams fails the form closes at once and
             // its FormClosed handler removes it again.

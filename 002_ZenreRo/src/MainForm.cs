@@ -96,9 +96,10 @@ namespace ZenreRo
                             break;
                         case Tools.LogIn.ConnectionStatus.WrongUserOrPassword:
                             break;
+                        case Tools.LogIn.ConnectionStatus.Cancel:
                         case Tools.LogIn.ConnectionStatus.Failed:
-                            // A failed login still finishes the setup below; the form is closed on
-                            // Load.
+                            // A failed or cancelled login still finishes the setup below; the form
+                            // is closed on Load.
                             bStartApp = true;
                             break;
                     }

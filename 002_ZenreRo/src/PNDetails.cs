@@ -309,7 +309,7 @@ namespace ZenreRo
             GetWorkflowStatus();
 
             // Each count is shown in red when it is zero or below and in green otherwise.
-            Stock = m_StockManagement.GetStock(PNSelected);
+            Stock = m_StockManagement.GetStock(PNSelected, false);
             StockOnOrder = m_StockManagement.GetStock(PNSelected, onOrder: true);
             StockPrep = m_StockManagement.GetStockPrep(PNSelected);
             StockPotRet = m_StockManagement.GetStockPotRet(PNSelected);
