@@ -698,6 +698,9 @@ namespace Tools
             // Update the attachment and MPN statuses
             foreach (DataRow row in MPNtable.Rows)
             {
+                // A PN without attachment comes with no MPN (LEFT JOIN): nothing to update
+                if (row["Mfr Part Number ID"] == DBNull.Value) continue;
+
                 // Get the PN
                 string PN = (string)row["Part Number"];
 
@@ -787,6 +790,9 @@ namespace Tools
             // Update the status of the cases found
             foreach (DataRow row in CaseTable.Rows)
             {
+                // A PN without case comes with no case (LEFT JOIN): nothing to update
+                if (row["Case"] == DBNull.Value) continue;
+
                 // Get the Case
                 string Case = (string)row["Case"];
 

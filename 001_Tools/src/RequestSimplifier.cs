@@ -570,10 +570,10 @@ namespace Tools
         /// <summary>
         /// Method for updating the Multi-Source Status for PNs.
         /// Conditions on (COUNT)Part Number are mainly :
-        ///     =>0 - for all or x_strPartnumber
-        ///     =>1 - at least one
+        ///     =>0 - at least one (more than 0)
+        ///     =>1 - more than one
         ///     =1  - only one
-        ///     =<1 - less or equal one
+        ///     =<1 - none (less than one)
         /// </summary>
         /// <param name="x_strPurchasingAndQualityStatus">String corresponding to the state chosen if purchasing and quality status have to be respected.</param>
         /// <param name="x_strAttachedMPN">MPN Assembly represents the number of MPN attached.(x_strAttachedMPN = "ATTACHED MPNS", no MPN attached if x_strAttachedMPN = "=0, use >/</= to check number of MPN.</param>
@@ -680,10 +680,10 @@ namespace Tools
         /// <summary>
         /// Method for updating all the Multi-Source Status for PNs.
         /// Conditions on (COUNT)Part Number are mainly :
-        ///     =>0 - for all or x_strPartnumber
-        ///     =>1 - at least one
+        ///     =>0 - at least one (more than 0)
+        ///     =>1 - more than one
         ///     =1  - only one
-        ///     =<1 - less or equal one
+        ///     =<1 - none (less than one)
         /// </summary>
         public void UpdateMultiSourceStatusAll()
         {
@@ -712,10 +712,10 @@ namespace Tools
         /// <summary>
         /// Method for updating the Multi-Source Status for a specific PN.
         /// Conditions on (COUNT)Part Number are mainly :
-        ///     =>0 - for all or x_strPartnumber
-        ///     =>1 - at least one
+        ///     =>0 - at least one (more than 0)
+        ///     =>1 - more than one
         ///     =1  - only one
-        ///     =<1 - less or equal one
+        ///     =<1 - none (less than one)
         /// </summary>
         /// <param name="x_PN">Specific PN.</param>
         public void UpdateMultiSourceStatusPN(string x_PN)

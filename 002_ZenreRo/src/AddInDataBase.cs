@@ -435,7 +435,10 @@ namespace ZenreRo {
 					// With no linked box or an empty path, the error image is shown instead of a
 					// stale picture.
 					if (m_pictureTbIndex >= 0 && !string.IsNullOrEmpty(m_Insert.InputTextBox[m_pictureTbIndex].InputTextBox)) {
-						m_picture.ImageLocation = m_Insert.InputTextBox[m_pictureTbIndex].InputTextBox;
+						// Already set when the image box text changed just above: not loaded twice
+						// (Mono's picture box refuses a second load while the first one runs).
+						if (m_picture.ImageLocation != m_Insert.InputTextBox[m_pictureTbIndex].InputTextBox)
+							m_picture.ImageLocation = m_Insert.InputTextBox[m_pictureTbIndex].InputTextBox;
 					} else {
 						m_picture.Image = m_picture.ErrorImage;
 					}

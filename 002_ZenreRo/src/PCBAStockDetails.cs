@@ -290,7 +290,7 @@ namespace ZenreRo
             m_lbTitle.Location = new Point((this.ClientSize.Width - m_lbTitle.Size.Width - m_lbTitlePCBA.Size.Width) / 2, 0);
             m_lbTitlePCBA.Location = new Point(m_lbTitle.Location.X + m_lbTitle.Size.Width, m_lbTitle.Location.Y + (m_lbTitle.Size.Height - m_lbTitlePCBA.Size.Height) / 2);
             m_SqlListPCBA.Location = new Point(0, m_lbTitle.Location.Y + m_lbTitle.Size.Height + 5);
-            m_SqlListPCBA.AdjustSize(new Size(this.ClientSize.Width - 20, m_iHeightSqlListPCBA), 20);
+            m_SqlListPCBA.AdjustSize(new Size(this.ClientSize.Width - 20, m_iHeightSqlListPCBA), 0, true);
 
             // Filter, view and stock boxes on one row under the PCBA
             m_FilterPN.AutoAdjustColumn();

@@ -1474,7 +1474,7 @@ namespace ZenreRo
 
             //Update database
             ChangeStatus(CurrentType, x_data, CurrentStatus, $"Reassigned by [{Global.UserAccess.Username}] to lib. [{l_addr[0]}]",
-                x_keepUser: false, x_recipient: l_addr[0], x_force: true);
+                x_keepUser: true, x_recipient: l_addr[0], x_force: true);
 
             //Update set associated MPNs and Case
             String l_add = "";

@@ -453,7 +453,7 @@ namespace GUI
         public void AdjustSize(Size x_MaxSize, int x_addWidth, bool x_bFullWidth)
         {
             Size l_Size = x_MaxSize;
-            int l_iWidthColumns = m_SqlListView.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + m_SqlListView.RowHeadersWidth + x_addWidth;
+            int l_iWidthColumns = m_SqlListView.Columns.Cast<DataGridViewColumn>().Where(x_Col => x_Col.Visible).Sum(x_Col => x_Col.Width) + m_SqlListView.RowHeadersWidth + x_addWidth;
             if (!x_bFullWidth && l_Size.Width > l_iWidthColumns) l_Size.Width = l_iWidthColumns;
             Size = l_Size;
             m_SqlListView.Size = new Size(l_Size.Width, Math.Max(0, l_Size.Height - m_SqlListView.Location.Y));

@@ -145,17 +145,15 @@ namespace ZenreRo.Tests
                     l_owner = l_type.GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic);
                 object l_dialog = l_owner.GetValue(x_form);
                 if (l_dialog is FolderBrowserDialog)
-                {
                     ((FolderBrowserDialog)l_dialog).SelectedPath = x_strPath;
-                    x_form.DialogResult = DialogResult.OK;
-                }
                 else
                 {
-                    // Mono's file dialog takes its file from the name box when "Open" is clicked
-                    BindingFlags l_flags = BindingFlags.Instance | BindingFlags.NonPublic;
-                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", l_flags).GetValue(l_dialog)).Text = x_strPath;
-                    ((Button)typeof(FileDialog).GetField("openSaveButton", l_flags).GetValue(l_dialog)).PerformClick();
+                    // Mono's file dialog cancels when its form closes without its "Open" button,
+                    // unless told that the closing is handled
+                    ((FileDialog)l_dialog).FileName = x_strPath;
+                    typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l_dialog, true);
                 }
+                x_form.DialogResult = DialogResult.OK;
             };
         }
 
@@ -218,6 +216,57 @@ namespace ZenreRo.Tests
         private void DeleteUser(string x_strUser)
         {
             Force(MySQLRequestCreator.DeleteTableRowFromFieldValue("Users", "Username=" + x_strUser));
+        }
+
+        /// <summary>
+        /// Removes the parts, cases, PCBAs and stock of the tests (T_ADM_...) with their log rows
+        /// </summary>
+        private void DeleteParts()
+        {
+            foreach (DataRow l_row in Select("SELECT `ID` FROM `MfrPartNumber` WHERE `Mfr Item No` LIKE 'T\\_ADM%';").Rows)
+                Force("DELETE FROM `Log` WHERE `Action` LIKE 'MPN % [" + l_row[0] + "]' OR `Action` LIKE 'MPN % [" + l_row[0] + "]%';",
+                    "DELETE FROM `LogWorkflow` WHERE `MPNID`=" + l_row[0] + " OR (`Type`='MPN' AND `Reference`='" + l_row[0] + "');");
+            Force("DELETE FROM `BOM` WHERE `PCB` LIKE 'T\\_ADM%';",
+                "DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'T\\_ADM%';",
+                "DELETE FROM `Stock` WHERE `Part Number` LIKE 'T\\_ADM%';",
+                "DELETE FROM `PartNumberAssembly` WHERE `Part Number` LIKE 'T\\_ADM%';",
+                "DELETE FROM `MfrPartNumber` WHERE `Mfr Item No` LIKE 'T\\_ADM%';",
+                "DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_ADM%';",
+                "DELETE FROM `Case` WHERE `Case` LIKE 'T\\_ADM%';",
+                "DELETE FROM `MfrName` WHERE `Manufacturer Name` LIKE 'T\\_ADM%';",
+                "DELETE FROM `LogWorkflow` WHERE `Reference` LIKE 'T\\_ADM%' OR `Comment` LIKE '%T\\_ADM%';",
+                "DELETE FROM `Log` WHERE `Action` LIKE '%T\\_ADM%' OR `Comment1` LIKE '%T\\_ADM%';");
+        }
+
+        /// <summary>
+        /// A part number of the tests in this workflow status, with one MPN (purchasing and quality
+        /// status 1, P&amp;Q status still 3) attached, or none when x_strMPN is null
+        /// </summary>
+        private void CreatePart(string x_strPN, int x_iStatus, string x_strMPN = null, int x_iMPNStatus = 1, int x_iAttachStatus = 1)
+        {
+            Force("INSERT INTO `PartNumber` (`Part Number`, `WorkflowStatus`) VALUES ('" + x_strPN + "', " + x_iStatus + ");");
+            if (x_strMPN == null)
+                return;
+            Force("INSERT INTO `MfrName` (`Manufacturer Name`, `Distributor`) SELECT 'T_ADM_MFR', 0 FROM DUAL WHERE NOT EXISTS (SELECT * FROM `MfrName` WHERE `Manufacturer Name`='T_ADM_MFR');",
+                "INSERT INTO `MfrPartNumber` (`Mfr Item No`, `Manufacturer Name`, `Purchasing Status`, `Quality Status (1st Level)`, `Purchasing & Quality Status`, `WorkflowStatus`) SELECT '"
+                    + x_strMPN + "', `ID`, 1, 1, 3, " + x_iMPNStatus + " FROM `MfrName` WHERE `Manufacturer Name`='T_ADM_MFR';",
+                "INSERT INTO `PartNumberAssembly` (`Part Number`, `Mfr Part Number ID`, `WorkflowStatus`) SELECT '" + x_strPN + "', `ID`, " + x_iAttachStatus
+                    + " FROM `MfrPartNumber` WHERE `Mfr Item No`='" + x_strMPN + "';");
+        }
+
+        private object PartValue(string x_strPN, string x_strField)
+        {
+            return Value("SELECT `" + x_strField + "` FROM `PartNumber` WHERE `Part Number`='" + x_strPN + "';");
+        }
+
+        private object MPNValue(string x_strMPN, string x_strField)
+        {
+            return Value("SELECT `" + x_strField + "` FROM `MfrPartNumber` WHERE `Mfr Item No`='" + x_strMPN + "';");
+        }
+
+        private object AttachStatus(string x_strPN)
+        {
+            return Value("SELECT `WorkflowStatus` FROM `PartNumberAssembly` WHERE `Part Number`='" + x_strPN + "';");
         }
 
         private static string TempFolder()
@@ -311,6 +360,352 @@ namespace ZenreRo.Tests
             finally
             {
                 DropTables("T_ADM_RELOAD");
+            }
+        }
+
+        #endregion
+
+        #region Bulk updates
+
+        /// <summary>
+        /// AD1: the P&amp;Q status of every MPN is recomputed (purchasing and quality 1 give 1), then
+        /// the multi-source status of the PNs (one approved MPN: "Single Approved")
+        /// </summary>
+        [Fact]
+        public void UpdateAllMPNStatusRecomputesPAndQThenMultiSource()
+        {
+            DeleteParts();
+            try
+            {
+                CreatePart("T_ADM_PN1", 3, "T_ADM_MPN1", 3, 3);
+                Assert.Equal(new[] { "Admin: Done" }, Click("Update All MPN purch. && qual. status"));
+                Assert.Equal(1, MPNValue("T_ADM_MPN1", "Purchasing & Quality Status"));
+                Assert.Equal((int)ManageWorkflow.MultiSourceStatus.SingleApproved, PartValue("T_ADM_PN1", "Multi-Source Status"));
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// AD3: a PN without MPN gets the multi-source status "No attached MPN"
+        /// </summary>
+        [Fact]
+        public void UpdateAllMultiSourceMarksPNWithoutMPN()
+        {
+            DeleteParts();
+            try
+            {
+                CreatePart("T_ADM_PN3", 1);
+                Assert.Equal(new[] { "Admin: Done" }, Click("Update All PN Multi-source status"));
+                Assert.Equal((int)ManageWorkflow.MultiSourceStatus.NoAttachedMPN, PartValue("T_ADM_PN3", "Multi-Source Status"));
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// AD2: ECAD status 1 (complete) needs a schematic part, a case and a footprint, else 2
+        /// </summary>
+        [Fact]
+        public void UpdateAllECADStatusFollowsSymbolCaseAndFootprint()
+        {
+            DeleteParts();
+            try
+            {
+                Force("INSERT INTO `Case` (`Case`) VALUES ('T_ADM_CASE2');",
+                    @"INSERT INTO `PartNumber` (`Part Number`, `Schematic Part`, `Case`, `PCB_Footprint`, `ECAD Status`) VALUES "
+                    + @"('T_ADM_PN2', 'L:\\CAPTURE_LIB\\T_ADM.olb', 'T_ADM_CASE2', 'T_ADM_FP', 2), ('T_ADM_PN2B', NULL, 'T_ADM_CASE2', 'T_ADM_FP', 1);");
+                Assert.Equal(new[] { "Admin: Done" }, Click("Update All PN ECAD status"));
+                Assert.Equal(new object[] { 1, 2 }, new[] { "T_ADM_PN2", "T_ADM_PN2B" }.Select(x_strPN => PartValue(x_strPN, "ECAD Status")));
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// AD4: every PN takes the footprint and alternative symbols of its case
+        /// </summary>
+        [Fact]
+        public void UpdateAllFootprintsCopiesCaseFootprint()
+        {
+            DeleteParts();
+            try
+            {
+                Force("INSERT INTO `Case` (`Case`, `Allegro_PCB_Footprint`, `ALT_SYMBOLS`) VALUES ('T_ADM_CASE4', 'T_ADM_FP4', 'T_ADM_ALT4');",
+                    "INSERT INTO `PartNumber` (`Part Number`, `Case`) VALUES ('T_ADM_PN4', 'T_ADM_CASE4');");
+                Assert.Equal(new[] { "Admin: Done" }, Click("Update All PN PCB_FootPrint"));
+                Assert.Equal(new object[] { "T_ADM_FP4", "T_ADM_ALT4" }, new[] { "PCB_Footprint", "ALT_SYMBOLS" }.Select(x_strField => PartValue("T_ADM_PN4", x_strField)));
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// AD5: the archived but unprotected PCBAs of the user are listed
+        /// </summary>
+        [Fact]
+        public void ShowArchivedUnprotectedPCBA()
+        {
+            DeleteParts();
+            try
+            {
+                Force("INSERT INTO `PCBAssembly` (`PCB`, `Designer`, `Archived`, `Protected`) VALUES ('T_ADM_ARCH', 'admin', 1, 0), ('T_ADM_PROT', 'admin', 1, 1);");
+                string l_strText = Click("Show Arch. and unprot. PCBA").First();
+                Assert.StartsWith("Notification PCBA: There ", l_strText);
+                Assert.Contains("The PCBA 'T_ADM_ARCH' is archived but not protected", l_strText);
+                Assert.DoesNotContain("T_ADM_PROT", l_strText);
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// AD11: two PT stock locations in the same drawer and box are reported
+        /// </summary>
+        [Fact]
+        public void CheckPaterNosterDoublesReportsSharedBox()
+        {
+            DeleteParts();
+            try
+            {
+                CreatePart("T_ADM_PN11A", 1);
+                CreatePart("T_ADM_PN11B", 1);
+                Force("INSERT INTO `Stock` (`Part Number`, `Stock`, `Cabinet/Shelf`, `Drawer`, `Box`) VALUES "
+                    + "('T_ADM_PN11A', 1, 'PT', 'T_ADM_D', '1'), ('T_ADM_PN11B', 1, 'PT', 'T_ADM_D', '1');");
+                string l_strText = Click("Check Pater Noster Doubles").Single();
+                Assert.StartsWith("Error checking PT stock (", l_strText);
+                Assert.Contains("PN [T_ADM_PN11A] at PT/T_ADM_D/1 same than PN [T_ADM_PN11B]", l_strText);
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// A PCBA of the tests whose BOM holds a New PN with a New MPN
+        /// </summary>
+        private void CreatePCBA(string x_strPCBA, string x_strPN, string x_strMPN)
+        {
+            Force("INSERT INTO `PCBAssembly` (`PCB`, `Designer`) VALUES ('" + x_strPCBA + "', 'admin');");
+            CreatePart(x_strPN, 1, x_strMPN);
+            Force("INSERT INTO `BOM` (`PCB`, `Part Number`, `Part Reference`) VALUES ('" + x_strPCBA + "', '" + x_strPN + "', 'R1');");
+        }
+
+        /// <summary>
+        /// AD12: the New PNs of the PCBA selected in the PCBA tab become Approved with their MPNs and
+        /// attachments, and the change is logged
+        /// </summary>
+        [Fact]
+        public void UpdatePCBAPNsToApproved()
+        {
+            DeleteParts();
+            try
+            {
+                CreatePCBA("T_ADM_PCBA12", "T_ADM_PN12", "T_ADM_MPN12");
+                Main.MTabPCBA.RefreshList();
+                Main.MTabPCBA.GoToRow("PCB", "T_ADM_PCBA12");
+                Assert.Equal("T_ADM_PCBA12", Main.MTabPCBA.GetSelectedValue("PCB"));
+                List<string> l_texts = Click("Update PCBA PNs to Approved", Answer(DialogResult.Yes));
+                Assert.Equal("Update PCBA PNs Workflow Status: PCBA = 'T_ADM_PCBA12': Updated 1 PNs (and associated MPNs/PNAs) to WorkflowStatus.Approved", l_texts.Last());
+                Assert.Equal(new object[] { 3, 3, 3 }, new[] { PartValue("T_ADM_PN12", "WorkflowStatus"), MPNValue("T_ADM_MPN12", "WorkflowStatus"), AttachStatus("T_ADM_PN12") });
+                Assert.Equal(1, Select("SELECT * FROM `LogWorkflow` WHERE `Type`='PN' AND `Reference`='T_ADM_PN12' AND `NextStatus`=3;").Rows.Count);
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// AD13: the PCBAs of a list file are updated as AD12, unknown ones reported, in the .rpt file
+        /// </summary>
+        [Fact]
+        public void UpdatePCBAListPNsToApprovedWritesReport()
+        {
+            string l_strFolder = TempFolder();
+            string l_strFile = Path.Combine(l_strFolder, "pcbas.txt");
+            File.WriteAllLines(l_strFile, new[] { "T_ADM_PCBA13", "T_ADM_NOPE" });
+            DeleteParts();
+            try
+            {
+                CreatePCBA("T_ADM_PCBA13", "T_ADM_PN13", "T_ADM_MPN13");
+                List<string> l_texts = Click("Update All PCBAs PNs to Approved", Pick(l_strFile), Answer(DialogResult.Yes));
+                Assert.Equal("Update PCBAs PNs Workflow Status: 2 PCBAs: Updated 1 PNs to WorkflowStatus.Approved", l_texts.Last());
+                Assert.Equal(new[]
+                {
+                    "PCBA = 'T_ADM_PCBA13': Updated 1 PNs (and associated MPNs/PNAs) to WorkflowStatus.Approved",
+                    "PCBA = 'T_ADM_NOPE': Not found",
+                    "2 PCBAs: Updated 1 PNs (and associated MPNs/PNAs) to WorkflowStatus.Approved"
+                }, File.ReadAllLines(l_strFile + ".rpt"));
+                Assert.Equal(3, PartValue("T_ADM_PN13", "WorkflowStatus"));
+            }
+            finally
+            {
+                DeleteParts();
+                Directory.Delete(l_strFolder, true);
+            }
+        }
+
+        /// <summary>
+        /// AD14: Approved goes from PNs to their MPNs and cases, and from MPNs to their New PNs
+        /// </summary>
+        [Fact]
+        public void PropagateApprovedStatus()
+        {
+            DeleteParts();
+            try
+            {
+                Force("INSERT INTO `Case` (`Case`) VALUES ('T_ADM_CASE14');");
+                CreatePart("T_ADM_PN14A", 3, "T_ADM_MPN14A");
+                Force("UPDATE `PartNumber` SET `Case`='T_ADM_CASE14' WHERE `Part Number`='T_ADM_PN14A';");
+                CreatePart("T_ADM_PN14B", 1, "T_ADM_MPN14B", 3);
+
+                Click("Update All MPNs of Approved PNs to Approved", Answer(DialogResult.Yes));
+                Assert.Equal(new object[] { 3, 3 }, new[] { MPNValue("T_ADM_MPN14A", "WorkflowStatus"), AttachStatus("T_ADM_PN14A") });
+                Click("Update All Cases of Approved PNs to Approved", Answer(DialogResult.Yes));
+                Assert.Equal(3, Value("SELECT `WorkflowStatus` FROM `Case` WHERE `Case`='T_ADM_CASE14';"));
+                Click("Update All PNs of Approved MPNs to Approved", Answer(DialogResult.Yes));
+                Assert.Equal(new object[] { 3, 3 }, new[] { PartValue("T_ADM_PN14B", "WorkflowStatus"), AttachStatus("T_ADM_PN14B") });
+            }
+            finally
+            {
+                DeleteParts();
+            }
+        }
+
+        /// <summary>
+        /// AD6: the audit tables are listed, and a double-click deletes the row once confirmed
+        /// </summary>
+        [Theory]
+        [InlineData("Log", "Log", "Action")]
+        [InlineData("Log stock", "LogStock", "Action")]
+        [InlineData("Log Workflow", "LogWorkflow", "Reference")]
+        public void LogViewerDeletesRow(string x_strButton, string x_strTable, string x_strField)
+        {
+            long l_id = Db.SendInsertRequest("INSERT INTO `" + x_strTable + "` (`" + x_strField + "`) VALUES ('T_ADM_LOG');", ManageDataBase.Access.ForceWrite);
+            try
+            {
+                Click(x_strButton);
+                Assert.Equal(new[] { "Delete row: Do you want to delete the row corresponding with the primary key : '" + l_id + "' ?" },
+                    DoubleClickRow("N°", l_id.ToString(), false, Answer(DialogResult.Yes)));
+                Assert.Equal(0, Select("SELECT * FROM `" + x_strTable + "` WHERE `N°`=" + l_id + ";").Rows.Count);
+            }
+            finally
+            {
+                Force("DELETE FROM `" + x_strTable + "` WHERE `" + x_strField + "`='T_ADM_LOG';");
+            }
+        }
+
+        /// <summary>
+        /// AD8: the case library folder is moved and the cases' paths under it follow (Windows
+        /// paths, read through MONO_IOMAP)
+        /// </summary>
+        [Fact]
+        public void MoveCasePathMovesFilesAndPaths()
+        {
+            string l_strRoot = TempFolder();
+            string l_strSource = l_strRoot.Replace('/', '\\') + "\\lib", l_strDestination = l_strRoot.Replace('/', '\\') + "\\newlib";
+            Directory.CreateDirectory(Path.Combine(l_strRoot, "lib", "SOIC"));
+            File.WriteAllText(Path.Combine(l_strRoot, "lib", "SOIC", "soic8.dra"), "");
+            // The destination is an existing (empty) folder, as the folder dialog gives
+            Directory.CreateDirectory(Path.Combine(l_strRoot, "newlib"));
+            DeleteParts();
+            try
+            {
+                Force(MySQLRequestCreator.InsertInTable("Case", "Case=T_ADM_CASE8", "Path=" + l_strSource + "\\SOIC\\soic8.dra"));
+                List<string> l_texts = Click("Move case path", Answer(DialogResult.Yes), Answer(DialogResult.OK), Pick(l_strSource), Answer(DialogResult.Yes),
+                    Answer(DialogResult.OK), Pick(l_strDestination), Answer(DialogResult.Yes), Answer(DialogResult.Yes));
+                Assert.Equal("Admin case: Done\n1 case updated", l_texts.Last());
+                Assert.True(File.Exists(Path.Combine(l_strRoot, "newlib", "SOIC", "soic8.dra")));
+                Assert.Equal(l_strDestination + "\\SOIC\\soic8.dra", Value("SELECT `Path` FROM `Case` WHERE `Case`='T_ADM_CASE8';"));
+            }
+            finally
+            {
+                DeleteParts();
+                Directory.Delete(l_strRoot, true);
+            }
+        }
+
+        #endregion
+
+        #region Rights
+
+        /// <summary>
+        /// The Admin tab shows only with AdminPanel, and each group box only with its right
+        /// </summary>
+        [Theory]
+        [InlineData("Select", false, false, false, false)]
+        [InlineData("AdminPanel", true, false, false, false)]
+        [InlineData("AdminPanel,UserTools", true, true, false, false)]
+        [InlineData("AdminPanel,CryptTools", true, false, true, false)]
+        [InlineData("AdminPanel,TableTools", true, false, false, true)]
+        public void AdminTabFollowsRights(string x_strRights, bool x_bTab, bool x_bUsers, bool x_bCrypt, bool x_bTables)
+        {
+            CreateUser("T_ADM_RIGHTS", x_strRights.Split(','));
+            try
+            {
+                TestDataBase.LogInAs(Db, "T_ADM_RIGHTS");
+                Assert.Equal(x_bTab, Main.m_tabControl.TabPages.Contains(Main.m_TabPageAdmin));
+                if (x_bTab)
+                {
+                    Main.m_tabControl.SelectedTab = Main.m_TabPageAdmin;
+                    Assert.Equal(new[] { x_bUsers, x_bCrypt, x_bTables }, new[] { Main.m_GroupBoxUser, Main.m_GroupBoxToolsPwd, Main.m_GroupBoxManageTable }.Select(x_box => x_box.Visible));
+                }
+            }
+            finally
+            {
+                m_Program.SignInAdmin();
+                Main.m_tabControl.SelectedTab = Main.m_TabPageAdmin;
+                DeleteUser("T_ADM_RIGHTS");
+            }
+        }
+
+        /// <summary>
+        /// An admin job whose request needs a right the user lacks is refused ("Access denied") and
+        /// changes nothing
+        /// </summary>
+        [Theory]
+        [InlineData("Delete table", "Drop")]
+        [InlineData("Set Auto Increment", "Alter")]
+        [InlineData("Delete users", "Delete")]
+        public void AdminJobRefusedWithoutRight(string x_strButton, string x_strMissingRight)
+        {
+            CreateTable("T_ADM_RIGHT", "`ID` INT NOT NULL PRIMARY KEY");
+            CreateUser("T_ADM_VICTIM");
+            CreateUser("T_ADM_LIMITED", new[] { "AdminPanel", "UserTools", "TableTools", "Select", "Update", "Insert", "Delete", "Alter", "Drop" }.Where(x_strRight => x_strRight != x_strMissingRight).ToArray());
+            try
+            {
+                TestDataBase.LogInAs(Db, "T_ADM_LIMITED");
+                Main.m_tabControl.SelectedTab = Main.m_TabPageAdmin;
+                Main.m_TBTableGBTable.Text = "T_ADM_RIGHT";
+                Main.m_TBUsernameGBUser.Text = "T_ADM_VICTIM";
+                List<string> l_texts = Click(x_strButton, x_strButton == "Set Auto Increment" ? Choose("ID") : Answer(x_strButton == "Delete users" ? DialogResult.OK : DialogResult.Yes),
+                    Answer(DialogResult.Yes));
+                Assert.Contains(l_texts, x_strText => x_strText.StartsWith("Access denied: Sorry but you don't have the access for this request type"));
+                Assert.True(Db.TableExist("T_ADM_RIGHT"));
+                Assert.Equal("", Select("SHOW COLUMNS FROM `T_ADM_RIGHT`;").Rows[0]["Extra"]);
+                Assert.Equal(1, Select("SELECT * FROM `Users` WHERE `Username`='T_ADM_VICTIM';").Rows.Count);
+            }
+            finally
+            {
+                m_Program.SignInAdmin();
+                Main.m_tabControl.SelectedTab = Main.m_TabPageAdmin;
+                DeleteUser("T_ADM_LIMITED");
+                DeleteUser("T_ADM_VICTIM");
+                DropTables("T_ADM_RIGHT");
+                Main.m_TBTableGBTable.Text = "Table";
+                Main.m_TBUsernameGBUser.Text = "Username";
             }
         }
 
@@ -785,7 +1180,7 @@ namespace ZenreRo.Tests
         {
             private readonly Timer m_Timer = new Timer() { Interval = 100 };
             private readonly Queue<Action<Form>> m_answers;
-            private readonly HashSet<Form> m_answered = new HashSet<Form>();
+            private readonly Dictionary<Form, int> m_answered = new Dictionary<Form, int>();
 
             public List<string> Texts { get; } = new List<string>();
 
@@ -794,15 +1189,34 @@ namespace ZenreRo.Tests
                 m_answers = new Queue<Action<Form>>(x_answers);
                 m_Timer.Tick += delegate
                 {
-                    foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => x_form.Modal && x_form.Visible && !m_answered.Contains(x_form)).ToList())
+                    // A dialog object shown again (the folder dialog) is a new dialog
+                    foreach (Form l_form in m_answered.Keys.Where(x_form => !x_form.Visible).ToList())
+                        m_answered.Remove(l_form);
+                    foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => x_form.Modal && x_form.Visible).ToList())
                     {
-                        m_answered.Add(l_form);
+                        // A dialog that its answer did not close is closed 3 s later
+                        if (m_answered.ContainsKey(l_form))
+                        {
+                            if (++m_answered[l_form] == 30)
+                                l_form.Close();
+                            continue;
+                        }
+                        m_answered.Add(l_form, 0);
                         if (TextOf(l_form) != null)
                             Texts.Add(l_form.Text + ": " + TextOf(l_form));
-                        if (m_answers.Count > 0)
-                            m_answers.Dequeue()(l_form);
-                        else
+                        try
+                        {
+                            if (m_answers.Count > 0)
+                                m_answers.Dequeue()(l_form);
+                            else
+                                l_form.Close();
+                        }
+                        catch (Exception l_ex)
+                        {
+                            // A dialog the answer does not fit is kept in the texts and closed
+                            Texts.Add("Unexpected " + l_form.GetType().Name + " '" + l_form.Text + "': " + l_ex.Message);
                             l_form.Close();
+                        }
                     }
                 };
                 m_Timer.Start();

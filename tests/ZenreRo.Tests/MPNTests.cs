@@ -114,6 +114,7 @@ namespace ZenreRo.Tests
         [Fact]
         public void AddMPN_DerivesPurchasingAndQualityStatusAndStartsTheWorkflow()
         {
+            // Also adds the manufacturer T_MPN_Mfr chosen in the form
             InsertMPN("T_MPN_Seed", 1);
             using (DialogReply l_reply = new DialogReply(true))
             {
@@ -143,7 +144,7 @@ namespace ZenreRo.Tests
                 Assert.Equal("T_MPN_NewMfr", l_form.GetValue("MfrName", "Manufacturer Name"));
                 l_form.DataChanged = false;
             }
-            Assert.Equal("1", Value("SELECT `Distributor` FROM `MfrName` WHERE `Manufacturer Name`='T_MPN_NewMfr';"));
+            Assert.Equal("True", Value("SELECT `Distributor` FROM `MfrName` WHERE `Manufacturer Name`='T_MPN_NewMfr';"));
         }
 
         [Fact]
@@ -165,6 +166,9 @@ namespace ZenreRo.Tests
             Assert.Equal("5", Value("SELECT `Quantity` FROM `PartNumberAssembly` WHERE `Part Number`='T_MPN_PN1';"));
             Assert.Equal("2", Value("SELECT `Quantity` FROM `PartNumberAssembly` WHERE `Part Number`='T_MPN_PN2';"));
             Assert.Equal("T_MPN_ changed|2|4", Value("SELECT CONCAT_WS('|', `Comment`, `Purchasing & Quality Status`, `WorkflowStatus`) FROM `MfrPartNumber` WHERE `ID`=" + l_strID + ";"));
+            // The multi-source status of its PNs is recomputed: their only MPN, now Modified, no
+            // longer counts (8 Unused MPN, was 4 Undefined)
+            Assert.Equal("8", Value("SELECT `Multi-Source Status` FROM `PartNumber` WHERE `Part Number`='T_MPN_PN2';"));
         }
 
         [Fact]

@@ -80,6 +80,16 @@ namespace ZenreRo.Tests
             return m_Program.DataBase.SendRequest(x_strRequest, ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
         }
 
+        /// <summary>
+        /// Answers the dialogs of a job in the order they open (see JobDialogs)
+        /// </summary>
+        private static JobDialogs Dialogs(params string[] x_strAnswers)
+        {
+            JobDialogs l_dialogs = new JobDialogs();
+            l_dialogs.Answer(x_strAnswers);
+            return l_dialogs;
+        }
+
         private static T Find<T>(Control x_parent, string x_strName) where T : Control
         {
             return (T)x_parent.Controls.Find(x_strName, true)[0];
@@ -188,7 +198,7 @@ namespace ZenreRo.Tests
             Click(m_Program.Main.FormPCBADetails, "Manufacturing orders");
             ManufacturingOrder l_window = m_Program.Main.FormManufacturingOrder;
             string l_strFile = Path.Combine(m_strFolder, "Delivery_Notes", m_strPCB + "_DN" + m_strDNPrep + ".xls");
-            using (JobDialogs l_dialogs = new JobDialogs("OK", l_strFile, "OK"))
+            using (JobDialogs l_dialogs = Dialogs("OK", l_strFile, "OK"))
             {
                 Click(l_window, "Send DN...");
                 Assert.Equal("The delivery note n°" + m_strDNPrep + " has been sent", l_dialogs.Messages.Last());
@@ -214,13 +224,15 @@ namespace ZenreRo.Tests
 
         /// <summary>
         /// With 3 C already prepared from its location (10 left): just the 5 required, all 13, or
-        /// none (the preparation goes back)
+        /// none (the preparation goes back). The stock on order for the PCBA is offered too.
         /// </summary>
         [Fact]
         public void GetJustGetAllBackAll_FillTheQuantityToTake()
         {
             PrepareC(3);
+            Write("INSERT INTO `Stock` (`Part Number`, `Stock`, `On Order`, `Remark`) VALUES ('T_F2_C', 50, 1, '" + m_strPCB + "'), ('T_F2_C', 60, 1, 'T_F2 other');");
             PNCheckBox l_box = CheckPN(OpenOrder(), "T_F2_C");
+            Assert.Equal(2, l_box.SqlListStock.TotalRow);
             IntTextBox l_qty = Find<IntTextBox>(l_box, "m_TBQty");
             Assert.Equal(3, l_qty.iValue);
             Click(l_box, "Get just");
@@ -290,7 +302,7 @@ namespace ZenreRo.Tests
         public void CleanAll_SetsEveryPotentialReturnReturnedWithoutStock()
         {
             PNreturnBox l_box = ReturnPN(OpenOrder(), "T_F2_A");
-            using (JobDialogs l_dialogs = new JobDialogs("OK", "OK"))
+            using (JobDialogs l_dialogs = Dialogs("OK", "OK"))
             {
                 Click(l_box, "Clean All !!");
                 Assert.Equal("'2' potential return part(s) have been returned automatically", l_dialogs.Messages.Last());

@@ -20,6 +20,10 @@ namespace ZenreRo.Tests
         private const string m_strPCB = "TJFIVE901_01_01A";
         private readonly ProgramFixture m_Program;
         private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_J5_" + Guid.NewGuid().ToString("N"));
+        private readonly JobDialogs m_Dialogs = new JobDialogs();
+        private readonly TabControl m_Tabs;
+        private string m_strAdded = "";
+        private readonly TabPage m_TabBefore;
 
         /// <summary>
         /// Two part numbers (Approved, New) and the PCBA of the admin, shown alone in the PCBA tab
@@ -33,6 +37,9 @@ namespace ZenreRo.Tests
             Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `Value`, `PCB_Footprint`, `WorkflowStatus`) VALUES "
                 + "('T_J5_R10K', 'Resistor 10k', '10k', 'R0603', 3), ('T_J5_C100N', 'Capacitor 100nF', '100nF', 'C0603', 1);");
             Write("INSERT INTO `PCBAssembly` (`PCB`, `Revision`, `Designer`, `Path`) VALUES ('" + m_strPCB + "', '01A', 'admin', '" + m_strFolder + "/');");
+            m_Tabs = (TabControl)m_Program.Main.Controls.Find("m_tabControl", true)[0];
+            m_TabBefore = m_Tabs.SelectedTab;
+            m_Tabs.SelectedTab = m_Tabs.TabPages["m_tabPCBA"];
             m_Program.Main.MTabPCBA.SetFilterValue("PCBAssembly", "PCB", "TJFIVE*");
             m_Program.Main.MTabPCBA.RefreshList();
         }
@@ -48,16 +55,18 @@ namespace ZenreRo.Tests
             Cleanup();
             m_Program.Main.MTabPCBA.SetFilterValue("PCBAssembly", "PCB", "");
             m_Program.Main.MTabPCBA.RefreshList();
+            m_Tabs.SelectedTab = m_TabBefore;
+            m_Dialogs.Dispose();
             Directory.Delete(m_strFolder, true);
         }
 
         private void Cleanup()
         {
             Write("DELETE FROM `BOM` WHERE `PCB` LIKE 'TJFIVE%';");
-            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'TJFIVE%';");
+            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'TJFIVE%' OR `PCB`='" + m_strAdded + "';");
             Write("DELETE FROM `Projects` WHERE `Project` LIKE 'T\\_J5\\_%';");
             Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_J5\\_%';");
-            Write("DELETE FROM `Log` WHERE `Action` = 'Delete all BOM references' AND `Description` LIKE '%TJFIVE%';");
+            Write("DELETE FROM `Log` WHERE `Action` LIKE '%TJFIVE%' OR `Comment1` LIKE '%TJFIVE%';");
         }
 
         private void Write(string x_strRequest)
@@ -76,8 +85,11 @@ namespace ZenreRo.Tests
         private void ClickTab(string x_strButton, string x_strPCB = m_strPCB)
         {
             m_Program.Main.MTabPCBA.RefreshList();
-            m_Program.Main.MTabPCBA.GoToRow("PCB", x_strPCB);
-            Assert.Equal(x_strPCB, m_Program.Main.MTabPCBA.GetSelectedValue("PCB"));
+            if (x_strPCB != null)
+            {
+                m_Program.Main.MTabPCBA.GoToRow("PCB", x_strPCB);
+                Assert.Equal(x_strPCB, m_Program.Main.MTabPCBA.GetSelectedValue("PCB"));
+            }
             m_Program.Main.MTabPCBA.ButtonCreated.Single(x_btn => x_btn.Text == x_strButton).PerformClick();
         }
 
@@ -99,35 +111,403 @@ namespace ZenreRo.Tests
             }
         }
 
-        private static T Opened<T>() where T : Form
+        private T Opened<T>() where T : Form
         {
+            Assert.True(Application.OpenForms.OfType<T>().Any(), string.Join("\n", m_Dialogs.Messages));
             return Application.OpenForms.OfType<T>().Last();
         }
 
+        /// <summary>
+        /// The BOM of the PCBA: R1, R2, R3 of the resistor (imported Approved), C1 of the
+        /// capacitor (imported New)
+        /// </summary>
+        private void InsertBOM()
+        {
+            Write("INSERT INTO `BOM` (`PCB`, `Item Number`, `Quantity`, `Value`, `Short Description`, `Part Number`, `Part Reference`, `PCB Footprint`, `ALT_SYMBOLS`, `WorkflowStatus`) VALUES "
+                + "('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_J5_R10K', 'R1', 'R0603', '', 3), ('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_J5_R10K', 'R2', 'R0603', '', 3), "
+                + "('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_J5_R10K', 'R3', 'R0603', '', 3), ('" + m_strPCB + "', 2, 1, '100nF', 'Capacitor 100nF', 'T_J5_C100N', 'C1', 'C0603', '', 1);");
+        }
+
+        /// <summary>
+        /// Fields of the BOM references of the PCBA, "Ref field field ..." in the order of the references
+        /// </summary>
+        private string[] BOM(params string[] x_strFields)
+        {
+            return Read("SELECT `Part Reference`, " + string.Join(", ", x_strFields.Select(x_str => "`" + x_str + "`")) + " FROM `BOM` WHERE `PCB`='" + m_strPCB + "' ORDER BY `Part Reference`;")
+                .Rows.Cast<DataRow>().Select(x_row => string.Join(" ", x_row.ItemArray)).ToArray();
+        }
+
+        /// <summary>
+        /// The BOM window of the PCBA, opened by "View BOM  (DClic)" of the PCBA tab
+        /// </summary>
+        private PCBADetails OpenBOM()
+        {
+            ClickTab("View BOM  (DClic)");
+            PCBADetails l_window = Opened<PCBADetails>();
+            Assert.Equal(m_strPCB, l_window.PCBASelected);
+            return l_window;
+        }
+
+        /// <summary>
+        /// Grid of the BOM window
+        /// </summary>
+        private static DataGridView Grid(PCBADetails x_window)
+        {
+            return Controls(x_window.m_SqlListBOM).OfType<DataGridView>().First();
+        }
+
+        /// <summary>
+        /// Values of a column of the BOM window, row by row
+        /// </summary>
+        private static string[] Column(PCBADetails x_window, string x_strColumn)
+        {
+            return x_window.CurrentDataBOM.Rows.Cast<DataRow>().Select(x_row => x_row[x_strColumn].ToString()).ToArray();
+        }
+
+        /// <summary>
+        /// Opens the BOM reference form of a reference of the BOM window
+        /// </summary>
+        private AddInDataBase ModifyReference(PCBADetails x_window, string x_strRef)
+        {
+            x_window.m_SqlListBOM.GoToRowWithValue("Part Reference", x_strRef);
+            Click(x_window, "Modify Reference(s)\n(C+DClic)");
+            return Opened<AddInDataBase>();
+        }
+
+        private static CheckBox CheckBox(Control x_window, string x_strText)
+        {
+            return Controls(x_window).OfType<CheckBox>().First(x_chk => x_chk.Text == x_strText);
+        }
+
+        /// <summary>
+        /// Writes a sheet of rows in a new .xlsx of the PCBA folder
+        /// </summary>
+        private string WriteXlsx(string x_strFile, object[][] x_rows, int x_iFirstRow = 1)
+        {
+            string l_strPath = Path.Combine(m_strFolder, x_strFile);
+            using (ClosedXML.Excel.XLWorkbook l_book = new ClosedXML.Excel.XLWorkbook())
+            {
+                ClosedXML.Excel.IXLWorksheet l_sheet = l_book.AddWorksheet("BOM");
+                for (int l_iRow = 0; l_iRow < x_rows.Length; l_iRow++)
+                {
+                    for (int l_iCol = 0; l_iCol < x_rows[l_iRow].Length; l_iCol++)
+                        l_sheet.Cell(x_iFirstRow + l_iRow, 1 + l_iCol).Value = ClosedXML.Excel.XLCellValue.FromObject(x_rows[l_iRow][l_iCol]);
+                }
+                l_book.SaveAs(l_strPath);
+            }
+            return l_strPath;
+        }
+
+        /// <summary>
+        /// "Add PCBA" proposes the next board, "Set revisions ..." takes its next PCB revision and
+        /// "Add project..." a new project; the PCBA is added with its designer and folder path
+        /// </summary>
         [Fact]
         public void AddPCBA_WithRevisionAndProject()
         {
-            ClickTab("Add PCBA");
+            string l_strNext = Utils.GuessNextPCB(m_Program.DataBase);
+            m_strAdded = l_strNext.Replace("_01_01A", "_02_01A");
+            ClickTab("Add PCBA", null);
             AddInDataBase l_form = Opened<AddInDataBase>();
-            l_form.SetValue("PCBAssembly", "PCB", m_strPCB);
-            using (new JobDialogs("Next PCBA rev.|OK"))
-                Click(l_form, "Set revisions ...");
-            Assert.Equal("TJFIVE901_01_02A", l_form.GetValue("PCBAssembly", "PCB"));
-            Assert.Equal(@"V:\EnCours\TJFIVE901_01\C60_02A\", l_form.GetValue("PCBAssembly", "Path"));
-            using (new JobDialogs("=T_J5_Project"))
-                Click(l_form, "Add project...");
-            using (JobDialogs l_dialogs = new JobDialogs())
-            {
-                Click(l_form, "Add");
-                Assert.Contains("PCBAssembly TJFIVE901_01_02A has been added successfully", l_dialogs.Messages);
-            }
-            Assert.Equal("02A T_J5_Project admin", string.Join(" ", Read("SELECT `Revision`, `Project`, `Designer` FROM `PCBAssembly` WHERE `PCB`='TJFIVE901_01_02A';").Rows[0].ItemArray));
+            Assert.Equal(l_strNext, l_form.GetValue("PCBAssembly", "PCB"));
+            m_Dialogs.Answer("Next PCB rev.|OK");
+            Click(l_form, "Set revisions ...");
+            Assert.Equal(m_strAdded, l_form.GetValue("PCBAssembly", "PCB"));
+            m_Dialogs.Answer("=T_J5_Project");
+            Click(l_form, "Add project...");
+            Click(l_form, "Add");
+            Assert.Contains("PCBAssembly " + m_strAdded + " has been added successfully", m_Dialogs.Messages);
+            Assert.Equal(@"01A T_J5_Project admin V:\EnCours\" + m_strAdded.Replace("_01A", "") + @"\A60\",
+                string.Join(" ", Read("SELECT `Revision`, `Project`, `Designer`, `Path` FROM `PCBAssembly` WHERE `PCB`='" + m_strAdded + "';").Rows[0].ItemArray));
             Assert.Equal(1, Read("SELECT * FROM `Projects` WHERE `Project`='T_J5_Project';").Rows.Count);
+        }
+
+        /// <summary>
+        /// "Modify PCBA" writes the fields changed and keeps the flags of the PCBA
+        /// </summary>
+        [Fact]
+        public void ModifyPCBA_KeepsItsFlags()
+        {
+            Write("UPDATE `PCBAssembly` SET `Protected`=1 WHERE `PCB`='" + m_strPCB + "';");
+            ClickTab("Modify PCBA (C+DClic)");
+            AddInDataBase l_form = Opened<AddInDataBase>();
+            l_form.SetValue("PCBAssembly", "Description", "T_J5 board");
+            // Its folder is not the standard one: kept (No)
+            m_Dialogs.Answer("No");
+            Click(l_form, "Update");
+            Assert.Contains("PCBAssembly " + m_strPCB + " has been updated", m_Dialogs.Messages);
+            Assert.Equal("T_J5 board True", string.Join(" ", Read("SELECT `Description`, `Protected` FROM `PCBAssembly` WHERE `PCB`='" + m_strPCB + "';").Rows[0].ItemArray));
+        }
+
+        /// <summary>
+        /// "Delete PCBA" refuses an archived PCBA, else deletes it with its BOM once confirmed
+        /// </summary>
+        [Fact]
+        public void DeletePCBA_RefusedWhenArchived()
+        {
+            InsertBOM();
+            Write("UPDATE `PCBAssembly` SET `Archived`=1 WHERE `PCB`='" + m_strPCB + "';");
+            ClickTab("Delete PCBA");
+            Assert.Contains("The PCBA " + m_strPCB + " is archived: can not delete PCBA", m_Dialogs.Messages);
+            Write("UPDATE `PCBAssembly` SET `Archived`=0 WHERE `PCB`='" + m_strPCB + "';");
+            m_Dialogs.Answer("Yes");
+            ClickTab("Delete PCBA");
+            Assert.Empty(Read("SELECT * FROM `PCBAssembly` WHERE `PCB`='" + m_strPCB + "';").Rows);
+            Assert.Empty(BOM("Part Number"));
+        }
+
+        /// <summary>
+        /// "View PCBA" shows the PCBA read-only, with a button opening its BOM
+        /// </summary>
+        [Fact]
+        public void ViewPCBA_OpensItsBOM()
+        {
+            ClickTab("View PCBA");
+            AddInDataBase l_form = Opened<AddInDataBase>();
+            Assert.Equal(AddInDataBase.DBAccessMode.View, l_form.CurrentDBAccessMode);
+            Click(l_form, "View BOM");
+            Assert.Equal(m_strPCB, Opened<PCBADetails>().PCBASelected);
+        }
+
+        /// <summary>
+        /// "Copy PCBA" proposes the next board with the data of the PCBA copied
+        /// </summary>
+        [Fact]
+        public void CopyPCBA_TakesItsData()
+        {
+            Write("UPDATE `PCBAssembly` SET `Description`='T_J5 source' WHERE `PCB`='" + m_strPCB + "';");
+            m_strAdded = Utils.GuessNextPCB(m_Program.DataBase);
+            ClickTab("Copy PCBA");
+            AddInDataBase l_form = Opened<AddInDataBase>();
+            Assert.Equal(m_strAdded, l_form.GetValue("PCBAssembly", "PCB"));
+            Click(l_form, "Add");
+            Assert.Contains("PCBAssembly " + m_strAdded + " has been added successfully", m_Dialogs.Messages);
+            Assert.Equal(@"T_J5 source V:\EnCours\" + m_strAdded.Replace("_01A", "") + @"\A60\",
+                string.Join(" ", Read("SELECT `Description`, `Path` FROM `PCBAssembly` WHERE `PCB`='" + m_strAdded + "';").Rows[0].ItemArray));
+        }
+
+        /// <summary>
+        /// "View BOM" lists the references, coloured by their imported workflow status, or by the
+        /// current one of their PN with "Current Worklow Colors"
+        /// </summary>
+        [Fact]
+        public void ViewBOM_ColoursTheWorkflowStatus()
+        {
+            InsertBOM();
+            Write("UPDATE `PartNumber` SET `WorkflowStatus`=4 WHERE `Part Number`='T_J5_R10K';");
+            PCBADetails l_window = OpenBOM();
+            Assert.Equal(new[] { "R1", "R2", "R3", "C1" }, Column(l_window, "Part Reference").OrderBy(x_str => x_str[0] == 'C').ThenBy(x_str => x_str));
+            DataGridView l_grid = Grid(l_window);
+            DataGridViewRow l_row = l_grid.Rows.Cast<DataGridViewRow>().First(x_row => x_row.Cells["Part Reference"].Value.ToString() == "R1");
+            Assert.Equal("Approved", l_row.Cells["Imported Workflow Status"].Value);
+            Assert.Equal(ManageWorkflow.WorkflowColors["Approved"], l_row.Cells["Imported Workflow Status"].Style.ForeColor);
+            // A click on the check box (it ticks it)
+            typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(CheckBox(l_window, "Current Worklow Colors"), new object[] { EventArgs.Empty });
+            l_row = Grid(l_window).Rows.Cast<DataGridViewRow>().First(x_row => x_row.Cells["Part Reference"].Value.ToString() == "R1");
+            Assert.Equal(ManageWorkflow.WorkflowColorsArray[4], l_row.Cells["Part Number"].Style.ForeColor);
+        }
+
+        /// <summary>
+        /// The views of the BOM window: condensed by PN, dash condensed, detailed, and the added or
+        /// modified references only
+        /// </summary>
+        [Fact]
+        public void ChangeView_CondensesTheReferences()
+        {
+            InsertBOM();
+            Write("UPDATE `BOM` SET `Modified`=1 WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='C1';");
+            PCBADetails l_window = OpenBOM();
+            Click(l_window, "View Condensed");
+            Assert.Contains("R1, R2, R3", Column(l_window, "Part Reference"));
+            Assert.Equal(new[] { "3", "1" }, Column(l_window, "Quantity").OrderByDescending(x_str => x_str));
+            Click(l_window, "View Dash condensed\n(R1-R10)");
+            Assert.Contains("R1-R3", Column(l_window, "Part Reference"));
+            Click(l_window, "View Detailed");
+            Assert.Equal(4, l_window.CurrentDataBOM.Rows.Count);
+            Click(l_window, "View Added/Modified Ref.");
+            Assert.Equal(new[] { "C1" }, Column(l_window, "Part Reference"));
+        }
+
+        /// <summary>
+        /// "Add Reference" adds the references confirmed to the BOM, as added and modified
+        /// </summary>
+        [Fact]
+        public void AddReference_AddsTheConfirmedOnes()
+        {
+            InsertBOM();
+            PCBADetails l_window = OpenBOM();
+            m_Dialogs.Answer("=T_J5_C100N", "=C2 C3", "Yes", "No");
+            Click(l_window, "Add Reference");
+            Assert.Equal(new[] { "C1 100nF False False", "C2 100nF True True" }, BOM("Value", "Added", "Modified").Where(x_str => x_str.StartsWith("C")));
+            Assert.Equal(5, l_window.CurrentDataBOM.Rows.Count);
+        }
+
+        /// <summary>
+        /// A reference added by hand must be letters then digits, and new on the board
+        /// </summary>
+        [Theory]
+        [InlineData("R1", "The part reference (R1) already exists.")]
+        [InlineData("3R", "The part reference (3R) must have a part letter followed by a number part.")]
+        [InlineData("R", "The part reference (R) doesn't have a numeric part.")]
+        [InlineData("12", "The part reference (12) doesn't have a letter part.")]
+        public void AddReference_RefusesAWrongReference(string x_strRef, string x_strMessage)
+        {
+            InsertBOM();
+            PCBADetails l_window = OpenBOM();
+            m_Dialogs.Answer("=T_J5_R10K", "=" + x_strRef);
+            Click(l_window, "Add Reference");
+            Assert.Contains(m_Dialogs.Messages, x_str => x_str.StartsWith(x_strMessage));
+            Assert.Equal(4, BOM("Value").Length);
+        }
+
+        /// <summary>
+        /// "Modify Reference(s)": "Not Mounted (NC)" then "Update This reference" keeps the old
+        /// value; "Back This to initial prop." gives it back
+        /// </summary>
+        [Fact]
+        public void ModifyReference_NotMountedThenBack()
+        {
+            InsertBOM();
+            PCBADetails l_window = OpenBOM();
+            AddInDataBase l_form = ModifyReference(l_window, "R1");
+            CheckBox(l_form, "Not Mounted (NC)").Checked = true;
+            Click(l_form, "Update This reference");
+            Assert.Equal("R1 NC True Val:10k|SDesc:Resistor 10k", BOM("Value", "Modified", "OldFieldValue")[0]);
+            l_form = ModifyReference(l_window, "R1");
+            m_Dialogs.Answer("OK");
+            Click(l_form, "Back This to initial prop.");
+            Assert.Equal("R1 10k False", BOM("Value", "Modified")[0]);
+        }
+
+        /// <summary>
+        /// "Update All references" changes the references of same PN and value; "Back All to
+        /// initial prop." gives them back
+        /// </summary>
+        [Fact]
+        public void ModifyReference_AllThenBackAll()
+        {
+            InsertBOM();
+            PCBADetails l_window = OpenBOM();
+            AddInDataBase l_form = ModifyReference(l_window, "R2");
+            l_form.SetValue("BOM", "Comment", "T_J5 not fitted");
+            CheckBox(l_form, "Not Mounted (NC)").Checked = true;
+            m_Dialogs.Answer("OK");
+            Click(l_form, "Update All references");
+            Assert.Equal(new[] { "R1 NC True T_J5 not fitted", "R2 NC True T_J5 not fitted", "R3 NC True T_J5 not fitted" }, BOM("Value", "Modified", "Comment").Skip(1));
+            l_form = ModifyReference(l_window, "R3");
+            m_Dialogs.Answer("OK");
+            Click(l_form, "Back All to initial prop.");
+            Assert.Equal(new[] { "R1 10k False ", "R2 10k False ", "R3 10k False " }, BOM("Value", "Modified", "Comment").Skip(1));
+        }
+
+        /// <summary>
+        /// A short-circuited reference needs an existing replacement PN in SC_PN
+        /// </summary>
+        [Fact]
+        public void ModifyReference_ShortCircuitNeedsItsPN()
+        {
+            InsertBOM();
+            PCBADetails l_window = OpenBOM();
+            AddInDataBase l_form = ModifyReference(l_window, "R1");
+            CheckBox(l_form, "Short Circuit (SC)").Checked = true;
+            Assert.False(CheckBox(l_form, "Not Mounted (NC)").Enabled);
+            Click(l_form, "Update This reference");
+            Assert.Contains(m_Dialogs.Messages, x_str => x_str.StartsWith("The 'Short-Circuit' or 'Replaced by' PN to be associated with the SC/RP value is not existing"));
+            l_form.SetValue("BOM", "SC_PN", "T_J5_C100N");
+            Click(l_form, "Update This reference");
+            Assert.Equal("R1 SC T_J5_C100N", BOM("Value", "SC_PN")[0]);
+        }
+
+        /// <summary>
+        /// "Delete Reference" deletes a reference added by hand only
+        /// </summary>
+        [Fact]
+        public void DeleteReference_OnlyAnAddedOne()
+        {
+            InsertBOM();
+            Write("UPDATE `BOM` SET `Added`=1 WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='C1';");
+            PCBADetails l_window = OpenBOM();
+            l_window.m_SqlListBOM.GoToRowWithValue("Part Reference", "R1");
+            Click(l_window, "Delete Reference");
+            Assert.Contains("This is not a manual added reference : impossible to delete the reference", m_Dialogs.Messages);
+            l_window.m_SqlListBOM.GoToRowWithValue("Part Reference", "C1");
+            m_Dialogs.Answer("Yes");
+            Click(l_window, "Delete Reference");
+            Assert.Equal(new[] { "R1", "R2", "R3" }, BOM());
+            Assert.Equal(3, l_window.CurrentDataBOM.Rows.Count);
+        }
+
+        /// <summary>
+        /// "Export Modified Ref." writes the modified references in a CSV file that "Import
+        /// modified Ref." applies again to a new BOM
+        /// </summary>
+        [Fact]
+        public void ModifiedReferences_ExportThenImport()
+        {
+            InsertBOM();
+            Write("UPDATE `BOM` SET `Value`='NC', `Modified`=1, `Comment`='T_J5; not fitted', `OldFieldValue`='Val:10k|SDesc:Resistor 10k' WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='R2';");
+            PCBADetails l_window = OpenBOM();
+            string l_strFile = Path.Combine(m_strFolder, "T_J5_ModRef.csv");
+            m_Dialogs.Answer(l_strFile);
+            Click(l_window, "Export Modified Ref.");
+            Assert.Equal(2, File.ReadAllLines(l_strFile).Length);
+            Write("DELETE FROM `BOM` WHERE `PCB`='" + m_strPCB + "';");
+            InsertBOM();
+            m_Dialogs.Answer(l_strFile, "OK");
+            Click(l_window, "Import modified Ref.");
+            Assert.Contains(m_Dialogs.Messages, x_str => x_str.StartsWith("Import succeeded : read 1 references"));
+            Assert.Equal(new[] { "R1 10k False", "R2 NC True", "R3 10k False" }, BOM("Value", "Modified").Skip(1));
+            Assert.Equal("T_J5; not fitted", BOM("Comment")[2].Substring(3));
+        }
+
+        /// <summary>
+        /// "Import external BOM" reads the references, PN and NC of a sheet
+        /// </summary>
+        [Fact]
+        public void ImportExternalBOM()
+        {
+            string l_strFile = WriteXlsx("T_J5_ext.xlsx", new[] { new object[] { "Ref. Des.", "PN", "NC" }, new object[] { "R1", "T_J5_R10K", "" },
+                new object[] { "C1", "T_J5_C100N", "NC" }, new object[] { "C2", "T_J5_UNKNOWN", "" } });
+            PCBADetails l_window = OpenBOM();
+            m_Dialogs.Answer(l_strFile);
+            Click(l_window, "Import external BOM");
+            Assert.Equal(new[] { "C1 NC", "R1 10k" }, BOM("Value"));
+            Assert.Contains("The PN 'T_J5_UNKNOWN   ' defined in the BOM Import Excel file for part reference 'C2'", File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt")));
+            Assert.Equal(2, l_window.CurrentDataBOM.Rows.Count);
+        }
+
+        /// <summary>
+        /// "Export placement" writes the SM902 files from the Allegro placement file, the PN of
+        /// each reference in it, the bottom ones mirrored
+        /// </summary>
+        [Fact]
+        public void ExportPlacement()
+        {
+            InsertBOM();
+            string l_strPlace = Path.Combine(m_strFolder, "T_J5_place.txt");
+            File.WriteAllLines(l_strPlace, new[] { "VERSION = 2.0", "UUNITS = MILLIMETERS", "", "", "",
+                "R1   !  10.0 !  5.0 !  90 ! t ! R0603 ! x", "C1   !  20.0 !  5.0 !   0 ! m ! C0603 ! x", "TP1  !  30.0 !  5.0 !   0 ! t ! TP ! x" });
+            string l_strOut = Path.Combine(Path.GetTempPath(), "TJFIVE901_01");
+            try
+            {
+                PCBADetails l_window = OpenBOM();
+                m_Dialogs.Answer(l_strPlace);
+                Click(l_window, "Export placement");
+                string l_strBase = Path.Combine(l_strOut, m_strPCB, m_strPCB + "_SM902Place");
+                Assert.Equal(new[] { "C1   !  20.0 !  5.0 !   0 ! t ! C0603 ! T_J5_C100N", "R1   !  10.0 !  5.0 !  90 ! t ! R0603 ! T_J5_R10K" }, File.ReadAllLines(l_strBase + ".txt"));
+                Assert.Equal(new[] { "C1   ! -20.0 !  5.0 ! 180 ! t ! C0603 ! T_J5_C100N" }, File.ReadAllLines(l_strBase + "_Bottom.txt"));
+                Assert.Contains("TP1 (TP) not found in filtered BOM", File.ReadAllText(l_strBase + "_Log.txt"));
+            }
+            finally
+            {
+                if (Directory.Exists(l_strOut))
+                    Directory.Delete(l_strOut, true);
+            }
         }
     }
 
     /// <summary>
-    /// Answers the modal dialogs of a job in turn, as its user would: each answer is the text of
+    /// Answers the modal dialogs of the jobs in turn, as their user would: each answer is the text of
     /// the buttons to click ("Yes", "Next PCBA rev.|OK"), "=text" typed in an input dialog, or a
     /// file name for a file dialog; a dialog without answer is closed. The texts of the messages
     /// are kept.
@@ -142,9 +522,9 @@ namespace ZenreRo.Tests
 
         public List<string> Messages { get; } = new List<string>();
 
-        public JobDialogs(params string[] x_strAnswers)
+        public JobDialogs()
         {
-            m_Answers = new Queue<string>(x_strAnswers);
+            m_Answers = new Queue<string>();
             m_Timer.Tick += delegate
             {
                 foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => x_form.Modal && x_form.Visible && m_Answered.Add(x_form)).ToList())
@@ -175,6 +555,15 @@ namespace ZenreRo.Tests
                 foreach (string l_strButton in x_strAnswer.Split('|'))
                     Find(x_form).OfType<Button>().First(x_btn => x_btn.Text.Replace("&", "") == l_strButton).PerformClick();
             }
+        }
+
+        /// <summary>
+        /// Answers of the next dialogs, in the order they open
+        /// </summary>
+        public void Answer(params string[] x_strAnswers)
+        {
+            foreach (string l_strAnswer in x_strAnswers)
+                m_Answers.Enqueue(l_strAnswer);
         }
 
         private static IEnumerable<Control> Find(Control x_parent)

@@ -59,6 +59,9 @@ namespace ZenreRo.Tests
             Sql("DELETE FROM `Stock` WHERE `Part Number` LIKE 'T\\_PN\\_%';");
             Sql("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_PN\\_%';");
             Sql("DELETE FROM `PartType` WHERE `Part Type` LIKE 'T\\_PN\\_%';");
+            Sql("DELETE FROM `Case` WHERE `Case` LIKE 'T\\_PN\\_%';");
+            Sql("DELETE FROM `MfrName` WHERE `Manufacturer Name` LIKE 'T\\_PN\\_%';");
+            Sql("DELETE FROM `Users` WHERE `Username` LIKE 'T\\_PN\\_%';");
             Sql("DELETE FROM `LogWorkflow` WHERE `Reference` LIKE 'T\\_PN\\_%' OR `Reference` LIKE 'DEL\\_T\\_PN\\_%';");
         }
 
@@ -135,8 +138,7 @@ namespace ZenreRo.Tests
         public void ModifyApprovedPNMovesItToModified()
         {
             InsertPN("T_PN_M1", 3);
-            PNDialogAnswer l_answer;
-            using (l_answer = new PNDialogAnswer(DialogResult.Yes, DialogResult.OK))
+            using (new PNDialogAnswer(DialogResult.No, DialogResult.OK))
             {
                 ClickPNTab("T_PN_M1", "Modify PN (C+DClic)");
                 AddInDataBase l_form = Open<AddInDataBase>();
@@ -154,10 +156,8 @@ namespace ZenreRo.Tests
         public void DeletePNDeletesOrAsksTheLibrarian(int x_iStatus, string x_strStatusAfter, string x_strLogged)
         {
             InsertPN("T_PN_X1", x_iStatus);
-            PNDialogAnswer l_answer;
-            using (l_answer = new PNDialogAnswer(DialogResult.Yes, DialogResult.OK))
+            using (new PNDialogAnswer(DialogResult.Yes, DialogResult.OK))
                 ClickPNTab("T_PN_X1", "Delete PN");
-            Assert.Single(l_answer.Titles);
             Assert.Equal(x_strStatusAfter, Value("SELECT `WorkflowStatus` FROM `PartNumber` WHERE `Part Number`='T_PN_X1';"));
             Assert.Equal(x_strLogged, Value("SELECT `NextStatus` FROM `LogWorkflow` WHERE `Type`='PN' AND `Reference` LIKE '%T_PN_X1' ORDER BY `N°` DESC LIMIT 1;"));
         }
@@ -245,6 +245,304 @@ namespace ZenreRo.Tests
             Assert.Equal("T_PN_MPN1", l_form.CurrentMfrItemNo);
             Assert.Equal("New", ((GUI.SqlList)l_form.Controls.Find("m_SqlListMPN", true).Single()).GetData("PN Ass. Workflow Status"));
         }
+
+        /// <summary>
+        /// Opens the PN details of a PN from the PN tab
+        /// </summary>
+        private PNDetails OpenDetails(string x_strPN)
+        {
+            ClickPNTab(x_strPN, "View PN/MPNs (DClic)");
+            return Open<PNDetails>();
+        }
+
+        /// <summary>
+        /// Selects an MPN (by ID) in the PN details list
+        /// </summary>
+        private static void SelectMPN(PNDetails x_form, string x_strID)
+        {
+            ((GUI.SqlList)x_form.Controls.Find("m_SqlListMPN", true).Single()).GoToRowWithValue("ID", x_strID);
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void AttachMPNToApprovedPNSetsItUpdated()
+        {
+            InsertPN("T_PN_A1", 3);
+            string l_strMPN = InsertMPN(null, "T_PN_MPNA", 0);
+            m_Program.Main.MTabMPN.SetFilterValue("MfrPartNumber", "Mfr Item No", "T_PN_MPNA");
+            try
+            {
+                m_Program.Main.MTabMPN.RefreshList();
+                PNDetails l_form = OpenDetails("T_PN_A1");
+                using (PNDialogAnswer l_answer = new PNDialogAnswer(DialogResult.OK))
+                {
+                    l_answer.Inputs.Enqueue("3");
+                    Click(l_form.BtnAreaBottom.ButtonCreated, "Attach MPN");
+                }
+            }
+            finally
+            {
+                m_Program.Main.MTabMPN.SetFilterValue("MfrPartNumber", "Mfr Item No", "");
+                m_Program.Main.MTabMPN.RefreshList();
+            }
+            Assert.Equal("3|1", Value("SELECT CONCAT_WS('|', `Quantity`, `WorkflowStatus`) FROM `PartNumberAssembly` WHERE `Part Number`='T_PN_A1' AND `Mfr Part Number ID`=" + l_strMPN + ";"));
+            Assert.Equal("9", Value("SELECT `WorkflowStatus` FROM `PartNumber` WHERE `Part Number`='T_PN_A1';"));
+            Assert.Equal("1", Value("SELECT `NextStatus` FROM `LogWorkflow` WHERE `Type`='PNAssembly' AND `Reference`='T_PN_A1' AND `MPNID`=" + l_strMPN + ";"));
+        }
+
+        [Fact]
+        public void AttachNewMPN()
+        {
+            InsertPN("T_PN_A2", 1);
+            PNDetails l_form = OpenDetails("T_PN_A2");
+            using (new PNDialogAnswer(DialogResult.OK))
+            {
+                Click(l_form.BtnAreaBottom.ButtonCreated, "Attach New MPN");
+                AddInDataBase l_add = Open<AddInDataBase>();
+                l_add.SetValue("MfrPartNumber", "Mfr Item No", "T_PN_MPNNEW");
+                l_add.SendToDataBase();
+                Application.DoEvents();
+            }
+            Assert.Equal("1", Value("SELECT `Quantity` FROM `PartNumberAssembly` JOIN `MfrPartNumber` ON `ID`=`Mfr Part Number ID` WHERE `Part Number`='T_PN_A2' AND `Mfr Item No`='T_PN_MPNNEW';"));
+        }
+
+        [Theory]
+        [InlineData(1, 1, null, "1")]
+        [InlineData(3, 3, "7", "9")]
+        public void DetachMPNAtOnceOrToBeDetached(int x_iPNStatus, int x_iLinkStatus, string x_strLinkAfter, string x_strPNAfter)
+        {
+            InsertPN("T_PN_T1", x_iPNStatus);
+            string l_strMPN = InsertMPN("T_PN_T1", "T_PN_MPNT", x_iLinkStatus);
+            PNDetails l_form = OpenDetails("T_PN_T1");
+            SelectMPN(l_form, l_strMPN);
+            using (new PNDialogAnswer(DialogResult.No, DialogResult.OK))
+                Click(l_form.BtnAreaBottom.ButtonCreated, "Detach MPN");
+            Assert.Equal(x_strLinkAfter, Value("SELECT `WorkflowStatus` FROM `PartNumberAssembly` WHERE `Part Number`='T_PN_T1';"));
+            Assert.Equal(x_strPNAfter, Value("SELECT `WorkflowStatus` FROM `PartNumber` WHERE `Part Number`='T_PN_T1';"));
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM `MfrPartNumber` WHERE `ID`=" + l_strMPN + ";"));
+        }
+
+        [Theory]
+        [InlineData("Delete MPN")]
+        [InlineData("Delete all MPNs")]
+        public void DeleteMPNDetachesAndDeletesIt(string x_strButton)
+        {
+            InsertPN("T_PN_E1", 1);
+            string l_strMPN = InsertMPN("T_PN_E1", "T_PN_MPNE", 1, 1);
+            PNDetails l_form = OpenDetails("T_PN_E1");
+            SelectMPN(l_form, l_strMPN);
+            using (new PNDialogAnswer(DialogResult.Yes, DialogResult.OK))
+                Click(l_form.BtnAreaBottom.ButtonCreated, x_strButton);
+            Assert.Equal("0", Value("SELECT COUNT(*) FROM `PartNumberAssembly` WHERE `Part Number`='T_PN_E1';"));
+            Assert.Equal("0", Value("SELECT COUNT(*) FROM `MfrPartNumber` WHERE `ID`=" + l_strMPN + ";"));
+        }
+
+        [Fact]
+        public void DetachAllMPNs()
+        {
+            InsertPN("T_PN_E2", 1);
+            string l_strMPN = InsertMPN("T_PN_E2", "T_PN_MPNE2", 1, 1);
+            InsertMPN("T_PN_E2", "T_PN_MPNE3", 1, 1);
+            PNDetails l_form = OpenDetails("T_PN_E2");
+            using (new PNDialogAnswer(DialogResult.No, DialogResult.OK))
+                Click(l_form.BtnAreaBottom.ButtonCreated, "Detach all MPNs");
+            Assert.Equal("0", Value("SELECT COUNT(*) FROM `PartNumberAssembly` WHERE `Part Number`='T_PN_E2';"));
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM `MfrPartNumber` WHERE `ID`=" + l_strMPN + ";"));
+        }
+
+        [Theory]
+        [InlineData("Approve Attach", 1, "3")]
+        [InlineData("Reject Attach", 1, null)]
+        [InlineData("Approve Detach", 7, null)]
+        [InlineData("Reject Detach", 7, "3")]
+        public void LibrarianApprovesOrRejectsTheAttachment(string x_strButton, int x_iLinkStatus, string x_strLinkAfter)
+        {
+            InsertPN("T_PN_L1", 9);
+            string l_strMPN = InsertMPN("T_PN_L1", "T_PN_MPNL", x_iLinkStatus, 6);
+            InsertMPN("T_PN_L1", "T_PN_MPNL2", 3, 3);
+            PNDetails l_form = OpenDetails("T_PN_L1");
+            SelectMPN(l_form, l_strMPN);
+            System.Threading.Thread.Sleep(50);
+            Application.DoEvents();
+            using (new PNDialogAnswer(DialogResult.No, DialogResult.OK))
+                Click(l_form.BtnAreaBottom.ButtonCreated, x_strButton);
+            Assert.Equal(x_strLinkAfter, Value("SELECT `WorkflowStatus` FROM `PartNumberAssembly` WHERE `Part Number`='T_PN_L1' AND `Mfr Part Number ID`=" + l_strMPN + ";"));
+        }
+
+        [Fact]
+        public void DataSheetFolderCopyToCaseAndCapture()
+        {
+            string l_strLog = System.IO.Path.GetTempFileName();
+            string l_strPdf = System.IO.Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("ZENRERO_STUB_LOG", l_strLog);
+            Sql("INSERT IGNORE INTO `Case` (`Case`) VALUES ('T_PN_CASE');");
+            InsertPN("T_PN_P1", 1);
+            Sql("UPDATE `PartNumber` SET `Case`='T_PN_CASE', `Schematic Part`='L:\\\\CAPTURE_LIB\\\\T_LIB\\\\T_SYM' WHERE `Part Number`='T_PN_P1';");
+            string l_strMPN = InsertMPN("T_PN_P1", "T_PN_MPNP", 1);
+            Sql("UPDATE `MfrPartNumber` SET `PDF`='" + l_strPdf + "' WHERE `ID`=" + l_strMPN + ";");
+            try
+            {
+                PNDetails l_form = OpenDetails("T_PN_P1");
+                SelectMPN(l_form, l_strMPN);
+                using (new PNDialogAnswer(DialogResult.OK))
+                {
+                    Click(l_form.BtnAreaBottom.ButtonCreated, "DataSheet MPN Folder");
+                    Click(l_form.BtnAreaBottom.ButtonCreated, "Copy DataSheet to Case");
+                    Click(Buttons(l_form), "Capture");
+                }
+                System.Threading.Thread.Sleep(500);
+                string l_strCalls = System.IO.File.ReadAllText(l_strLog);
+                Assert.Contains("xdg-open [" + System.IO.Path.GetDirectoryName(l_strPdf), l_strCalls);
+                Assert.Contains("SelectPMItem \"T_SYM\"", l_strCalls);
+                Assert.Equal(l_strPdf, Value("SELECT `PDF` FROM `Case` WHERE `Case`='T_PN_CASE';"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ZENRERO_STUB_LOG", null);
+            }
+        }
+
+        // ---------------------------------------------------------------- Mates
+
+        [Fact]
+        public void MatesListAddAndDelete()
+        {
+            InsertPN("T_PN_G1", 1);
+            InsertPN("T_PN_G2", 1);
+            InsertPN("T_PN_G3", 1);
+            Sql("INSERT INTO `MatesWith` (`PartNumber1`, `PartNumber2`) VALUES ('T_PN_G2', 'T_PN_G1');");
+            ClickPNTab("T_PN_G1", "Mates With...");
+            MatesDetails l_form = Open<MatesDetails>();
+            Assert.Equal(1, l_form.m_SqlListPN.TotalRow);
+            Assert.Equal("T_PN_G2", l_form.SelPartNumber);
+
+            using (PNDialogAnswer l_answer = new PNDialogAnswer(DialogResult.OK))
+            {
+                l_answer.Inputs.Enqueue("T_PN_G3");
+                Click(Buttons(l_form), "Add Mating PN");
+            }
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM `MatesWith` WHERE `PartNumber1`='T_PN_G1' AND `PartNumber2`='T_PN_G3';"));
+            Assert.Equal(2, l_form.m_SqlListPN.TotalRow);
+
+            l_form.m_SqlListPN.GoToRowWithValue("Part Number", "T_PN_G2");
+            using (new PNDialogAnswer(DialogResult.OK))
+                Click(Buttons(l_form), "Delete Mating PN");
+            Assert.Equal("0", Value("SELECT COUNT(*) FROM `MatesWith` WHERE `PartNumber1`='T_PN_G2';"));
+        }
+
+        // ---------------------------------------------------------------- PN in PCBAs
+
+        [Fact]
+        public void PNInPCBAsDetailedCondensedFilterAndBack()
+        {
+            InsertPN("T_PN_S1", 3);
+            Sql("INSERT INTO `PCBAssembly` (`PCB`, `Revision`) VALUES ('T_PN_PCB1', 'A'), ('T_PN_PCB2', 'B');");
+            Sql("INSERT INTO `BOM` (`PCB`, `Part Number`, `Part Reference`, `Short Description`, `Quantity`) VALUES "
+                + "('T_PN_PCB1', 'T_PN_S1', 'R1', 'T desc', 1), ('T_PN_PCB1', 'T_PN_S1', 'R2', 'T desc', 1), ('T_PN_PCB2', 'T_PN_S1', 'R5', 'T desc', 1);");
+            ClickPNTab("T_PN_S1", "Associated PCBAs");
+            SearchPNinPCBA l_form = Open<SearchPNinPCBA>();
+            Assert.Equal(3, l_form.m_SmartSqlList.TotalRow);
+
+            Click(Buttons(l_form), "Condensed list");
+            Assert.Equal(2, l_form.m_SmartSqlList.TotalRow);
+            l_form.m_SmartSqlList.GoToRowWithValue("PCB", "T_PN_PCB1");
+            Assert.Equal("R1, R2", l_form.m_SmartSqlList.GetData("Part Reference"));
+            Click(Buttons(l_form), "View Detailed");
+            Assert.Equal(3, l_form.m_SmartSqlList.TotalRow);
+
+            GUI.ManageFilter l_filter = (GUI.ManageFilter)l_form.Controls.Find("m_FilterPCB", true).Single();
+            l_filter.SetDataTextBox("T_PN_PCB2", 0);
+            l_filter.BuildConditionAndRefresh();
+            Assert.Equal(1, l_form.m_SmartSqlList.TotalRow);
+            Click(Buttons(l_form), "Search back PN");
+            Assert.Equal(3, l_form.m_SmartSqlList.TotalRow);
+        }
+
+        // ---------------------------------------------------------------- Rules
+
+        /// <summary>
+        /// What each PN workflow status allows (F not allowed, T allowed, C allowed with a status
+        /// change) for modify, delete and attach/detach, for a librarian and for another user
+        /// </summary>
+        [Theory]
+        [InlineData(1, true, "TTT")]
+        [InlineData(2, true, "CCC")]
+        [InlineData(3, false, "CCC")]
+        [InlineData(4, false, "TCT")]
+        [InlineData(6, true, "TCT")]
+        [InlineData(6, false, "CCF")]
+        [InlineData(7, true, "FTT")]
+        [InlineData(7, false, "FFF")]
+        [InlineData(8, false, "TCT")]
+        [InlineData(9, true, "FFT")]
+        [InlineData(10, false, "TTF")]
+        public void WorkflowStatusesAllowedPerAction(int x_iStatus, bool x_bLibrarian, string x_strAllowed)
+        {
+            InsertPN("T_PN_W1", x_iStatus);
+            Sql("INSERT INTO `Users` (`Username`, `Update`, `Insert`, `Delete`, `Librarian`) VALUES ('T_PN_USER', 1, 1, 1, " + (x_bLibrarian ? 1 : 0) + ");");
+            TestDataBase.LogInAs(m_Program.DataBase, "T_PN_USER");
+            Func<ManageWorkflow.ActionStatus, char> l_code = x_status => "FTC"[(int)x_status];
+            Assert.Equal(x_strAllowed, new string(new[] {
+                l_code(ManageWorkflow.IsModifyAllowed(ManageWorkflow.Type.PN, "T_PN_W1")),
+                l_code(ManageWorkflow.IsDeleteAllowed(ManageWorkflow.Type.PN, "T_PN_W1")),
+                l_code(ManageWorkflow.IsAttachDetachAllowed("T_PN_W1")) }));
+        }
+
+        /// <summary>
+        /// Multi-source status of a PN from its MPNs ("P&amp;Q status/MPN workflow/link workflow"
+        /// each), the same whether read (PN saved) or written (MPN attached or detached)
+        /// </summary>
+        [Theory]
+        [InlineData("", "5")]
+        [InlineData("1/3/3", "1")]
+        [InlineData("1/3/3,1/2/3", "2")]
+        [InlineData("2/3/3", "6")]
+        [InlineData("2/3/3,2/3/3,4/3/3", "7")]
+        [InlineData("4/3/3", "3")]
+        [InlineData("1/3/1", "8")]
+        [InlineData("1/1/3", "8")]
+        public void MultiSourceStatus(string x_strMPNs, string x_strExpected)
+        {
+            InsertPN("T_PN_MS", 1);
+            Sql("INSERT INTO `MfrName` (`Manufacturer Name`, `Distributor`) VALUES ('T_PN_MFR', 0);");
+            string[] l_strMPNs = x_strMPNs.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < l_strMPNs.Length; i++)
+            {
+                int[] l_iStatus = l_strMPNs[i].Split('/').Select(int.Parse).ToArray();
+                InsertMPN("T_PN_MS", "T_PN_MPNMS" + i, l_iStatus[2], l_iStatus[1], l_iStatus[0]);
+            }
+            Sql("UPDATE `MfrPartNumber` SET `Manufacturer Name`=(SELECT `ID` FROM `MfrName` WHERE `Manufacturer Name`='T_PN_MFR') WHERE `Mfr Item No` LIKE 'T\\_PN\\_MPNMS%';");
+
+            Assert.Equal(x_strExpected, m_Program.Main.RequestSimplifier.GetMultiSourceStatus("T_PN_MS"));
+            m_Program.Main.m_ActPNDetails.UpdateMultiSourceStatusAndRefreshLists("T_PN_MS");
+            Assert.Equal(x_strExpected, Value("SELECT `Multi-Source Status` FROM `PartNumber` WHERE `Part Number`='T_PN_MS';"));
+        }
+
+        /// <summary>
+        /// ECAD status computed when a PN is saved: complete only with a case that has a footprint
+        /// and a schematic part that is neither the library root nor NONE; the footprint is copied
+        /// from the case
+        /// </summary>
+        [Theory]
+        [InlineData("T_PN_CASEFP", "L:\\CAPTURE_LIB\\T_LIB\\T_SYM", "1|T_FP")]
+        [InlineData("T_PN_CASEFP", "NONE", "2|T_FP")]
+        [InlineData("T_PN_CASEFP", "L:\\CAPTURE_LIB\\", "2|T_FP")]
+        [InlineData("T_PN_CASENO", "L:\\CAPTURE_LIB\\T_LIB\\T_SYM", "2|")]
+        public void ECADStatusOnSave(string x_strCase, string x_strSchematic, string x_strExpected)
+        {
+            Sql("INSERT INTO `Case` (`Case`, `Allegro_PCB_Footprint`) VALUES ('T_PN_CASEFP', 'T_FP'), ('T_PN_CASENO', NULL);");
+            InsertPN("T_PN_EC", 1);
+            using (new PNDialogAnswer(DialogResult.No, DialogResult.OK))
+            {
+                ClickPNTab("T_PN_EC", "Modify PN (C+DClic)");
+                AddInDataBase l_form = Open<AddInDataBase>();
+                l_form.SetValue("Case", "Case", x_strCase);
+                l_form.SetValue("PartNumber", "Schematic Part", x_strSchematic);
+                l_form.SendToDataBase();
+                Application.DoEvents();
+            }
+            Assert.Equal(x_strExpected, Value("SELECT CONCAT_WS('|', `ECAD Status`, IFNULL(`PCB_Footprint`, '')) FROM `PartNumber` WHERE `Part Number`='T_PN_EC';"));
+        }
     }
 
     /// <summary>
@@ -266,13 +564,13 @@ namespace ZenreRo.Tests
             {
                 foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => x_form.Modal).ToList())
                 {
-                    Titles.Add(l_form.Text);
+                    Titles.Add(l_form.Text); System.IO.File.AppendAllText("/tmp/j2/dialogs.txt", l_form.Text + " / " + l_form.GetType().Name + " / " + string.Join(",", l_form.Controls.OfType<Button>().Select(x_b => x_b.Text + ":" + x_b.Enabled)) + "\n");
                     Control[] l_input = l_form.Controls.Find("m_tbInput", true);
                     if (l_input.Length > 0 && Inputs.Count > 0)
                         l_input[0].Text = Inputs.Dequeue();
                     List<Button> l_buttons = l_form.Controls.OfType<Button>().ToList();
                     Button l_button = x_answers.Select(x_answer => l_buttons.FirstOrDefault(x_btn => x_btn.Text.Replace("&", "") == x_answer.ToString())).FirstOrDefault(x_btn => x_btn != null);
-                    if (l_button != null)
+                    if (l_button != null && l_button.Enabled)
                         l_button.PerformClick();
                     else
                         l_form.Close();

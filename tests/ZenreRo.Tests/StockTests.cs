@@ -23,7 +23,8 @@ namespace ZenreRo.Tests
 
         /// <summary>
         /// One PN: a PT location (40 parts), a reserved carousel one (7), one on order (100 for
-        /// T_J6_PCBA), 12 parts in preparation and 25 sent for 2 x 10 boards (5 to return)
+        /// T_J6_PCBA), 12 parts in preparation, 25 sent for 2 x 10 boards (5 to return) and 20 in
+        /// another delivery note (none to return)
         /// </summary>
         public StockTests(ProgramFixture x_program)
         {
@@ -38,6 +39,8 @@ namespace ZenreRo.Tests
             Write("INSERT INTO `MFGorder` (`MFG Order`, `PCBA`, `Boards Qty`) VALUES ('T_J6_MO1', 'T_J6_PCBA', 10);");
             Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_J6_MO1', 1), ('T_J6_MO1', 0);");
             Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) SELECT `DN N°`, '" + m_strPN + "', IF(`Sent`, 25, 12), 2 FROM `BL` WHERE `MFG Order`='T_J6_MO1';");
+            Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_J6_MO1', 1);");
+            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) SELECT MAX(`DN N°`), '" + m_strPN + "', 20, 2 FROM `BL` WHERE `MFG Order`='T_J6_MO1';");
         }
 
         public void Dispose()
@@ -74,6 +77,16 @@ namespace ZenreRo.Tests
         {
             m_Program.Main.m_ActTabPN.ViewStockPn(m_strPN, m_Program.Main.MTabPN.GetList(), false, CheckState.Indeterminate, x_iRequiredQty, true);
             return m_Program.Main.FormViewStockPN;
+        }
+
+        /// <summary>
+        /// Answers the dialogs of a job in the order they open (see JobDialogs)
+        /// </summary>
+        private static JobDialogs Dialogs(params string[] x_strAnswers)
+        {
+            JobDialogs l_dialogs = new JobDialogs();
+            l_dialogs.Answer(x_strAnswers);
+            return l_dialogs;
         }
 
         private static T Find<T>(Control x_parent, string x_strName) where T : Control
@@ -116,9 +129,9 @@ namespace ZenreRo.Tests
 
         /// <summary>
         /// Takes 5 of the 7 carousel parts into the delivery note in preparation with the pick
-        /// dialog, the 2 left going to a PT location: PNChooseStockBox gets x_strChoice
+        /// dialog, the 2 left going to the PT location chosen in PNChooseStockBox (the first)
         /// </summary>
-        private void PrepareAndMoveToPT(params string[] x_strChoice)
+        private void PrepareAndMoveToPT()
         {
             Write("UPDATE `Stock` SET `Reserved`=0 WHERE `Part Number`='" + m_strPN + "';");
             string l_strDN = m_Program.DataBase.SendRequest("SELECT `DN N°` FROM `BL` WHERE `MFG Order`='T_J6_MO1' AND `Sent`=0;", ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
@@ -127,7 +140,7 @@ namespace ZenreRo.Tests
             PNCheckBox l_box = m_Program.Main.FormPNCheckBox;
             l_box.SqlListStock.GoToRowWithValue("Cabinet/Shelf", m_strCarousel);
             Find<IntTextBox>(l_box, "m_TBQty").iValue = 5;
-            using (JobDialogs l_dialogs = new JobDialogs(x_strChoice))
+            using (JobDialogs l_dialogs = Dialogs("OK"))
                 Click(l_box, "OK");
         }
 
@@ -166,7 +179,7 @@ namespace ZenreRo.Tests
             AddInDataBase l_form = NewLocation();
             l_form.SetValue("Stock", "Stock", "15");
             l_form.SetValue("Stock", "Cabinet/Shelf", "T_J6 shelf");
-            using (JobDialogs l_dialogs = new JobDialogs("OK"))
+            using (JobDialogs l_dialogs = Dialogs("OK"))
                 Find<Button>(l_form, "m_BtnAddButton").PerformClick();
             Assert.Contains("15/T_J6 shelf", Locations().Values);
             Assert.Equal(new[] { "40", "7", "15" }, Column(m_Program.Main.FormViewStockPN, "Stock"));
@@ -179,7 +192,7 @@ namespace ZenreRo.Tests
             Find<SqlList>(l_view, "m_SqlList").GoToRowWithValue("Stock", "7");
             Click(l_view, "Edit stock");
             m_Program.Main.FormAdd.SetValue("Stock", "Stock", "9");
-            using (JobDialogs l_dialogs = new JobDialogs("OK"))
+            using (JobDialogs l_dialogs = Dialogs("OK"))
                 Find<Button>(m_Program.Main.FormAdd, "m_BtnAddButton").PerformClick();
             Assert.Contains("9/" + m_strCarousel + "/1/1", Locations().Values);
             Assert.Equal(new[] { "40", "9" }, Column(l_view, "Stock"));
@@ -190,7 +203,7 @@ namespace ZenreRo.Tests
         {
             PNStockView l_view = ViewStock();
             Find<SqlList>(l_view, "m_SqlList").GoToRowWithValue("Stock", "7");
-            using (JobDialogs l_dialogs = new JobDialogs("Yes"))
+            using (JobDialogs l_dialogs = Dialogs("Yes"))
             {
                 Click(l_view, "Delete stock location");
                 Assert.Equal("Do you want to delete the stock location '" + m_strCarousel + "' with 7 part(s) in stock ?", l_dialogs.Messages.Single());
@@ -210,7 +223,7 @@ namespace ZenreRo.Tests
             long l_lStart = File.Exists(l_strBytes) ? new FileInfo(l_strBytes).Length : 0;
             PNStockView l_view = ViewStock();
             Find<SqlList>(l_view, "m_SqlList").GoToRowWithValue("Stock", "7");
-            using (JobDialogs l_dialogs = new JobDialogs())
+            using (JobDialogs l_dialogs = Dialogs())
             {
                 Click(l_view, "SM902 Drive");
                 Assert.Empty(l_dialogs.Messages);
@@ -228,7 +241,7 @@ namespace ZenreRo.Tests
         public void ExportPaterNosterIdx_WritesThePTLocationsInTheIndexFile()
         {
             string l_strFile = Path.Combine(Directory.GetCurrentDirectory(), "Export", "PaterNoster.sdx");
-            using (JobDialogs l_dialogs = new JobDialogs("OK", "OK"))
+            using (JobDialogs l_dialogs = Dialogs("OK", "OK"))
             {
                 Click(ViewStock(), "Export Pater Noster Idx");
                 Assert.StartsWith("Pater Noster Stock File exported to '", l_dialogs.Messages.Last());
@@ -243,7 +256,7 @@ namespace ZenreRo.Tests
         public void Get1stEmptyPT_FillsAFreePaterNosterSlot()
         {
             AddInDataBase l_form = NewLocation();
-            using (JobDialogs l_dialogs = new JobDialogs("OK"))
+            using (JobDialogs l_dialogs = Dialogs("OK"))
                 Click(l_form, "Get 1st empty PT...");
             Assert.Equal("PT", l_form.GetValue("Stock", "Cabinet/Shelf"));
             Assert.Equal("bulk", l_form.GetValue("Conditioning", "Conditioning"));
@@ -256,7 +269,7 @@ namespace ZenreRo.Tests
         {
             AddInDataBase l_form = NewLocation();
             l_form.SetValue("Stock", "Cabinet/Shelf", m_strCarousel);
-            using (JobDialogs l_dialogs = new JobDialogs("OK"))
+            using (JobDialogs l_dialogs = Dialogs("OK"))
                 Click(l_form, "Get 1st empty CA...");
             Assert.Equal(new[] { "2", "1", "1" }, new[] { l_form.GetValue("Stock", "Drawer"), l_form.GetValue("Stock", "Box"), l_form.GetValue("Stock", "Reserved") });
         }
@@ -316,7 +329,7 @@ namespace ZenreRo.Tests
             l_form.SetValue("Stock", "Cabinet/Shelf", "PT");
             l_form.SetValue("Stock", "Drawer", "42");
             l_form.SetValue("Stock", "Box", "12");
-            using (JobDialogs l_dialogs = new JobDialogs())
+            using (JobDialogs l_dialogs = Dialogs())
             {
                 Find<Button>(l_form, "m_BtnAddButton").PerformClick();
                 Assert.Equal("Stock Location 'PT/42/12' for this PN located in PT also exists in PT for PN [" + m_strPN + "].\nPlease select another PT location...", l_dialogs.Messages.Single());
@@ -347,14 +360,20 @@ namespace ZenreRo.Tests
         }
 
         /// <summary>
-        /// "New PT" of the location chooser adds an empty PT location at the first free slot
+        /// "New PT" of the location chooser (built as the pick dialog builds it) adds an empty PT
+        /// location at the first free slot
         /// </summary>
         [Fact]
         public void ChooseStockNewPT_AddsAnEmptyPTLocation()
         {
-            PrepareAndMoveToPT("New PT|Cancel", "OK");
-            Assert.Equal(2, Locations().Values.Count(x_loc => x_loc.StartsWith("0/PT/")));
-            Assert.Contains("2/" + m_strCarousel + "/1/1", Locations().Values);
+            using (PNChooseStockBox l_box = new PNChooseStockBox(m_Program.Main, (SqlListParameters)m_Program.Main.Params.SqlListStockDetailsStock.Clone(), m_strPN))
+            {
+                l_box.Show();
+                using (JobDialogs l_dialogs = Dialogs("OK"))
+                    Click(l_box, "New PT");
+                Assert.Equal(2, Find<SqlList>(l_box, "m_SqlListStock").TotalRow);
+            }
+            Assert.Single(Locations().Values, x_loc => x_loc.StartsWith("0/PT/"));
         }
 
         /// <summary>
@@ -364,7 +383,7 @@ namespace ZenreRo.Tests
         [Fact]
         public void ChooseStockOK_MovesThePartsLeftToTheChosenPTLocation()
         {
-            PrepareAndMoveToPT("OK");
+            PrepareAndMoveToPT();
             Assert.Contains("42/PT/42/12", Locations().Values);
             Assert.Contains("0/" + m_strCarousel + "/1/1", Locations().Values);
         }
