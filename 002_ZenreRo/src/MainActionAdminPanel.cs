@@ -629,8 +629,9 @@ namespace ZenreRo
             if (Utils.CheckTable(x_strTable))
             {
                 string strField = Utils.GetField(x_strTable, m_Main.DVPELEC);
-                // An empty field name ends the method without asking anything.
-                if (strField != "")
+                // An empty field name, or none (the choice cancelled), ends the method without
+                // asking anything.
+                if (!string.IsNullOrEmpty(strField))
                 {
                     if (MessageBox.Show("Do you want to set the field '" + strField + "' in the table " + x_strTable + " as AUTO INCREMENT ?", "AI Field", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                         return;

@@ -102,6 +102,7 @@ namespace ZenreRo
                         x_strPN =>
                             {
                                 string strPn = NavigationButtons.GetData(x_sqlListNavParam);
+                                m_lbTitlePN.Text = strPn;
                                 // The list is rebuilt for the new PN before GetData, because
                                 // GetData reads the list's selected row.
                                 var temp = Utils.ChangeSqlListParameters(m_ParamsList, InitWildChar(strPn), true);

@@ -34,8 +34,12 @@ namespace ZenreRo.Tests
 
         public void Dispose()
         {
-            foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => x_form is TableViewer || x_form is AddInDataBase).ToList())
-                l_form.Close();
+            // A record form left with changes asks whether to save them: no
+            using (new DialogAnswers(Enumerable.Repeat(Answer(DialogResult.No), 10)))
+            {
+                foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => x_form is TableViewer || x_form is AddInDataBase).ToList())
+                    l_form.Close();
+            }
             m_Program.SignInAdmin();
             Main.m_tabControl.SelectedTab = m_PreviousTab;
             Application.DoEvents();
@@ -49,7 +53,7 @@ namespace ZenreRo.Tests
 
         /// <summary>
         /// Clicks the Admin tab button showing this text; the dialogs it opens get the answers in
-        /// turn (any further dialog is closed). Returns "title: text" of each dialog.
+        /// turn (any further dialog is closed). Returns "title: text" of each message.
         /// </summary>
         private List<string> Click(string x_strButton, params Action<Form>[] x_answers)
         {
@@ -224,7 +228,7 @@ namespace ZenreRo.Tests
         private void DeleteParts()
         {
             foreach (DataRow l_row in Select("SELECT `ID` FROM `MfrPartNumber` WHERE `Mfr Item No` LIKE 'T\\_ADM%';").Rows)
-                Force("DELETE FROM `Log` WHERE `Action` LIKE 'MPN % [" + l_row[0] + "]' OR `Action` LIKE 'MPN % [" + l_row[0] + "]%';",
+                Force("DELETE FROM `Log` WHERE `Action` LIKE 'MPN % [" + l_row[0] + "]%';",
                     "DELETE FROM `LogWorkflow` WHERE `MPNID`=" + l_row[0] + " OR (`Type`='MPN' AND `Reference`='" + l_row[0] + "');");
             Force("DELETE FROM `BOM` WHERE `PCB` LIKE 'T\\_ADM%';",
                 "DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'T\\_ADM%';",
@@ -384,6 +388,8 @@ namespace ZenreRo.Tests
             }
             finally
             {
+                // The bulk updates of every MPN are logged without a key (only this job makes them)
+                Force("DELETE FROM `Log` WHERE `Action`='MPN Modify [#?#]';");
                 DeleteParts();
             }
         }
@@ -1127,7 +1133,7 @@ namespace ZenreRo.Tests
         }
 
         /// <summary>
-        /// AD29: the chosen field becomes AUTO_INCREMENT
+        /// AD29: the chosen field becomes AUTO_INCREMENT; a cancelled choice asks nothing more
         /// </summary>
         [Fact]
         public void SetAutoIncrementOnField()
@@ -1136,6 +1142,7 @@ namespace ZenreRo.Tests
             try
             {
                 Main.m_TBTableGBTable.Text = "T_ADM_AI";
+                Assert.Equal(new[] { "Fields: All field found in the table T_ADM_AI" }, Click("Set Auto Increment"));
                 Click("Set Auto Increment", Choose("ID"), Answer(DialogResult.Yes));
                 Assert.Equal("auto_increment", Select("SHOW COLUMNS FROM `T_ADM_AI`;").Rows[0]["Extra"]);
             }

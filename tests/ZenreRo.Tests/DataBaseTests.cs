@@ -97,7 +97,7 @@ namespace ZenreRo.Tests
         [InlineData("al*", "A")]                   // wildcard
         [InlineData("*a&(!(be*))", "A")]           // AND, group, NOT group
         [InlineData("<b", "A")]                    // comparison
-        [InlineData("Description=>b", "C")]        // restriction form: => is >=
+        [InlineData("Description=>b", "C")]        // restriction form: => is >
         public void ConditionLanguage(string x_strValue, string x_strExpected)
         {
             string[] l_strDescriptions = { "alpha", "NULL", "beta" };

@@ -133,7 +133,7 @@ namespace ZenreRo.Tests
         /// </summary>
         private string[] BOM(params string[] x_strFields)
         {
-            return Read("SELECT `Part Reference`, " + string.Join(", ", x_strFields.Select(x_str => "`" + x_str + "`")) + " FROM `BOM` WHERE `PCB`='" + m_strPCB + "' ORDER BY `Part Reference`;")
+            return Read("SELECT " + string.Join(", ", new[] { "Part Reference" }.Concat(x_strFields).Select(x_str => "`" + x_str + "`")) + " FROM `BOM` WHERE `PCB`='" + m_strPCB + "' ORDER BY `Part Reference`;")
                 .Rows.Cast<DataRow>().Select(x_row => string.Join(" ", x_row.ItemArray)).ToArray();
         }
 
@@ -161,7 +161,7 @@ namespace ZenreRo.Tests
         /// </summary>
         private static string[] Column(PCBADetails x_window, string x_strColumn)
         {
-            return x_window.CurrentDataBOM.Rows.Cast<DataRow>().Select(x_row => x_row[x_strColumn].ToString()).ToArray();
+            return ((DataTable)Grid(x_window).DataSource).Rows.Cast<DataRow>().Select(x_row => x_row[x_strColumn].ToString()).ToArray();
         }
 
         /// <summary>

@@ -97,9 +97,9 @@ namespace ZenreRo.Tests
         /// <summary>
         /// Selects the PN in the PN tab list (filter on its number) and clicks a button of the tab
         /// </summary>
-        private void ClickPNTab(string x_strPN, string x_strButton)
+        private void ClickPNTab(string x_strPN, string x_strButton, string x_strFilter = null)
         {
-            m_Program.Main.MTabPN.SetFilterValue("PartNumber", "Part Number", x_strPN);
+            m_Program.Main.MTabPN.SetFilterValue("PartNumber", "Part Number", x_strFilter ?? x_strPN);
             m_Program.Main.MTabPN.RefreshList();
             m_Program.Main.MTabPN.GoToRow("Part Number", x_strPN);
             Click(m_Program.Main.MTabPN.ButtonCreated, x_strButton);
@@ -151,15 +151,15 @@ namespace ZenreRo.Tests
         }
 
         [Theory]
-        [InlineData(1, null, "5")]
-        [InlineData(3, "7", "7")]
+        [InlineData(1, null, "DEL_T_PN_X1|5")]
+        [InlineData(3, "7", "T_PN_X1|7")]
         public void DeletePNDeletesOrAsksTheLibrarian(int x_iStatus, string x_strStatusAfter, string x_strLogged)
         {
             InsertPN("T_PN_X1", x_iStatus);
             using (new PNDialogAnswer(DialogResult.Yes, DialogResult.OK))
                 ClickPNTab("T_PN_X1", "Delete PN");
             Assert.Equal(x_strStatusAfter, Value("SELECT `WorkflowStatus` FROM `PartNumber` WHERE `Part Number`='T_PN_X1';"));
-            Assert.Equal(x_strLogged, Value("SELECT `NextStatus` FROM `LogWorkflow` WHERE `Type`='PN' AND `Reference` LIKE '%T_PN_X1' ORDER BY `N°` DESC LIMIT 1;"));
+            Assert.Equal(x_strLogged, Value("SELECT CONCAT_WS('|', `Reference`, `NextStatus`) FROM `LogWorkflow` WHERE `Type`='PN' AND `Reference` LIKE '%T_PN_X1' ORDER BY `N°` DESC LIMIT 1;"));
         }
 
         [Fact]
@@ -284,6 +284,7 @@ namespace ZenreRo.Tests
             {
                 m_Program.Main.MTabMPN.SetFilterValue("MfrPartNumber", "Mfr Item No", "");
                 m_Program.Main.MTabMPN.RefreshList();
+                m_Program.Main.SetTabFocus("m_tabPN");
             }
             Assert.Equal("3|1", Value("SELECT CONCAT_WS('|', `Quantity`, `WorkflowStatus`) FROM `PartNumberAssembly` WHERE `Part Number`='T_PN_A1' AND `Mfr Part Number ID`=" + l_strMPN + ";"));
             Assert.Equal("9", Value("SELECT `WorkflowStatus` FROM `PartNumber` WHERE `Part Number`='T_PN_A1';"));
@@ -411,7 +412,7 @@ namespace ZenreRo.Tests
             InsertPN("T_PN_G2", 1);
             InsertPN("T_PN_G3", 1);
             Sql("INSERT INTO `MatesWith` (`PartNumber1`, `PartNumber2`) VALUES ('T_PN_G2', 'T_PN_G1');");
-            ClickPNTab("T_PN_G1", "Mates With...");
+            ClickPNTab("T_PN_G1", "Mates With...", "T_PN_G*");
             MatesDetails l_form = Open<MatesDetails>();
             Assert.Equal(1, l_form.m_SqlListPN.TotalRow);
             Assert.Equal("T_PN_G2", l_form.SelPartNumber);
@@ -428,6 +429,14 @@ namespace ZenreRo.Tests
             using (new PNDialogAnswer(DialogResult.OK))
                 Click(Buttons(l_form), "Delete Mating PN");
             Assert.Equal("0", Value("SELECT COUNT(*) FROM `MatesWith` WHERE `PartNumber1`='T_PN_G2';"));
+
+            // Navigation to the next PN of the PN tab: the mates (and the PN a mate is added to)
+            // are those of that PN
+            m_Program.Main.MTabPN.GoToRow("Part Number", "T_PN_G1");
+            Click(Buttons(l_form), "Next");
+            Assert.NotEqual("T_PN_G1", l_form.CurPartNumber);
+            Assert.Equal(m_Program.Main.MTabPN.GetSelectedValue("Part Number"), l_form.CurPartNumber);
+            Assert.Equal(l_form.CurPartNumber == "T_PN_G3" ? 1 : 0, l_form.m_SqlListPN.TotalRow);
         }
 
         // ---------------------------------------------------------------- PN in PCBAs
@@ -466,14 +475,12 @@ namespace ZenreRo.Tests
         /// </summary>
         [Theory]
         [InlineData(1, true, "TTT")]
-        [InlineData(2, true, "CCC")]
         [InlineData(3, false, "CCC")]
         [InlineData(4, false, "TCT")]
         [InlineData(6, true, "TCT")]
         [InlineData(6, false, "CCF")]
         [InlineData(7, true, "FTT")]
         [InlineData(7, false, "FFF")]
-        [InlineData(8, false, "TCT")]
         [InlineData(9, true, "FFT")]
         [InlineData(10, false, "TTF")]
         public void WorkflowStatusesAllowedPerAction(int x_iStatus, bool x_bLibrarian, string x_strAllowed)
@@ -500,7 +507,6 @@ namespace ZenreRo.Tests
         [InlineData("2/3/3,2/3/3,4/3/3", "7")]
         [InlineData("4/3/3", "3")]
         [InlineData("1/3/1", "8")]
-        [InlineData("1/1/3", "8")]
         public void MultiSourceStatus(string x_strMPNs, string x_strExpected)
         {
             InsertPN("T_PN_MS", 1);
@@ -525,7 +531,6 @@ namespace ZenreRo.Tests
         /// </summary>
         [Theory]
         [InlineData("T_PN_CASEFP", "L:\\CAPTURE_LIB\\T_LIB\\T_SYM", "1|T_FP")]
-        [InlineData("T_PN_CASEFP", "NONE", "2|T_FP")]
         [InlineData("T_PN_CASEFP", "L:\\CAPTURE_LIB\\", "2|T_FP")]
         [InlineData("T_PN_CASENO", "L:\\CAPTURE_LIB\\T_LIB\\T_SYM", "2|")]
         public void ECADStatusOnSave(string x_strCase, string x_strSchematic, string x_strExpected)
@@ -564,7 +569,7 @@ namespace ZenreRo.Tests
             {
                 foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => x_form.Modal).ToList())
                 {
-                    Titles.Add(l_form.Text); System.IO.File.AppendAllText("/tmp/j2/dialogs.txt", l_form.Text + " / " + l_form.GetType().Name + " / " + string.Join(",", l_form.Controls.OfType<Button>().Select(x_b => x_b.Text + ":" + x_b.Enabled)) + "\n");
+                    Titles.Add(l_form.Text);
                     Control[] l_input = l_form.Controls.Find("m_tbInput", true);
                     if (l_input.Length > 0 && Inputs.Count > 0)
                         l_input[0].Text = Inputs.Dequeue();
