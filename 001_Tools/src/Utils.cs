@@ -170,9 +170,10 @@ namespace Tools
         /// <param name="x_strTarget">Path, URL or mailto: link to open</param>
         public static void ShellOpen(string x_strTarget)
         {
-            // Mono has no shell association: the desktop hand-off (xdg-open) gets the target as one argument.
+            // Mono has no shell association: the desktop hand-off (xdg-open) gets the target as one argument
+            // (a folder's trailing '\' would escape the closing quote).
             if (Environment.OSVersion.Platform == PlatformID.Unix)
-                Process.Start(new ProcessStartInfo("xdg-open", "\"" + x_strTarget + "\"") { UseShellExecute = false });
+                Process.Start(new ProcessStartInfo("xdg-open", "\"" + x_strTarget.TrimEnd('\\') + "\"") { UseShellExecute = false });
             else
                 Process.Start(x_strTarget);
         }

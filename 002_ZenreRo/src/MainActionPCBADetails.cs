@@ -1171,7 +1171,7 @@ namespace ZenreRo
             list.Add(new STParamsButton
             {
                 m_ActButton = () => {
-                    if (!ImportBom(m_Main.FormPCBADetails.PCBASelected))
+                    if (ImportBom(m_Main.FormPCBADetails.PCBASelected))
                         m_Main.FormPCBADetails.RefreshLists();
                 },
                 m_bEnable = true,
@@ -1341,7 +1341,7 @@ namespace ZenreRo
             list.Add(new STParamsButton
             {
                 m_ActButton = () => {
-                    if (!ImportExtBom(m_Main.FormPCBADetails.PCBASelected))
+                    if (ImportExtBom(m_Main.FormPCBADetails.PCBASelected))
                         m_Main.FormPCBADetails.RefreshLists();
                 },
                 m_bEnable = true,

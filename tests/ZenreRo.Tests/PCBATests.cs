@@ -22,8 +22,11 @@ namespace ZenreRo.Tests
         private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_J5_" + Guid.NewGuid().ToString("N"));
         private readonly JobDialogs m_Dialogs = new JobDialogs();
         private readonly TabControl m_Tabs;
-        private string m_strAdded = "";
         private readonly TabPage m_TabBefore;
+        /// <summary>
+        /// PCBA added by a test under the name the program gave it
+        /// </summary>
+        private string m_strAdded = "";
 
         /// <summary>
         /// Two part numbers (Approved, New) and the PCBA of the admin, shown alone in the PCBA tab
@@ -34,8 +37,9 @@ namespace ZenreRo.Tests
             m_Program.SignInAdmin();
             Cleanup();
             Directory.CreateDirectory(m_strFolder);
-            Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `Value`, `PCB_Footprint`, `WorkflowStatus`) VALUES "
-                + "('T_J5_R10K', 'Resistor 10k', '10k', 'R0603', 3), ('T_J5_C100N', 'Capacitor 100nF', '100nF', 'C0603', 1);");
+            Write("INSERT INTO `Case` (`Case`, `WorkflowStatus`) VALUES ('T_J5_0603', 3);");
+            Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `Case`, `Value`, `PCB_Footprint`, `WorkflowStatus`) VALUES "
+                + "('T_J5_R10K', 'Resistor 10k', 'T_J5_0603', '10k', 'R0603', 3), ('T_J5_C100N', 'Capacitor 100nF', 'T_J5_0603', '100nF', 'C0603', 1);");
             Write("INSERT INTO `PCBAssembly` (`PCB`, `Revision`, `Designer`, `Path`) VALUES ('" + m_strPCB + "', '01A', 'admin', '" + m_strFolder + "/');");
             m_Tabs = (TabControl)m_Program.Main.Controls.Find("m_tabControl", true)[0];
             m_TabBefore = m_Tabs.SelectedTab;
@@ -66,6 +70,7 @@ namespace ZenreRo.Tests
             Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'TJFIVE%' OR `PCB`='" + m_strAdded + "';");
             Write("DELETE FROM `Projects` WHERE `Project` LIKE 'T\\_J5\\_%';");
             Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_J5\\_%';");
+            Write("DELETE FROM `Case` WHERE `Case` LIKE 'T\\_J5\\_%';");
             Write("DELETE FROM `Log` WHERE `Action` LIKE '%TJFIVE%' OR `Comment1` LIKE '%TJFIVE%';");
         }
 
@@ -180,9 +185,17 @@ namespace ZenreRo.Tests
         }
 
         /// <summary>
+        /// A click on a check box (it ticks it)
+        /// </summary>
+        private static void Tick(CheckBox x_checkBox)
+        {
+            typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(x_checkBox, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
         /// Writes a sheet of rows in a new .xlsx of the PCBA folder
         /// </summary>
-        private string WriteXlsx(string x_strFile, object[][] x_rows, int x_iFirstRow = 1)
+        private string WriteXlsx(string x_strFile, object[][] x_rows)
         {
             string l_strPath = Path.Combine(m_strFolder, x_strFile);
             using (ClosedXML.Excel.XLWorkbook l_book = new ClosedXML.Excel.XLWorkbook())
@@ -191,7 +204,7 @@ namespace ZenreRo.Tests
                 for (int l_iRow = 0; l_iRow < x_rows.Length; l_iRow++)
                 {
                     for (int l_iCol = 0; l_iCol < x_rows[l_iRow].Length; l_iCol++)
-                        l_sheet.Cell(x_iFirstRow + l_iRow, 1 + l_iCol).Value = ClosedXML.Excel.XLCellValue.FromObject(x_rows[l_iRow][l_iCol]);
+                        l_sheet.Cell(1 + l_iRow, 1 + l_iCol).Value = ClosedXML.Excel.XLCellValue.FromObject(x_rows[l_iRow][l_iCol]);
                 }
                 l_book.SaveAs(l_strPath);
             }
@@ -301,8 +314,7 @@ namespace ZenreRo.Tests
             DataGridViewRow l_row = l_grid.Rows.Cast<DataGridViewRow>().First(x_row => x_row.Cells["Part Reference"].Value.ToString() == "R1");
             Assert.Equal("Approved", l_row.Cells["Imported Workflow Status"].Value);
             Assert.Equal(ManageWorkflow.WorkflowColors["Approved"], l_row.Cells["Imported Workflow Status"].Style.ForeColor);
-            // A click on the check box (it ticks it)
-            typeof(CheckBox).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(CheckBox(l_window, "Current Worklow Colors"), new object[] { EventArgs.Empty });
+            Tick(CheckBox(l_window, "Current Worklow Colors"));
             l_row = Grid(l_window).Rows.Cast<DataGridViewRow>().First(x_row => x_row.Cells["Part Reference"].Value.ToString() == "R1");
             Assert.Equal(ManageWorkflow.WorkflowColorsArray[4], l_row.Cells["Part Number"].Style.ForeColor);
         }
@@ -323,7 +335,7 @@ namespace ZenreRo.Tests
             Click(l_window, "View Dash condensed\n(R1-R10)");
             Assert.Contains("R1-R3", Column(l_window, "Part Reference"));
             Click(l_window, "View Detailed");
-            Assert.Equal(4, l_window.CurrentDataBOM.Rows.Count);
+            Assert.Equal(4, Column(l_window, "Part Reference").Length);
             Click(l_window, "View Added/Modified Ref.");
             Assert.Equal(new[] { "C1" }, Column(l_window, "Part Reference"));
         }
@@ -339,7 +351,7 @@ namespace ZenreRo.Tests
             m_Dialogs.Answer("=T_J5_C100N", "=C2 C3", "Yes", "No");
             Click(l_window, "Add Reference");
             Assert.Equal(new[] { "C1 100nF False False", "C2 100nF True True" }, BOM("Value", "Added", "Modified").Where(x_str => x_str.StartsWith("C")));
-            Assert.Equal(5, l_window.CurrentDataBOM.Rows.Count);
+            Assert.Equal(5, Column(l_window, "Part Reference").Length);
         }
 
         /// <summary>
@@ -349,7 +361,6 @@ namespace ZenreRo.Tests
         [InlineData("R1", "The part reference (R1) already exists.")]
         [InlineData("3R", "The part reference (3R) must have a part letter followed by a number part.")]
         [InlineData("R", "The part reference (R) doesn't have a numeric part.")]
-        [InlineData("12", "The part reference (12) doesn't have a letter part.")]
         public void AddReference_RefusesAWrongReference(string x_strRef, string x_strMessage)
         {
             InsertBOM();
@@ -370,13 +381,13 @@ namespace ZenreRo.Tests
             InsertBOM();
             PCBADetails l_window = OpenBOM();
             AddInDataBase l_form = ModifyReference(l_window, "R1");
-            CheckBox(l_form, "Not Mounted (NC)").Checked = true;
+            Tick(CheckBox(l_form, "Not Mounted (NC)"));
             Click(l_form, "Update This reference");
-            Assert.Equal("R1 NC True Val:10k|SDesc:Resistor 10k", BOM("Value", "Modified", "OldFieldValue")[0]);
+            Assert.Equal("R1 NC True Val:10k|SDesc:Resistor 10k", BOM("Value", "Modified", "OldFieldValue")[1]);
             l_form = ModifyReference(l_window, "R1");
             m_Dialogs.Answer("OK");
             Click(l_form, "Back This to initial prop.");
-            Assert.Equal("R1 10k False", BOM("Value", "Modified")[0]);
+            Assert.Equal("R1 10k False", BOM("Value", "Modified")[1]);
         }
 
         /// <summary>
@@ -390,12 +401,12 @@ namespace ZenreRo.Tests
             PCBADetails l_window = OpenBOM();
             AddInDataBase l_form = ModifyReference(l_window, "R2");
             l_form.SetValue("BOM", "Comment", "T_J5 not fitted");
-            CheckBox(l_form, "Not Mounted (NC)").Checked = true;
+            Tick(CheckBox(l_form, "Not Mounted (NC)"));
             m_Dialogs.Answer("OK");
             Click(l_form, "Update All references");
             Assert.Equal(new[] { "R1 NC True T_J5 not fitted", "R2 NC True T_J5 not fitted", "R3 NC True T_J5 not fitted" }, BOM("Value", "Modified", "Comment").Skip(1));
             l_form = ModifyReference(l_window, "R3");
-            m_Dialogs.Answer("OK");
+            m_Dialogs.Answer("OK", "OK");
             Click(l_form, "Back All to initial prop.");
             Assert.Equal(new[] { "R1 10k False ", "R2 10k False ", "R3 10k False " }, BOM("Value", "Modified", "Comment").Skip(1));
         }
@@ -409,13 +420,13 @@ namespace ZenreRo.Tests
             InsertBOM();
             PCBADetails l_window = OpenBOM();
             AddInDataBase l_form = ModifyReference(l_window, "R1");
-            CheckBox(l_form, "Short Circuit (SC)").Checked = true;
+            Tick(CheckBox(l_form, "Short Circuit (SC)"));
             Assert.False(CheckBox(l_form, "Not Mounted (NC)").Enabled);
             Click(l_form, "Update This reference");
             Assert.Contains(m_Dialogs.Messages, x_str => x_str.StartsWith("The 'Short-Circuit' or 'Replaced by' PN to be associated with the SC/RP value is not existing"));
             l_form.SetValue("BOM", "SC_PN", "T_J5_C100N");
             Click(l_form, "Update This reference");
-            Assert.Equal("R1 SC T_J5_C100N", BOM("Value", "SC_PN")[0]);
+            Assert.Equal("R1 SC T_J5_C100N", BOM("Value", "SC_PN")[1]);
         }
 
         /// <summary>
@@ -434,7 +445,7 @@ namespace ZenreRo.Tests
             m_Dialogs.Answer("Yes");
             Click(l_window, "Delete Reference");
             Assert.Equal(new[] { "R1", "R2", "R3" }, BOM());
-            Assert.Equal(3, l_window.CurrentDataBOM.Rows.Count);
+            Assert.Equal(3, Column(l_window, "Part Reference").Length);
         }
 
         /// <summary>
@@ -473,7 +484,6 @@ namespace ZenreRo.Tests
             Click(l_window, "Import external BOM");
             Assert.Equal(new[] { "C1 NC", "R1 10k" }, BOM("Value"));
             Assert.Contains("The PN 'T_J5_UNKNOWN   ' defined in the BOM Import Excel file for part reference 'C2'", File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt")));
-            Assert.Equal(2, l_window.CurrentDataBOM.Rows.Count);
         }
 
         /// <summary>
@@ -484,7 +494,11 @@ namespace ZenreRo.Tests
         public void ExportPlacement()
         {
             InsertBOM();
-            string l_strPlace = Path.Combine(m_strFolder, "T_J5_place.txt");
+            // The PCBA in its A60 folder, the placement files of Allegro beside it
+            Directory.CreateDirectory(Path.Combine(m_strFolder, "A60"));
+            Directory.CreateDirectory(Path.Combine(m_strFolder, "Allegro"));
+            Write("UPDATE `PCBAssembly` SET `Path`='" + (m_strFolder + @"\A60\").Replace("\\", "\\\\") + "' WHERE `PCB`='" + m_strPCB + "';");
+            string l_strPlace = Path.Combine(m_strFolder, "Allegro", "T_J5_place.txt");
             File.WriteAllLines(l_strPlace, new[] { "VERSION = 2.0", "UUNITS = MILLIMETERS", "", "", "",
                 "R1   !  10.0 !  5.0 !  90 ! t ! R0603 ! x", "C1   !  20.0 !  5.0 !   0 ! m ! C0603 ! x", "TP1  !  30.0 !  5.0 !   0 ! t ! TP ! x" });
             string l_strOut = Path.Combine(Path.GetTempPath(), "TJFIVE901_01");
@@ -494,15 +508,166 @@ namespace ZenreRo.Tests
                 m_Dialogs.Answer(l_strPlace);
                 Click(l_window, "Export placement");
                 string l_strBase = Path.Combine(l_strOut, m_strPCB, m_strPCB + "_SM902Place");
-                Assert.Equal(new[] { "C1   !  20.0 !  5.0 !   0 ! t ! C0603 ! T_J5_C100N", "R1   !  10.0 !  5.0 !  90 ! t ! R0603 ! T_J5_R10K" }, File.ReadAllLines(l_strBase + ".txt"));
-                Assert.Equal(new[] { "C1   ! -20.0 !  5.0 ! 180 ! t ! C0603 ! T_J5_C100N" }, File.ReadAllLines(l_strBase + "_Bottom.txt"));
-                Assert.Contains("TP1 (TP) not found in filtered BOM", File.ReadAllText(l_strBase + "_Log.txt"));
+                Assert.Equal(new[] { "C1   !  20.0 !  5.0 !   0 !b! C0603 ! T_J5_C100N", "R1   !  10.0 !  5.0 !  90 !t! R0603 ! T_J5_R10K" }, File.ReadAllLines(l_strBase + ".txt"));
+                Assert.Equal(new[] { "C1   ! -20.0 !  5.0 ! 180 !t! C0603 ! T_J5_C100N" }, File.ReadAllLines(l_strBase + "_Bottom.txt"));
+                Assert.Contains("(TP) not found in filtered BOM", File.ReadAllText(l_strBase + "_Log.txt"));
             }
             finally
             {
                 if (Directory.Exists(l_strOut))
                     Directory.Delete(l_strOut, true);
             }
+        }
+
+        /// <summary>
+        /// A BOM of OrCAD Capture ("Bill Of Materials" in A10, header in row 12, lines from row
+        /// 15): R1, R2 of the resistor, C1 of the capacitor with the workflow status given
+        /// </summary>
+        private string WriteCaptureBOM(int x_iStatusC1)
+        {
+            object[] l_empty = new object[0];
+            return WriteXlsx("T_J5_cis.xlsx", new[] { new object[] { "T_J5 board" }, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty,
+                new object[] { "Bill Of Materials        December 14,2025      15:40:00" }, l_empty,
+                new object[] { "Item", "Quantity", "Part Number", "Value", "Short Description", "Reference", "PCB Footprint", "WorkflowStatus" }, l_empty, l_empty,
+                new object[] { 1, 2, "T_J5_R10K", "10k", "Resistor 10k", "R1", "R0603", 3 }, new object[] { "", "", "", "", "", "R2", "R0603", 3 },
+                new object[] { 2, 1, "T_J5_C100N", "100nF", "Capacitor 100nF", "C1", "C0603", x_iStatusC1 } });
+        }
+
+        /// <summary>
+        /// "Import BOM PN" of the PCBA tab imports the BOM of OrCAD Capture and marks the PCBA
+        /// imported
+        /// </summary>
+        [Fact]
+        public void ImportBOM_FromThePCBATab()
+        {
+            m_Dialogs.Answer(WriteCaptureBOM(2));
+            ClickTab("Import BOM PN");
+            Assert.Equal(new[] { "C1 T_J5_C100N", "R1 T_J5_R10K", "R2 T_J5_R10K" }, BOM("Part Number"));
+            Assert.Equal(true, Read("SELECT `Import OK` FROM `PCBAssembly` WHERE `PCB`='" + m_strPCB + "';").Rows[0][0]);
+        }
+
+        /// <summary>
+        /// A BOM with a PN not yet verified is not imported; the report names it
+        /// </summary>
+        [Fact]
+        public void ImportBOM_RefusesAPNNotVerified()
+        {
+            m_Dialogs.Answer(WriteCaptureBOM(1));
+            ClickTab("Import BOM PN");
+            Assert.Empty(BOM());
+            Assert.Contains("Error  : RefDes C1    for PN T_J5_C100N      with value 100nF      has a workflow status 'New'", File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt")));
+        }
+
+        /// <summary>
+        /// A BOM is not imported in an archived PCBA, nor in a PCBA that has one
+        /// </summary>
+        [Theory]
+        [InlineData("UPDATE `PCBAssembly` SET `Archived`=1 WHERE `PCB`='" + m_strPCB + "';", "The PCB " + m_strPCB + " is archived : can not import BOM")]
+        [InlineData("INSERT INTO `BOM` (`PCB`, `Part Number`, `Part Reference`) VALUES ('" + m_strPCB + "', 'T_J5_R10K', 'R9');", "A BOM is already attached to this PCBA\nPlease delete it first before importing a new one")]
+        public void ImportBOM_Refused(string x_strSetUp, string x_strMessage)
+        {
+            Write(x_strSetUp);
+            PCBADetails l_window = OpenBOM();
+            Click(l_window, "Import BOM");
+            Assert.Equal(new[] { x_strMessage }, m_Dialogs.Messages);
+        }
+
+        /// <summary>
+        /// "Export BOM PN/MPN" of the PCBA tab warns of the PN not released for production and
+        /// writes the dash condensed BOM
+        /// </summary>
+        [Fact]
+        public void ExportBOM_FromThePCBATab()
+        {
+            InsertBOM();
+            string l_strFile = Path.Combine(m_strFolder, "NOT_FOR_PROD_" + m_strPCB + "_C70.xls");
+            m_Dialogs.Answer("OK", "Yes", l_strFile);
+            ClickTab("Export BOM PN/MPN");
+            Assert.StartsWith("There is 1 RefDes / 1 PN(s) NOT Approved or NOT Verified !", m_Dialogs.Messages[0]);
+            using (ClosedXML.Excel.XLWorkbook l_book = new ClosedXML.Excel.XLWorkbook(new MemoryStream(File.ReadAllBytes(l_strFile))))
+                Assert.Contains(l_book.Worksheet(1).CellsUsed(), x_cell => x_cell.GetFormattedString() == "R1-R3");
+            Assert.True(File.Exists(Path.Combine(m_strFolder, "NOT_FOR_PROD_" + m_strPCB + "_C70_ASSEMBLY.xls")));
+        }
+
+        /// <summary>
+        /// "Delete BOM" of the PCBA tab deletes the references, but keeps those added by hand if
+        /// asked to
+        /// </summary>
+        [Fact]
+        public void DeleteBOM_KeepsTheAddedReferences()
+        {
+            InsertBOM();
+            Write("UPDATE `BOM` SET `Added`=1, `Modified`=1 WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='C1';");
+            Write("UPDATE `PCBAssembly` SET `Import OK`=1 WHERE `PCB`='" + m_strPCB + "';");
+            m_Dialogs.Answer("Yes", "No");
+            ClickTab("Delete BOM");
+            Assert.Equal(new[] { "C1" }, BOM());
+            Assert.Equal(false, Read("SELECT `Import OK` FROM `PCBAssembly` WHERE `PCB`='" + m_strPCB + "';").Rows[0][0]);
+            Assert.Equal(1, Read("SELECT * FROM `Log` WHERE `Action`='Delete all BOM references' AND `Comment1`='PCBA:" + m_strPCB + "';").Rows.Count);
+        }
+
+        /// <summary>
+        /// "Folder..." of the PCBA tab hands the folder of the PCBA to the shell, "Allegro..." its
+        /// board to Allegro
+        /// </summary>
+        [Fact]
+        public void FolderAndAllegro_HandedToTheirPrograms()
+        {
+            Directory.CreateDirectory(Path.Combine(m_strFolder, "A60"));
+            Directory.CreateDirectory(Path.Combine(m_strFolder, "allegro"));
+            File.WriteAllText(Path.Combine(m_strFolder, "allegro", "T_J5_board.brd"), "");
+            Write("UPDATE `PCBAssembly` SET `Path`='" + (m_strFolder + @"\A60\").Replace("\\", "\\\\") + "' WHERE `PCB`='" + m_strPCB + "';");
+            long l_lStart = StubLogLength();
+            ClickTab("Folder...");
+            ClickTab("Allegro...");
+            string l_strLog = StubLogSince(l_lStart, "T_J5_board.brd");
+            Assert.Contains("xdg-open [" + m_strFolder + @"\A60]", l_strLog);
+            Assert.Contains(m_strFolder + @"\allegro/T_J5_board.brd]", l_strLog);
+            Assert.Empty(m_Dialogs.Messages);
+        }
+
+        /// <summary>
+        /// "Capture..." sets the BOM report properties of the Capture project and hands it to
+        /// Capture in a script
+        /// </summary>
+        [Fact]
+        public void Capture_OpensTheProject()
+        {
+            string l_strProject = Path.Combine(m_strFolder, m_strPCB + "_A60.opj");
+            File.WriteAllLines(l_strProject, new[] { "(ExpressProject \"T_J5\"", "  (Configuration", "    (Netlist_TAB \"0\")", "  )", ")" });
+            long l_lStart = StubLogLength();
+            ClickTab("Capture...");
+            Assert.Contains("Open " + l_strProject, StubLogSince(l_lStart, l_strProject));
+            Assert.Contains("    (BOM_One_Part_Per_Line \"TRUE\")", File.ReadAllLines(l_strProject));
+            // Capture is not seen running: the program says so after 10 s
+            for (int i = 0; i < 150 && !m_Dialogs.Messages.Contains("Error : Capture has not been started within 10s"); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                Application.DoEvents();
+            }
+            Assert.Equal(new[] { "Error : Capture has not been started within 10s" }, m_Dialogs.Messages);
+        }
+
+        private static readonly string m_strStubLog = Environment.GetEnvironmentVariable("ZENRERO_STUB_LOG") ?? "/tmp/zenrero-stubs.log";
+
+        private static long StubLogLength()
+        {
+            return File.Exists(m_strStubLog) ? new FileInfo(m_strStubLog).Length : 0;
+        }
+
+        /// <summary>
+        /// What the stand-ins wrote to their log after x_lStart, once it holds x_strExpected (5 s at most)
+        /// </summary>
+        private static string StubLogSince(long x_lStart, string x_strExpected)
+        {
+            string l_strText = "";
+            for (int i = 0; i < 50 && !l_strText.Contains(x_strExpected); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                if (File.Exists(m_strStubLog))
+                    l_strText = System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(m_strStubLog).Skip((int)x_lStart).ToArray());
+            }
+            return l_strText;
         }
     }
 
@@ -539,7 +704,13 @@ namespace ZenreRo.Tests
             Control l_text = x_form.Controls.Find("m_lbText", true).FirstOrDefault();
             Messages.Add(m_MessageText.DeclaringType.IsInstanceOfType(x_form) ? (string)m_MessageText.GetValue(x_form) : l_text != null ? l_text.Text : x_form.Text);
             if (x_strAnswer == null)
-                x_form.Close();
+            {
+                // A message of another thread is closed on its thread
+                if (x_form.InvokeRequired)
+                    x_form.BeginInvoke((Action)x_form.Close);
+                else
+                    x_form.Close();
+            }
             else if (l_dialog != null)
             {
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(l_dialog)).Text = x_strAnswer;

@@ -63,6 +63,7 @@ namespace ZenreRo.Tests
             Sql("DELETE FROM `MfrName` WHERE `Manufacturer Name` LIKE 'T\\_PN\\_%';");
             Sql("DELETE FROM `Users` WHERE `Username` LIKE 'T\\_PN\\_%';");
             Sql("DELETE FROM `LogWorkflow` WHERE `Reference` LIKE 'T\\_PN\\_%' OR `Reference` LIKE 'DEL\\_T\\_PN\\_%';");
+            Sql("DELETE FROM `Log` WHERE `Action` LIKE '%T\\_PN\\_%' OR `Comment1` LIKE '%T\\_PN\\_%';");
         }
 
         /// <summary>
