@@ -9,4 +9,4 @@ mkdir -p /tmp/zenrero
 sh stubs/carousel.sh & CAROUSEL=$!
 trap 'kill $CAROUSEL' EXIT
 for i in $(seq 1 50); do [ -e /tmp/zenrero-sm902 ] && break; sleep 0.1; done
-LD_PRELOAD=/tmp/zenrero-ptymodem.so xvfb-run -a dotnet test ZenreRo.sln --no-build -nologo
+LD_PRELOAD=/tmp/zenrero-ptymodem.so xvfb-run -a dotnet test ZenreRo.sln --no-build -nologo --logger "console;verbosity=normal"

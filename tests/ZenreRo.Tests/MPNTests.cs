@@ -39,6 +39,12 @@ namespace ZenreRo.Tests
             {
                 foreach (Form l_form in Application.OpenForms.Cast<Form>().Where(x_form => !(x_form is MainForm)).ToList())
                     l_form.Close();
+                // Mono closes a window once its messages are handled: wait until none is left
+                for (int i = 0; i < 50 && Application.OpenForms.Cast<Form>().Any(x_form => !(x_form is MainForm)); i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
             }
             foreach (string l_strTitle in x_main.ListForms.Where(x_item => ((Form)x_item.Value).IsDisposed).Select(x_item => x_item.Key).ToList())
                 x_main.ListForms.Remove(l_strTitle);

@@ -241,7 +241,7 @@ namespace ZenreRo.Tests
             Func<string, string> l_text = x_strName => l_form.Controls.Find(x_strName, true).Single().Text;
             Assert.Equal("T_PN_D1", l_form.PNSelected);
             Assert.Equal("Approved", l_text("m_lbWorkflowStatusState"));
-            Assert.Equal("Incomplete", l_text("m_lbECADStatusState"));
+            Assert.Equal("To do", l_text("m_lbECADStatusState"));
             Assert.Equal("7 part(s)", l_text("m_lbStockState"));
             Assert.Equal("T_PN_MPN1", l_form.CurrentMfrItemNo);
             Assert.Equal("New", ((GUI.SqlList)l_form.Controls.Find("m_SqlListMPN", true).Single()).GetData("PN Ass. Workflow Status"));
@@ -504,9 +504,9 @@ namespace ZenreRo.Tests
         [InlineData("", "5")]
         [InlineData("1/3/3", "1")]
         [InlineData("1/3/3,1/2/3", "2")]
-        [InlineData("2/3/3", "6")]
-        [InlineData("2/3/3,2/3/3,4/3/3", "7")]
-        [InlineData("4/3/3", "3")]
+        [InlineData("4/3/3", "6")]
+        [InlineData("4/3/3,4/3/3,2/3/3", "7")]
+        [InlineData("2/3/3", "3")]
         [InlineData("1/3/1", "8")]
         public void MultiSourceStatus(string x_strMPNs, string x_strExpected)
         {
