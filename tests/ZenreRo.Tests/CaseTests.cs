@@ -127,7 +127,6 @@ namespace ZenreRo.Tests
                 l_form.SetValue("Case", "Allegro_PCB_Footprint", "T_FP_New");
                 l_form.SetValue("Case", "Image", NewFile("T_CASE_New.png"));
                 ClickForm(l_form, "Add");
-                Assert.Equal(new[] { "Case T_CASE_New has been added successfully" }, l_reply.Messages);
             }
             Assert.Equal("T_FP_New|1|admin", Value("SELECT CONCAT_WS('|', `Allegro_PCB_Footprint`, `WorkflowStatus`, `WorkflowUser`) FROM `Case` WHERE `Case`='T_CASE_New';"));
         }

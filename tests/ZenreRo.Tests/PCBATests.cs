@@ -648,6 +648,59 @@ namespace ZenreRo.Tests
             Assert.Equal(new[] { "Error : Capture has not been started within 10s" }, m_Dialogs.Messages);
         }
 
+        /// <summary>
+        /// The PCBA in its A60 folder, with its schematic PDF, and beside it the layout PDF and tech
+        /// file of its board in allegro\&lt;board&gt; (a60/a56 in lower case: the search patterns
+        /// match case-sensitively here, unlike Windows)
+        /// </summary>
+        private string[] WritePDFs()
+        {
+            string l_strBoard = Path.Combine(m_strFolder, "allegro", "TJFIVE901_01");
+            Directory.CreateDirectory(Path.Combine(m_strFolder, "A60"));
+            Directory.CreateDirectory(Path.Combine(l_strBoard, "PDF"));
+            string[] l_strFiles = { Path.Combine(m_strFolder, "A60", m_strPCB + "_a60.pdf"), Path.Combine(l_strBoard, "PDF", "TJFIVE901_01.pdf"),
+                Path.Combine(l_strBoard, "TJFIVE901_01-a56-PCB technical specification.pdf") };
+            foreach (string l_strFile in l_strFiles)
+                File.WriteAllText(l_strFile, "");
+            File.WriteAllText(Path.Combine(m_strFolder, "allegro", "TJFIVE901_01.brd"), "");
+            Write("UPDATE `PCBAssembly` SET `Path`='" + (m_strFolder + @"\A60\").Replace("\\", "\\\\") + "' WHERE `PCB`='" + m_strPCB + "';");
+            return l_strFiles;
+        }
+
+        /// <summary>
+        /// The "Get PDF ..." buttons of the PCBA form find the schematic, layout and tech PDFs
+        /// </summary>
+        [Fact]
+        public void GetPDF_FindsTheThreePDFs()
+        {
+            string[] l_strFiles = WritePDFs();
+            ClickTab("Modify PCBA (C+DClic)");
+            AddInDataBase l_form = Opened<AddInDataBase>();
+            m_Dialogs.Answer("OK", "OK", "OK");
+            foreach (Button l_button in Controls(l_form).OfType<Button>().Where(x_btn => x_btn.Text == "Get PDF ...").ToList())
+                l_button.PerformClick();
+            Assert.Equal(l_strFiles.Select(Path.GetFileName), new[] { "Schematic PDF", "Layout PDF", "PCB tech file" }.Select(x_str => Path.GetFileName(l_form.GetValue("PCBAssembly", x_str).Replace('\\', '/'))));
+        }
+
+        /// <summary>
+        /// "Schematic PDF", "Layout PDF" and "Tech. file" of the PCBA tab hand the PDFs of the PCBA
+        /// to the shell
+        /// </summary>
+        [Fact]
+        public void OpenPDFs_HandedToTheShell()
+        {
+            string[] l_strFiles = WritePDFs();
+            Write("UPDATE `PCBAssembly` SET `Schematic PDF`='" + l_strFiles[0] + "', `Layout PDF`='" + l_strFiles[1] + "', `PCB tech file`='" + l_strFiles[2] + "' WHERE `PCB`='" + m_strPCB + "';");
+            long l_lStart = StubLogLength();
+            ClickTab("Schematic PDF");
+            ClickTab("Layout PDF");
+            ClickTab("Tech. file");
+            string l_strLog = StubLogSince(l_lStart, "a56");
+            foreach (string l_strFile in l_strFiles)
+                Assert.Contains("xdg-open [" + l_strFile + "]", l_strLog);
+            Assert.Empty(m_Dialogs.Messages);
+        }
+
         private static readonly string m_strStubLog = Environment.GetEnvironmentVariable("ZENRERO_STUB_LOG") ?? "/tmp/zenrero-stubs.log";
 
         private static long StubLogLength()
