@@ -386,11 +386,17 @@ namespace ZenreRo.Tests
             {
                 PNDetails l_form = OpenDetails("T_PN_P1");
                 SelectMPN(l_form, l_strMPN);
-                using (new PNDialogAnswer(DialogResult.OK))
+                using (PNDialogAnswer l_answer = new PNDialogAnswer(DialogResult.OK))
                 {
                     Click(l_form.BtnAreaBottom.ButtonCreated, "DataSheet MPN Folder");
                     Click(l_form.BtnAreaBottom.ButtonCreated, "Copy DataSheet to Case");
                     Click(Buttons(l_form), "Capture");
+                    // Capture is not seen running here: the program says so after 10 s
+                    for (int i = 0; i < 150 && !l_answer.Titles.Contains("Capture Launch"); i++)
+                    {
+                        System.Threading.Thread.Sleep(100);
+                        Application.DoEvents();
+                    }
                 }
                 System.Threading.Thread.Sleep(500);
                 string l_strCalls = System.IO.File.ReadAllText(l_strLog);
