@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using GUI;
 using Tools;
 using Xunit;
+using static ZenreRo.Tests.StockTests;
 
 namespace ZenreRo.Tests
 {
@@ -78,36 +79,6 @@ namespace ZenreRo.Tests
         private string Read(string x_strRequest)
         {
             return m_Program.DataBase.SendRequest(x_strRequest, ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
-        }
-
-        /// <summary>
-        /// Answers the dialogs of a job in the order they open (see JobDialogs)
-        /// </summary>
-        private static JobDialogs Dialogs(params string[] x_strAnswers)
-        {
-            JobDialogs l_dialogs = new JobDialogs();
-            l_dialogs.Answer(x_strAnswers);
-            return l_dialogs;
-        }
-
-        private static T Find<T>(Control x_parent, string x_strName) where T : Control
-        {
-            return (T)x_parent.Controls.Find(x_strName, true)[0];
-        }
-
-        private static void Click(Control x_parent, string x_strText)
-        {
-            All(x_parent).OfType<Button>().First(x_btn => x_btn.Text == x_strText).PerformClick();
-        }
-
-        private static IEnumerable<Control> All(Control x_parent)
-        {
-            foreach (Control l_control in x_parent.Controls)
-            {
-                yield return l_control;
-                foreach (Control l_child in All(l_control))
-                    yield return l_child;
-            }
         }
 
         /// <summary>

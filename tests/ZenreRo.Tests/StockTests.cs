@@ -82,24 +82,24 @@ namespace ZenreRo.Tests
         /// <summary>
         /// Answers the dialogs of a job in the order they open (see JobDialogs)
         /// </summary>
-        private static JobDialogs Dialogs(params string[] x_strAnswers)
+        internal static JobDialogs Dialogs(params string[] x_strAnswers)
         {
             JobDialogs l_dialogs = new JobDialogs();
             l_dialogs.Answer(x_strAnswers);
             return l_dialogs;
         }
 
-        private static T Find<T>(Control x_parent, string x_strName) where T : Control
+        internal static T Find<T>(Control x_parent, string x_strName) where T : Control
         {
             return (T)x_parent.Controls.Find(x_strName, true)[0];
         }
 
-        private static void Click(Control x_parent, string x_strText)
+        internal static void Click(Control x_parent, string x_strText)
         {
             All(x_parent).OfType<Button>().First(x_btn => x_btn.Text == x_strText).PerformClick();
         }
 
-        private static IEnumerable<Control> All(Control x_parent)
+        internal static IEnumerable<Control> All(Control x_parent)
         {
             foreach (Control l_control in x_parent.Controls)
             {
