@@ -1273,6 +1273,7 @@ namespace Tools
                 tmp[i].Enabled = new bool[] { true };
                 tmp[i].SpaceLbTb = 0;
                 tmp[i].TFonction = ParamsTextBox.Fonction.Insert;
+                tmp[i].IsDateTime = TableDesc.Rows[i]["Type"].ToString() == "datetime";
 
                 #region Transform into a SmartList 
                 for (int j = 0; j < TableDescFK.Rows.Count; j++)

@@ -186,8 +186,10 @@ namespace ZenreRo {
 				if (m_NavPanelBtnArea != null)
 					m_NavPanelBtnArea.Location = new Point(m_picture.Location.X + m_picture.Size.Width - m_NavPanelBtnArea.Size.Width, m_picture.Location.Y + m_picture.Size.Height + 10);
 				///For some reason BackgroundImageLayout.Stretch does not work as expected. Use of Action as a path
+				// Loaded at once, with the error image for a path that names no image (Mono's
+				// ImageLocation throws on a partial path and on a second load while one runs).
 				m_Insert.InputTextBox[m_pictureTbIndex].ActTextChanged += () => {
-					m_picture.ImageLocation = m_Insert.InputTextBox[m_pictureTbIndex].InputTextBox;
+					try { m_picture.Load(m_Insert.InputTextBox[m_pictureTbIndex].InputTextBox); } catch (Exception) { m_picture.Image = m_picture.ErrorImage; }
 				};
 			}
 

@@ -201,7 +201,8 @@ namespace ZenreRo
                 DataRow newRow = dbBomTable.NewRow();
                 for (int j = 0; j < dbBomTable.Columns.Count; j++)
                 {
-                    newRow[j] = fields[j];
+                    // The export writes NULL as an empty field
+                    newRow[j] = string.IsNullOrEmpty(fields[j]) ? (object)DBNull.Value : fields[j];
                 }
                 string newPN = newRow["Part Number"].ToString();
                 string newPartRef = newRow["Part Reference"].ToString();
@@ -408,7 +409,7 @@ namespace ZenreRo
 
                 strBuilderReport.AppendLine();
                 strBuilderReport.AppendLine("---------------------------------------------------");
-                string strCompleted = $"Import succeeded : read {lines.Length - 1} references from import file and imported {nb_import_ok} references to new BOM";
+                string strCompleted = $"Import succeeded : read {lines.Length - 1} references from import file and imported {dbBomTable.Rows.Count} references to new BOM";
                 strBuilderReport.AppendLine(strCompleted);
                 Utils.DefaultCursor();
                 MessageBox.Show(strCompleted, "Import Modified Ref.", MessageBoxButtons.OK);

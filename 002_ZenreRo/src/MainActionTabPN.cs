@@ -90,19 +90,18 @@ namespace ZenreRo
 			Action<AddInDataBase> l_initAction = ( x_a ) =>
 			{
 				// ECAD Status STATUS
-				Association l_assECAD = m_Main.Params.SqlListPNDesign.SqlList.Associations.First( x_as => x_as.Field1 == "ECAD Status" );
-				// Field2 is set on the shared Association taken from Params, so the label changes
-				// for every later user of that list too.
+				Association l_assECAD = ((SqlListParameters)m_Main.Params.SqlListPNDesign.Clone()).SqlList.Associations.First( x_as => x_as.Field1 == "ECAD Status" );
+				// Field2 is set on a copy: on the shared Association it is the list's join key.
 				l_assECAD.Field2 = "ECAD status";
 				// This returns the index of the first status box. The loop below makes this box
 				// and the next two (Multi-Source and Workflow) read-only.
 				l_indexStart = x_a.AddTextBoxWithParam( "", false, l_assECAD, true );
 				// Multi-Source STATUS
-				Association l_assMS = m_Main.Params.SqlListPNQuality.SqlList.Associations.First( x_as => x_as.Field1 == "Multi-Source Status" );
+				Association l_assMS = ((SqlListParameters)m_Main.Params.SqlListPNQuality.Clone()).SqlList.Associations.First( x_as => x_as.Field1 == "Multi-Source Status" );
 				l_assMS.Field2 = "Multi-source status";
 				x_a.AddTextBoxWithParam( "", false, l_assMS, true );
 				// Workflow
-				Association l_assWorkflow = m_Main.Params.SqlListPNDesign.SqlList.Associations.First( x_as => x_as.Field1 == "WorkflowStatus" );
+				Association l_assWorkflow = ((SqlListParameters)m_Main.Params.SqlListPNDesign.Clone()).SqlList.Associations.First( x_as => x_as.Field1 == "WorkflowStatus" );
 				l_assWorkflow.Field2 = "Workflow Status";
 				x_a.AddTextBoxWithParam( "", false, l_assWorkflow, true );
 				x_a.AddTextBoxWithParam( "WorkflowUser$Workflow User:", false, null, false );
@@ -543,15 +542,15 @@ namespace ZenreRo
 					//Fill status
 					//Pack textbox
 					// ECAD Status STATUS
-					Association l_assECAD = m_Main.Params.SqlListPNDesign.SqlList.Associations.First( x_as => x_as.Field1 == "ECAD Status" );
+					Association l_assECAD = ((SqlListParameters)m_Main.Params.SqlListPNDesign.Clone()).SqlList.Associations.First( x_as => x_as.Field1 == "ECAD Status" );
 					l_assECAD.Field2 = "ECAD status";
 					x_a.AddTextBoxWithParam( "", false, l_assECAD, true );
 					// Multi-Source STATUS
-					Association l_assMS = m_Main.Params.SqlListPNQuality.SqlList.Associations.First( x_as => x_as.Field1 == "Multi-Source Status" );
+					Association l_assMS = ((SqlListParameters)m_Main.Params.SqlListPNQuality.Clone()).SqlList.Associations.First( x_as => x_as.Field1 == "Multi-Source Status" );
 					l_assMS.Field2 = "Multi-source status";
 					x_a.AddTextBoxWithParam( "", false, l_assMS, true );
 					// Workflow
-					Association l_assWorkflow = m_Main.Params.SqlListPNDesign.SqlList.Associations.First( x_as => x_as.Field1 == "WorkflowStatus" );
+					Association l_assWorkflow = ((SqlListParameters)m_Main.Params.SqlListPNDesign.Clone()).SqlList.Associations.First( x_as => x_as.Field1 == "WorkflowStatus" );
 					l_assWorkflow.Field2 = "Workflow Status";
 					x_a.AddTextBoxWithParam( "", false, l_assWorkflow, true );
 					x_a.AddTextBoxWithParam( "WorkflowUser$Workflow User:", false, null, false );

@@ -121,7 +121,7 @@ namespace ZenreRo
                     MTabPN = new ZenreRo.ManageTab(this,
                                                      m_tabControl,
                                                      DVPELEC,
-                                                     CreateParamsTab.ParamsPN(new Action(() => RefreshCurrentList()), m_ActTabPN.InitListPNTabButtonArea(), Params.FilterPN, Params.SqlListPNAll, evalSize, new Action(() => RefreshParams())),
+                                                     CreateParamsTab.ParamsPN(new Action(() => RefreshCurrentList()), m_ActTabPN.InitListPNTabButtonArea(), Params.FilterPN, Params.SqlListPNDesign, evalSize, new Action(() => RefreshParams())),
                                                      m_ActTabPN.InitActionSqlListMainPN(),
                                                      new Action(() => InitEvent.ChangeUser()),
                                                      Params,

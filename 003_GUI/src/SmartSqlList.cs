@@ -95,9 +95,9 @@ namespace GUI
         {
             Size l_Size = x_Size;
           
-            if (l_Size.Width > m_SqlListView.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + m_SqlListView.RowHeadersWidth + x_addWidth)
+            if (l_Size.Width > VisibleColumnsWidth + m_SqlListView.RowHeadersWidth + x_addWidth)
             {
-                l_Size.Width = m_SqlListView.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + m_SqlListView.RowHeadersWidth + x_addWidth;
+                l_Size.Width = VisibleColumnsWidth + m_SqlListView.RowHeadersWidth + x_addWidth;
             }
 
             m_SqlListView.Location = new Point(0, m_ParamsSmartList.HeaderHeight);
@@ -129,9 +129,9 @@ namespace GUI
         public void MaxSize(Size x_Size)
         {
             Size l_Size = x_Size;
-            if (l_Size.Width > m_SqlListView.Columns.GetColumnsWidth(DataGridViewElementStates.Visible) + m_SqlListView.RowHeadersWidth)
+            if (l_Size.Width > VisibleColumnsWidth + m_SqlListView.RowHeadersWidth)
             {
-                m_SqlListView.Columns[m_SqlListView.Columns.Count - 1].Width = x_Size.Width - m_SqlListView.Columns.GetColumnsWidth(DataGridViewElementStates.Visible);
+                m_SqlListView.Columns[m_SqlListView.Columns.Count - 1].Width = x_Size.Width - VisibleColumnsWidth;
             }
             m_SqlListView.Location = new Point(0, m_ParamsSmartList.HeaderHeight);
 

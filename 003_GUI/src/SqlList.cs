@@ -76,6 +76,14 @@ namespace GUI
         }
 
         /// <summary>
+        /// Width of the visible columns, added up here: Mono's GetColumnsWidth returns 0.
+        /// </summary>
+        protected int VisibleColumnsWidth
+        {
+            get { return m_SqlListView.Columns.Cast<DataGridViewColumn>().Where(x_Col => x_Col.Visible).Sum(x_Col => x_Col.Width); }
+        }
+
+        /// <summary>
         /// Index of the selected row, -1 when there is none.
         /// </summary>
         public int CurrentRowSelect
@@ -453,7 +461,7 @@ namespace GUI
         public void AdjustSize(Size x_MaxSize, int x_addWidth, bool x_bFullWidth)
         {
             Size l_Size = x_MaxSize;
-            int l_iWidthColumns = m_SqlListView.Columns.Cast<DataGridViewColumn>().Where(x_Col => x_Col.Visible).Sum(x_Col => x_Col.Width) + m_SqlListView.RowHeadersWidth + x_addWidth;
+            int l_iWidthColumns = VisibleColumnsWidth + m_SqlListView.RowHeadersWidth + x_addWidth;
             if (!x_bFullWidth && l_Size.Width > l_iWidthColumns) l_Size.Width = l_iWidthColumns;
             Size = l_Size;
             m_SqlListView.Size = new Size(l_Size.Width, Math.Max(0, l_Size.Height - m_SqlListView.Location.Y));

@@ -217,6 +217,8 @@ namespace GUI
 			if (x_clipboardData != null && x_clipboardData.Index >= 0 && x_clipboardData.Index < m_SmartSqlList.TotalColumns)
 			{
 				m_btClipboard.Visible = true;
+				// Over the empty tool panel, which is in front of it
+				m_btClipboard.BringToFront();
 				m_btClipboard.Image = GUI.Properties.Resources.Clipboard.ToBitmap();
 				m_btClipboard.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
 				m_btClipboard.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;

@@ -125,7 +125,17 @@ namespace ZenreRo.Tests
                 AddInDataBase l_form = m_Program.Main.FormAdd;
                 l_form.ChangeMode("T_CASE_New");
                 l_form.SetValue("Case", "Allegro_PCB_Footprint", "T_FP_New");
-                l_form.SetValue("Case", "Image", NewFile("T_CASE_New.png"));
+                // The image path typed key by key: the picture shows once it names the image
+                string l_strImage = Path.Combine(m_strFolder, "T_CASE_New.png");
+                using (System.Drawing.Bitmap l_bitmap = new System.Drawing.Bitmap(4, 4))
+                    l_bitmap.Save(l_strImage, System.Drawing.Imaging.ImageFormat.Png);
+                PictureBox l_picture = l_form.Controls.OfType<PictureBox>().Single();
+                for (int i = 1; i <= l_strImage.Length; i++)
+                {
+                    l_form.SetValue("Case", "Image", l_strImage.Substring(0, i));
+                    Application.DoEvents();
+                    Assert.Equal(i == l_strImage.Length, l_picture.Image != l_picture.ErrorImage);
+                }
                 ClickForm(l_form, "Add");
             }
             Assert.Equal("T_FP_New|1|admin", Value("SELECT CONCAT_WS('|', `Allegro_PCB_Footprint`, `WorkflowStatus`, `WorkflowUser`) FROM `Case` WHERE `Case`='T_CASE_New';"));

@@ -180,6 +180,19 @@ namespace ZenreRo.Tests
         }
 
         /// <summary>
+        /// "Edit MFG order" saved without a change keeps the order's date
+        /// </summary>
+        [Fact]
+        public void EditMfgOrder_SavedUnchanged_KeepsItsDate()
+        {
+            Write("UPDATE `MFGorder` SET `Date`='2026-03-04 10:20:30' WHERE `MFG Order`='T_F2_MO1';");
+            Click(OpenOrder(), "Edit MFG order");
+            using (JobDialogs l_dialogs = Dialogs("OK"))
+                m_Program.Main.FormAdd.SendToDataBase();
+            Assert.Equal("2026-03-04 10:20:30", Read("SELECT CAST(`Date` AS CHAR) FROM `MFGorder` WHERE `MFG Order`='T_F2_MO1';"));
+        }
+
+        /// <summary>
         /// A double click prepares the PN of the list, or in the "To return" view returns it
         /// </summary>
         [Fact]

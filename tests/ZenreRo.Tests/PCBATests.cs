@@ -455,19 +455,25 @@ namespace ZenreRo.Tests
         [Fact]
         public void ModifiedReferences_ExportThenImport()
         {
+            // A test point without workflow status, excluded from export, in both BOMs
+            string l_strTestPoint = "INSERT INTO `BOM` (`PCB`, `Quantity`, `Value`, `Part Number`, `Part Reference`, `PCB Footprint`) VALUES ('" + m_strPCB + "', 1, 'TP', 'T_J5_TP', 'TP1', 'TP');";
             InsertBOM();
+            Write(l_strTestPoint);
             Write("UPDATE `BOM` SET `Value`='NC', `Modified`=1, `Comment`='T_J5; not fitted', `OldFieldValue`='Val:10k|SDesc:Resistor 10k' WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='R2';");
+            Write("UPDATE `BOM` SET `NoExport`=1, `Modified`=1 WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='TP1';");
             PCBADetails l_window = OpenBOM();
             string l_strFile = Path.Combine(m_strFolder, "T_J5_ModRef.csv");
             m_Dialogs.Answer(l_strFile);
             Click(l_window, "Export Modified Ref.");
-            Assert.Equal(2, File.ReadAllLines(l_strFile).Length);
+            Assert.Equal(3, File.ReadAllLines(l_strFile).Length);
             Write("DELETE FROM `BOM` WHERE `PCB`='" + m_strPCB + "';");
             InsertBOM();
+            Write(l_strTestPoint);
             m_Dialogs.Answer(l_strFile, "OK");
             Click(l_window, "Import modified Ref.");
-            Assert.Contains(m_Dialogs.Messages, x_str => x_str.StartsWith("Import succeeded : read 1 references"));
-            Assert.Equal(new[] { "R1 10k False", "R2 NC True", "R3 10k False" }, BOM("Value", "Modified").Skip(1));
+            Assert.Contains("Import succeeded : read 2 references from import file and imported 2 references to new BOM", m_Dialogs.Messages);
+            Assert.Equal(new[] { "R1 10k False", "R2 NC True", "R3 10k False", "TP1 TP True" }, BOM("Value", "Modified").Skip(1));
+            Assert.Equal("TP1 True", BOM("NoExport")[4]);
             Assert.Equal("T_J5; not fitted", BOM("Comment")[2].Substring(3));
         }
 

@@ -139,6 +139,8 @@ namespace ZenreRo.Tests
         public void ModifyApprovedPNMovesItToModified()
         {
             InsertPN("T_PN_M1", 3);
+            // The Design view read again, as its View radio button does
+            m_Program.Main.RefreshParams();
             using (new PNDialogAnswer(DialogResult.No, DialogResult.OK))
             {
                 ClickPNTab("T_PN_M1", "Modify PN (C+DClic)");
@@ -149,6 +151,10 @@ namespace ZenreRo.Tests
                 Application.DoEvents();
             }
             Assert.Equal("changed|4", Value("SELECT CONCAT_WS('|', `Short Description`, `WorkflowStatus`) FROM `PartNumber` WHERE `Part Number`='T_PN_M1';"));
+            // The PN list still names the statuses of its rows
+            m_Program.Main.MTabPN.RefreshList();
+            m_Program.Main.MTabPN.GoToRow("Part Number", "T_PN_M1");
+            Assert.Equal("Modified|To do", m_Program.Main.MTabPN.GetList().GetData("Workflow Status") + "|" + m_Program.Main.MTabPN.GetList().GetData("ECAD status"));
         }
 
         [Theory]
@@ -212,8 +218,19 @@ namespace ZenreRo.Tests
         {
             RadioButton l_all = (RadioButton)m_Program.Main.Controls.Find("m_RadioButtonOpt0", true).First();
             RadioButton l_design = (RadioButton)m_Program.Main.Controls.Find("m_RadioButtonOpt1", true).First();
+            GUI.SqlList l_list = m_Program.Main.MTabPN.GetList();
+            Func<string[]> l_columns = () => Enumerable.Range(0, l_list.TotalColumns).Select(i => l_list.GetColumnName(i)).ToArray();
             try
             {
+                // Stock and Quality each show their own columns
+                ((RadioButton)m_Program.Main.Controls.Find("m_RadioButtonOpt2", true).First()).Checked = true;
+                Application.DoEvents();
+                Assert.Contains("On Order", l_columns());
+                Assert.DoesNotContain("ECAD status", l_columns());
+                ((RadioButton)m_Program.Main.Controls.Find("m_RadioButtonOpt3", true).First()).Checked = true;
+                Application.DoEvents();
+                Assert.Contains("Multi-source status", l_columns());
+                Assert.DoesNotContain("On Order", l_columns());
                 l_all.Checked = true;
                 Application.DoEvents();
                 Assert.Equal("All", m_Program.Main.MTabPN.ParamsChecked());

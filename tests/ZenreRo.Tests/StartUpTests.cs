@@ -176,7 +176,9 @@ namespace ZenreRo.Tests
                 FindButton(l_notify, "PNA list").PerformClick();
                 TableViewer l_viewer = Application.OpenForms.OfType<TableViewer>().Last();
                 AllControls(l_viewer).OfType<SqlList>().Single().GoToRowWithValue("Part Number", "T_J1_PNA");
-                FindButton(l_viewer, "PN").PerformClick();
+                Button l_button = FindButton(l_viewer, "PN");
+                Assert.Same(l_button, l_viewer.GetChildAtPoint(l_button.Location + new System.Drawing.Size(l_button.Width / 2, l_button.Height / 2)));
+                l_button.PerformClick();
                 Assert.Equal("T_J1_PNA", Clipboard.GetText());
                 l_viewer.Close();
 
@@ -502,6 +504,10 @@ namespace ZenreRo.Tests
                 SqlList l_list = AllControls(l_viewer).OfType<SqlList>().Single();
                 Assert.Equal(new[] { "Case Add [" + l_strCase + "]", "Case Modify [" + l_strCase + "]" },
                     Enumerable.Range(0, l_list.TotalRow).Select(i => l_list.GetData(3, i)).OrderBy(x_str => x_str));
+                // The list is drawn as wide as its visible columns, within the window
+                DataGridView l_grid = AllControls(l_list).OfType<DataGridView>().Single();
+                int l_iColumns = l_grid.Columns.Cast<DataGridViewColumn>().Where(x_col => x_col.Visible).Sum(x_col => x_col.Width);
+                Assert.InRange(l_list.Width, l_iColumns + l_grid.RowHeadersWidth, l_viewer.ClientSize.Width);
                 l_viewer.Close();
 
                 // Delete from the table viewer of the Admin tab

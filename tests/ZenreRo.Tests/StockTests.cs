@@ -295,6 +295,10 @@ namespace ZenreRo.Tests
         public void GetRequiredQty_FillsPlannedUse()
         {
             AddInDataBase l_form = NewLocation(30);
+            // Each button stands beside its field, none under another
+            Button[] l_buttons = l_form.Controls.OfType<Button>().Where(x_btn => x_btn.Name == "m_AdditionalButton").ToArray();
+            Assert.Equal(4, l_buttons.Length);
+            Assert.DoesNotContain(l_buttons, x_btn => l_buttons.Any(x_other => x_other != x_btn && x_other.Bounds.IntersectsWith(x_btn.Bounds)));
             Click(l_form, "Get required qty");
             Assert.Equal("30", l_form.GetValue("Stock", "Planned Use"));
         }
@@ -312,7 +316,7 @@ namespace ZenreRo.Tests
             l_reserved.InputCheckBox = "1";
             l_onOrder.InputCheckBox = "1";
             Assert.Equal("0", l_reserved.InputCheckBox);
-            Assert.Equal(new[] { "Remark :", "Distributor :", "User :", "PCBA prod. :" }, l_form.InsertFields.InputTextBox.Skip(3).Take(3).Concat(l_form.InsertFields.InputTextBox.Skip(6).Take(1)).Select(x_box => x_box.SearchText));
+            Assert.Equal(new[] { "Remark :", "Distributor :", "User :", "PCBA prod. :" }, new[] { "Cabinet/Shelf", "Drawer", "Box", "Remark" }.Select(x_strField => l_form.InsertFields.InputTextBox.Single(x_box => x_box.Params.Field == x_strField).SearchText));
             Assert.Equal("bulk", l_form.GetValue("Conditioning", "Conditioning"));
             l_reserved.InputCheckBox = "1";
             Assert.Equal("0", l_onOrder.InputCheckBox);
