@@ -174,6 +174,8 @@ namespace GUI
 				m_BtnTools.ChangeParameter(m_navigationTools);
 				m_PanelBtnTools.Size = m_BtnTools.GetSize();
 			}
+			// Empty, the tool panel would cover the end of the title and the clipboard button
+			m_PanelBtnTools.Visible = m_BtnTools != null;
 			m_SmartSqlList.ConnectedDataBase = m_ConnectedDataBase;
 			m_SmartSqlList.m_ParamsSmartList = x_sqlListParams.SmartSqlList;
 			m_SmartSqlList.Params = x_sqlListParams.SqlList;
@@ -217,8 +219,6 @@ namespace GUI
 			if (x_clipboardData != null && x_clipboardData.Index >= 0 && x_clipboardData.Index < m_SmartSqlList.TotalColumns)
 			{
 				m_btClipboard.Visible = true;
-				// Over the empty tool panel, which is in front of it
-				m_btClipboard.BringToFront();
 				m_btClipboard.Image = GUI.Properties.Resources.Clipboard.ToBitmap();
 				m_btClipboard.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
 				m_btClipboard.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;

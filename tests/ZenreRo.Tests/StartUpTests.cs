@@ -177,7 +177,7 @@ namespace ZenreRo.Tests
                 TableViewer l_viewer = Application.OpenForms.OfType<TableViewer>().Last();
                 AllControls(l_viewer).OfType<SqlList>().Single().GoToRowWithValue("Part Number", "T_J1_PNA");
                 Button l_button = FindButton(l_viewer, "PN");
-                Assert.Same(l_button, l_viewer.GetChildAtPoint(l_button.Location + new System.Drawing.Size(l_button.Width / 2, l_button.Height / 2)));
+                Assert.Same(l_button, l_viewer.GetChildAtPoint(l_button.Location + new System.Drawing.Size(l_button.Width / 2, l_button.Height / 2), GetChildAtPointSkip.Invisible));
                 l_button.PerformClick();
                 Assert.Equal("T_J1_PNA", Clipboard.GetText());
                 l_viewer.Close();
