@@ -34,6 +34,10 @@ namespace Tools
             {
                 MessageBox.Show(l_Ex.Message, l_Ex.Source, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+            catch (IOException l_Ex)
+            {
+                MessageBox.Show(l_Ex.Message, l_Ex.Source, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             return l_bStatus;
         }
 

@@ -29,17 +29,17 @@ namespace ZenreRo
             NavigationButtons.IconArray[3] = Properties.Resources.Next;
             NavigationButtons.IconArray[2] = Properties.Resources.Previous;
 
-            if (IniParameters.Path.CadenceInstallDir != "")
+            if (!bStartApp && IniParameters.Path.CadenceInstallDir != "")
             {
                 m_ManageParams.CadenceInstallDir = IniParameters.Path.CadenceInstallDir;
             }
 
-            if (IniParameters.Path.Allegro != "")
+            if (!bStartApp && IniParameters.Path.Allegro != "")
             {
                 m_ManageParams.Allegro = IniParameters.Path.Allegro;
             }
 
-            if (IniParameters.Path.AllegroViewer != "")
+            if (!bStartApp && IniParameters.Path.AllegroViewer != "")
             {
                 m_ManageParams.AllegroViewer = IniParameters.Path.AllegroViewer;
             }
