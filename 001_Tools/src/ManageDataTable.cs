@@ -631,10 +631,10 @@ namespace Tools
             {
                 for (int i = 0; i < x_dataTable.Rows.Count; i++)
                 {
-                    x_dataTable.Rows[i][x_column] = x_value - Convert.ToInt32(x_dataTable.Rows[i][x_column]);
+                    dataResult.Rows[i][x_column] = x_value - Convert.ToInt32(x_dataTable.Rows[i][x_column]);
                 }
             }
-            return x_dataTable;
+            return dataResult;
         }
         #endregion Compute
         #region Format
