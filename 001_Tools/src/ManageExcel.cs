@@ -91,9 +91,9 @@ namespace Tools
 
 			for (int iCol = 1; iCol <= iTotCol; iCol++)
 			{
-				// The first row read becomes the column names; an empty header cell yields null
-				// here and throws.
-				dtOutput.Columns.Add(objBuffer[1, iCol].ToString());
+				// The first row read becomes the column names; an empty header cell gets a
+				// default name.
+				dtOutput.Columns.Add(Convert.ToString((object)objBuffer[1, iCol]));
 			}
 
 			// Data rows start at buffer row 2; with x_startRow 0 and 5 used rows, table rows 0..3
@@ -232,12 +232,12 @@ namespace Tools
 						ChangeStyle(CO_cell.Column, CO_cell.Row, x_StyleHeaderTable);
 					}
 
-					if (bStoreRedCell)
+					if (bStoreRedCell && strBufferData.GetLength(0) > 0)
 					{
 						for (int iCompix = 0; iCompix < strCheckFuncBuffer.Length; iCompix++)
 						{
 							// Only the first data row of each table is passed to CheckFunc, so the
-							// decision colours one row per table; an empty table fails here.
+							// decision colours one row per table; an empty table is skipped.
 							strCheckFuncBuffer[iCompix] = strBufferData[0, x_redCell.CheckColumn[iCompix]];
 						}
 
