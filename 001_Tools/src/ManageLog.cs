@@ -675,7 +675,7 @@ namespace Tools
                         {
                             if (strField[i].Trim(' ', ';', ')', '(').ToUpper() == ("`" + x_strField + "`").ToUpper())
                             {
-                                strValue = arrValue[1].Split(',')[i].Trim(' ', ';', ')', '(', '\'');
+                                strValue = SplitValues(arrValue[1])[i].Trim(' ', ';', ')', '(', '\'');
                                 strValue = strValue.ToUpper() == "null".ToUpper() ? "" : strValue;
                             }
                         }
@@ -926,6 +926,34 @@ namespace Tools
                 }
             }
             return strResult;
+        }
+
+        /// <summary>
+        /// Splits a VALUES list on commas that are outside quoted text.
+        /// </summary>
+        private static string[] SplitValues(string x_strValues)
+        {
+            List<string> lstValues = new List<string>();
+            bool bInQuote = false;
+            int iStart = 0;
+            for (int i = 0; i < x_strValues.Length; i++)
+            {
+                if (x_strValues[i] == '\\' && bInQuote)
+                {
+                    i++;
+                }
+                else if (x_strValues[i] == '\'')
+                {
+                    bInQuote = !bInQuote;
+                }
+                else if (x_strValues[i] == ',' && !bInQuote)
+                {
+                    lstValues.Add(x_strValues.Substring(iStart, i - iStart));
+                    iStart = i + 1;
+                }
+            }
+            lstValues.Add(x_strValues.Substring(iStart));
+            return lstValues.ToArray();
         }
        
     }
