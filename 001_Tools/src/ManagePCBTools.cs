@@ -1317,7 +1317,7 @@ namespace Tools
                 for (int l_i = 0; l_i < l_nbLayers-2; l_i++)
                 {
                     x_sb.AppendLine(string.Format("FORM film_control filmtree 'MULTISEL YES' LAYER{0}", l_i + 2));
-                    x_sb.AppendLine(string.Format("FORM film_control filmtree  {0}", l_i + 2));
+                    x_sb.AppendLine(string.Format("FORM film_control filmtree  LAYER{0}", l_i + 2));
                 }
             }
 
@@ -1563,6 +1563,7 @@ namespace Tools
             }
             catch
             {
+                return false;
             }
 
             return true;
