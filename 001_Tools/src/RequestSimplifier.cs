@@ -331,7 +331,7 @@ namespace Tools
                 strAllegroFolderPath = System.IO.Directory.GetParent(strAllegroFolderPath).FullName;
                 strAllegroFolderPath = strAllegroFolderPath.TrimEnd('\\') + "\\allegro";
 
-                arrStrFound = System.IO.Directory.GetFiles(strAllegroFolderPath ?? "", "*.brd");
+                arrStrFound = System.IO.Directory.Exists(strAllegroFolderPath) ? System.IO.Directory.GetFiles(strAllegroFolderPath, "*.brd") : new string[0];
 
                 // check if there are some boards
                 if (arrStrFound.Length > 0)
@@ -595,7 +595,7 @@ namespace Tools
             if (x_checkPNAssemblyApproved)
                 lstCondition.Add(new Condition() { Table = "PartNumberAssembly", Restriction = "WorkflowStatus=" + (int)ManageWorkflow.WorkflowStatus.Approved + "|" + (int)ManageWorkflow.WorkflowStatus.ApprovedInBOM });
 
-            if (x_PN != null && PNExist(x_PN))
+            if (x_PN != null)
                 lstCondition.Add(new Condition() { Table = "PartNumber", Restriction = "Part Number=" + x_PN });
 
             if (x_mfrWorkflowStatus != null)
@@ -1073,15 +1073,6 @@ namespace Tools
                                                                                                                     new Association{ TableName1 = "MFGorder+BOMorder", Field1 = "PCBA+PN", TableName2 = "BOM+$BOM", Field2 = "PCB+(IF)BOM.Value=SC|RP,BOM.SC_PN,BOM.Part Number" }}, false),
                                                                                                                     strCondition, MySQLRequestCreator.CreateGroupBy(new TableField[] { new TableField { TableName = "BOMorder", Field = "PN" } }), null), ManageDataBase.Access.Read);
 
-            System.Windows.Forms.Clipboard.SetText(MySQLRequestCreator.SelectInMultitable(new Table[] { new Table { TableName = "BL", Columns = new Column[] { new Column { Field = "DN N°" } } },
-                                                                                                                    new Table { TableName = "MFGorder" },
-                                                                                                                    new Table { TableName = "BOMorder" },
-                                                                                                                    new Table { TableName = "BOM" } },
-                                                                                                                    MySQLRequestCreator.AssociationMultiTable(new Association[] { new Association{ TableName1 = "MFGorder", Field1 = "MFG Order", TableName2 = "BL", Field2 = "MFG Order" },
-                                                                                                                        new Association{ TableName1 = "BOMorder", Field1 = "DN N°", TableName2 = "BL", Field2 = "DN N°" },
-                                                                                                                    new Association{ TableName1 = "MFGorder+BOMorder", Field1 = "PCBA+PN", TableName2 = "BOM+$BOM", Field2 = "PCB+(IF)BOM.Value=SC|RP,BOM.SC_PN,BOM.Part Number" }}, false),
-                                                                                                                    strCondition, MySQLRequestCreator.CreateGroupBy(new TableField[] { new TableField { TableName = "BOMorder", Field = "PN" } }), null));
-
             return dtSqlResult.Rows.Count;
         }
 
@@ -1105,15 +1096,6 @@ namespace Tools
                                                                                                                                                                                                 new Association{ TableName1 = "BOMorder", Field1 = "DN N°", TableName2 = "BL", Field2 = "DN N°" },
                                                                                                                                                                                                 new Association{ TableName1 = "MFGorder+BOMorder", Field1 = "PCBA+PN", TableName2 = "BOM+$BOM", Field2 = "PCB+(IF)BOM.Value=SC|RP,BOM.SC_PN,BOM.Part Number" }}, false),
                                                                                                                     strCondition, MySQLRequestCreator.CreateGroupBy(new TableField[] { new TableField { TableName = "BOMorder", Field = "PN" } }), null), ManageDataBase.Access.Read);
-
-            System.Windows.Forms.Clipboard.SetText(MySQLRequestCreator.SelectInMultitable(new Table[] { new Table { TableName = "BL", Columns = new Column[] { new Column { Field = "DN N°" } } },
-                                                                                                                    new Table { TableName = "MFGorder" },
-                                                                                                                    new Table { TableName = "BOMorder" },
-                                                                                                                    new Table { TableName = "BOM" } },
-                                                                                                                    MySQLRequestCreator.AssociationMultiTable(new Association[] { new Association{ TableName1 = "MFGorder", Field1 = "MFG Order", TableName2 = "BL", Field2 = "MFG Order" },
-                                                                                                                                                                                                new Association{ TableName1 = "BOMorder", Field1 = "DN N°", TableName2 = "BL", Field2 = "DN N°" },
-                                                                                                                                                                                                new Association{ TableName1 = "MFGorder+BOMorder", Field1 = "PCBA+PN", TableName2 = "BOM+$BOM", Field2 = "PCB+(IF)BOM.Value=SC|RP,BOM.SC_PN,BOM.Part Number" }}, false),
-                                                                                                                    strCondition, MySQLRequestCreator.CreateGroupBy(new TableField[] { new TableField { TableName = "BOMorder", Field = "PN" } }), null));
 
             return dtSqlResult.Rows.Count;
         }
