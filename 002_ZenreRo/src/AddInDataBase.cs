@@ -82,10 +82,10 @@ namespace ZenreRo {
 			m_extraRightToButtonlList = new List<Control>();
 
 			Text = "GALBELORPartClient";
-			if (x_Params.TextBox[0].TableNameDest != "")
-				m_strTable = x_Params.TextBox[0].TableName;
-			else
+			if (!string.IsNullOrEmpty(x_Params.TextBox[0].TableNameDest))
 				m_strTable = x_Params.TextBox[0].TableNameDest;
+			else
+				m_strTable = x_Params.TextBox[0].TableName;
 			RequestSimplifier l_requestSimplifier = new RequestSimplifier(m_ConnectedDataBase);
 			m_strPrimaryKeyField = l_requestSimplifier.GetNamePrimaryKey(m_strTable);
 
@@ -206,7 +206,7 @@ namespace ZenreRo {
 			if (!HasBeenSentToDB && DataChanged && CurrentDBAccessMode != DBAccessMode.View) {
 				DialogResult l_Result = MessageBox.Show("Save current " + m_strTable + " ?", "Form closing", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 				switch (l_Result) {
-					case DialogResult.Yes: SendToDataBase(); break;
+					case DialogResult.Yes: SendToDataBase(); if (!HasBeenSentToDB) x_FormClosingEvent.Cancel = true; break;
 					case DialogResult.No: break;
 					case DialogResult.Cancel: x_FormClosingEvent.Cancel = true; break;
 					default: MessageBox.Show("Error AddInDataBase.cs l38"); break;
@@ -263,7 +263,7 @@ namespace ZenreRo {
 				// The first TextBox is assumed to be the primary key
 				if (!UpdateAll) {
 					/// Renaming the filename if this is a part, a logfile or a workflow
-					bool l_bSendToDB = true;
+					bool l_bSendToDB = AdditionalCondition;
 					// This condition is built from the title label, which still holds the key as
 					// it was loaded, so an update after a key rename targets the old row and the
 					// new key arrives among the written values.
@@ -272,7 +272,7 @@ namespace ZenreRo {
 						// A rename is checked only while LockModify is set, because otherwise
 						// ChangeMode has already switched the form to the record matching the
 						// typed key.
-						if (LockModify && m_lbTitleFirstTB.Text.ToUpper() != m_Insert.InputTextBox[0].InputTextBox.ToUpper()) {
+						if (l_bSendToDB && LockModify && m_lbTitleFirstTB.Text.ToUpper() != m_Insert.InputTextBox[0].InputTextBox.ToUpper()) {
 							RequestSimplifier l_requestSimplifier = new RequestSimplifier(m_ConnectedDataBase);
 							// The new key must not already exist; if it does, nothing is written
 							// and the form stays open.
@@ -296,9 +296,9 @@ namespace ZenreRo {
 						}
 					}
 
-					// OnAdditionalCondition is checked last, after any rename, so a false result
+					// OnAdditionalCondition is checked first, before any rename, so a false result
 					// keeps the form open with nothing written.
-					if (l_bSendToDB && AdditionalCondition) {
+					if (l_bSendToDB) {
 						string[] l_strInsertAll = m_Insert.GetValues();
 						switch (CurrentDBAccessMode) {
 							case DBAccessMode.Insert:
