@@ -124,12 +124,12 @@ namespace GUI
 
                     if (AutoAlign)
                     {
-                        // AutoAlign uses the entry's position in the list, not m_iIndex, so the
-                        // list must be in button order. It places the button just right of the one
-                        // NbBtnPerCol entries earlier, keeping widened columns from overlapping.
-                        if (x / NbBtnPerCol > 0)
+                        // AutoAlign uses m_iIndex, and the list should be in button order. It places
+                        // the button just right of the one NbBtnPerCol indices earlier, keeping
+                        // widened columns from overlapping.
+                        if (x_Index / NbBtnPerCol > 0)
                         {
-                            Button beforeBtn = ButtonCreated[x - NbBtnPerCol];
+                            Button beforeBtn = ButtonCreated[x_Index - NbBtnPerCol];
                             btn.Location = new Point(beforeBtn.Location.X + beforeBtn.Size.Width + PaddingHorizontal, btn.Location.Y);
                         }
                     }
