@@ -88,11 +88,11 @@ namespace ZenreRo
 
             foreach (DataRow row in modRefTable.Rows)
             {
-                row["Value"] = "\"" + row["Value"].ToString() + "\"";
-                row["Short Description"] = "\"" + row["Short Description"].ToString() + "\"";
-                row["PCB Footprint"] = "\"" + row["PCB Footprint"].ToString() + "\"";
-                row["ALT_SYMBOLS"] = "\"" + row["ALT_SYMBOLS"].ToString() + "\"";
-                row["Comment"] = "\"" + row["Comment"].ToString() + "\"";
+                row["Value"] = "\"" + row["Value"].ToString().Replace("\"", "\"\"") + "\"";
+                row["Short Description"] = "\"" + row["Short Description"].ToString().Replace("\"", "\"\"") + "\"";
+                row["PCB Footprint"] = "\"" + row["PCB Footprint"].ToString().Replace("\"", "\"\"") + "\"";
+                row["ALT_SYMBOLS"] = "\"" + row["ALT_SYMBOLS"].ToString().Replace("\"", "\"\"") + "\"";
+                row["Comment"] = "\"" + row["Comment"].ToString().Replace("\"", "\"\"") + "\"";
             }
             var lines = modRefTable.AsEnumerable().Select(row => String.Join(m_csvSeparator, row.ItemArray));
             modRefLines.AddRange(lines);
