@@ -787,8 +787,10 @@ namespace ZenreRo
                         for (int i = 0; i < l_Pdf.Length; i++)
                         {
                             // Turns a label like "PDF2 (path)" into "PDF2=path", and renames PDF1
-                            // to the column PDF. Paths containing "(" are cut at the first one.
-                            l_listUpd[i] = l_Pdf[i].Split('(')[0].Trim().Replace("PDF1", "PDF") + "=" + l_Pdf[i].Split('(')[1].TrimEnd(')').Trim();
+                            // to the column PDF. The path is everything between the first "(" and
+                            // the closing ")" of the label.
+                            int l_idx = l_Pdf[i].IndexOf('(');
+                            l_listUpd[i] = l_Pdf[i].Substring(0, l_idx).Trim().Replace("PDF1", "PDF") + "=" + l_Pdf[i].Substring(l_idx + 1, l_Pdf[i].Length - l_idx - 2).Trim();
                         }
                         // Skips the update when the user confirmed with nothing selected.
                         if (l_listUpd.Length > 0)
