@@ -576,7 +576,7 @@ namespace ZenreRo
                 PCBStruct l_PCBStruct = new PCBStruct(x_strPCB);
 
                 l_strLayoutDir += @"\allegro";
-                String[] l_dirArray = Directory.GetDirectories(l_strLayoutDir, l_PCBStruct.PCBFullName + "*");
+                String[] l_dirArray = Directory.Exists(l_strLayoutDir) ? Directory.GetDirectories(l_strLayoutDir, l_PCBStruct.PCBFullName + "*") : new String[0];
                 if (l_dirArray.Length > 0)
                 {
                     String l_strFinalDir;
@@ -623,7 +623,7 @@ namespace ZenreRo
                 PCBStruct l_PCBStruct = new PCBStruct(x_strPCB);
 
                 l_strTechDir += @"\allegro";
-                String[] l_dirArray = Directory.GetDirectories(l_strTechDir, l_PCBStruct.PCBFullName + "*");
+                String[] l_dirArray = Directory.Exists(l_strTechDir) ? Directory.GetDirectories(l_strTechDir, l_PCBStruct.PCBFullName + "*") : new String[0];
                 if (l_dirArray.Length > 0)
                 {
                     String l_strFinalDir;
