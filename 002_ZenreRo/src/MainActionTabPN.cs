@@ -324,7 +324,7 @@ namespace ZenreRo
 				m_Main.FormAdd.OnAfterClosing += () =>
 				{
 					if( m_Main.FormAdd.HasBeenSentToDB )
-						ActionOnRefreshPN( x_TCopyMPN, m_Main.MTabPN.GetSelectedValue( "Part Number" ) );
+						ActionOnRefreshPN( x_TCopyMPN, x_PNsource );
 				};
 			}
 			else
