@@ -200,6 +200,7 @@ namespace ZenreRo
             if (x_Params.NbColumn > x_Params.WidthColumn.Length)
             {
                 MessageBox.Show("Number of columns width is too low", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                bOk = false;
             }
                 
             return bOk;
