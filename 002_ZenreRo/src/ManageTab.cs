@@ -607,7 +607,7 @@ namespace ZenreRo
 			}
 			else
 			{
-				m_SmartSqlList.AdjustSize(new System.Drawing.Size(m_Filter.WidthMax, m_SmartSqlList.Location.Y - SystemInformation.VerticalScrollBarWidth + 10), 0);
+				m_SmartSqlList.AdjustSize(new System.Drawing.Size(m_Filter.WidthMax, m_TabPage.Size.Height - m_SmartSqlList.Location.Y - SystemInformation.VerticalScrollBarWidth + 10), 0);
 				m_TabPage.AutoScroll = true;
 			}
 
