@@ -348,14 +348,17 @@ namespace ZenreRo
                 // The selection handler is deferred through the timer so that it runs after the
                 // list refresh has finished. The handler switches the timer off, so each start
                 // fires it once, about 10 ms later.
-                m_timer.Tick += (_, __) =>
-                {
-                    m_timer.Enabled = false;
-                    m_SqlListMPN.ActionOnList.m_ActSelectedIndexChanged();
-                };
+                m_timer.Tick -= OnMPNSelectionTimerTick;
+                m_timer.Tick += OnMPNSelectionTimerTick;
                 m_timer.Interval = 10;
                 m_timer.Enabled = true;
             }
+        }
+
+        private void OnMPNSelectionTimerTick(object sender, EventArgs e)
+        {
+            m_timer.Enabled = false;
+            m_SqlListMPN.ActionOnList.m_ActSelectedIndexChanged();
         }
 
         private void RefreshLists()
