@@ -425,8 +425,8 @@ namespace ZenreRo
             else
                 ChangeParams(m_CheckBoxReserved.CheckState);
             m_SqlList.ActionOnList = m_ActionSqlList;
-            ListSumPart = m_StockManagement.GetStock(PartNumberSelected, false, x_onOrder, m_CheckBoxReserved.CheckState);
-            ListSumRec = m_StockManagement.GetStock(PartNumberSelected, true, x_onOrder, m_CheckBoxReserved.CheckState);
+            ListSumPart = m_StockManagement.GetStock(PartNumberSelected, false, x_onOrder, x_onOrder ? CheckState.Unchecked : m_CheckBoxReserved.CheckState);
+            ListSumRec = m_StockManagement.GetStock(PartNumberSelected, true, x_onOrder, x_onOrder ? CheckState.Unchecked : m_CheckBoxReserved.CheckState);
 
             m_BtnArea.EnableButton(new[] { true, true, true, true });
         }
