@@ -523,6 +523,7 @@ namespace ZenreRo
             }
             else
             {
+                m_TBReturned.Enabled = true;
                 m_BtnAreaTextBox.EnableAllButton();
                 m_BtnAreaBottom.EnableAllButton();
             }
@@ -605,12 +606,12 @@ namespace ZenreRo
         {
             bool l_bError = false;
             int l_iUpdatedStock = m_TBReturned.iValue;
-            // When no row is selected, the ID falls back to "1". The write below only runs if the
-            // list has at least one row.
-            string stockId = string.IsNullOrEmpty(m_SqlListStock.GetData("ID")) ? "1" : m_SqlListStock.GetData("ID");
-            // A negative quantity or an empty stock list skips every write, and the method returns
-            // false.
-            if (l_iUpdatedStock >= 0 && m_SqlListStock.TotalRow > 0)
+            // The ID of the selected row is used. The write below only runs if the list has at
+            // least one row and a row is selected.
+            string stockId = m_SqlListStock.GetData("ID");
+            // A negative quantity, an empty stock list or no selected row skips every write, and
+            // the method returns false.
+            if (l_iUpdatedStock >= 0 && m_SqlListStock.TotalRow > 0 && !string.IsNullOrEmpty(stockId))
             {
                 //Get the Manufacturing order in the Delivery Note (DN)
                 DataTable l_table = m_ConnectedDataBase.SendRequest("SELECT `MFG Order` FROM `BL` WHERE `DN N°`= " + SqlQuote(m_strDN), ManageDataBase.Access.Read);
