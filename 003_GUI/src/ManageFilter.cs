@@ -41,6 +41,9 @@ namespace GUI
         }
         public void Initialize(byte x_enableIndex,bool x_resize = true)
         {
+            foreach (SmartList o in SmartList) Controls.Remove(o);
+            foreach (SmartTextBox o in InputTextBox) Controls.Remove(o);
+            foreach (SmartCheckBoxThreeState o in SmartCheckBox) Controls.Remove(o);
             SmartList.Clear();
             InputTextBox.Clear();
             SmartCheckBox.Clear();
@@ -621,8 +624,8 @@ namespace GUI
         }
         /// <summary>
         /// Fills the columns from top to bottom. It moves to the next column after every
-        /// l_iNbRowMax entries; l_iNbCase / NbColumn is simply the row count again. It relies on
-        /// m_TType having been filled by Init.
+        /// l_iNbRowMax entries that have a cell of their own; l_iNbCase / NbColumn is simply the
+        /// row count again. It relies on m_TType having been filled by Init.
         /// </summary>
         public void AutoAdjustTextBox()
         {
@@ -636,12 +639,13 @@ namespace GUI
             int iTextBoxIndex = 0;
             int iNbIt = 0;
             int iSearchCheckBox = 0;
+            int iCellIndex = 0;
             for (int i = 0; i < Params.NbTextBox; i++)
             {
                 // The column break is checked only on entries that have a cell of their own. An
                 // entry placed to the right of another never opens a new column and never moves
                 // the current row down.
-                if (((i % (l_iNbCase / Params.NbColumn)) == 0) && (i != 0)&& TextBoxAssociation[i].PlaceOnRightOfControl[0] == -1)
+                if (((iCellIndex % (l_iNbCase / Params.NbColumn)) == 0) && (iCellIndex != 0)&& TextBoxAssociation[i].PlaceOnRightOfControl[0] == -1)
                 {
                     ++iColumnIndex;
                     l_TopMargin = 0;
@@ -665,6 +669,7 @@ namespace GUI
                             break;
                     }
                 }
+                if (TextBoxAssociation[i].PlaceOnRightOfControl[0] == -1) ++iCellIndex;
                 Size l_CheckBoxSize = new Size(0, 0);
                 Point l_CheckBoxPoint = new Point(l_LeftMargin, l_TopMargin);
                 // An entry placed to the right of another takes the location and size of the
@@ -679,10 +684,9 @@ namespace GUI
                 {
                     case ParamsTextBox.InputType.eInputTextBox:
                         InputTextBox[iTextBoxIndex].Size = new Size(Params.WidthColumn[iColumnIndex] - Params.HorizontalSpace, InputTextBox[iTextBoxIndex].Size.Height);
-                        // Controls from position (NbColumn - 1) * rows onward are in the last
-                        // column. They lose one more HorizontalSpace, which leaves a margin at the
-                        // right edge.
-                        InputTextBox[iTextBoxIndex].Size -= (i >= (Params.NbColumn - 1) * l_iNbRowMax) ?
+                        // Controls in the last column lose one more HorizontalSpace, which
+                        // leaves a margin at the right edge.
+                        InputTextBox[iTextBoxIndex].Size -= (iColumnIndex == Params.NbColumn - 1) ?
                           new Size(Params.HorizontalSpace, 0) : new Size(0, 0);
                         InputTextBox[iTextBoxIndex].ResizeAuto();
                         InputTextBox[iTextBoxIndex].Location = l_CheckBoxPoint;
@@ -690,7 +694,7 @@ namespace GUI
                         break;
                     case ParamsTextBox.InputType.eInputListBox:
                         SmartList[iNbIt].Size = new Size(Params.WidthColumn[iColumnIndex] - Params.HorizontalSpace, SmartList[iNbIt].Size.Height);
-                        SmartList[iNbIt].Size -= (i >= (Params.NbColumn - 1) * l_iNbRowMax) ?
+                        SmartList[iNbIt].Size -= (iColumnIndex == Params.NbColumn - 1) ?
                             new Size(Params.HorizontalSpace, 0) : new Size(0, 0);
                         SmartList[iNbIt].ResizeAuto();
                         SmartList[iNbIt].Location = l_CheckBoxPoint;
@@ -712,7 +716,7 @@ namespace GUI
                         else
                         {
                         SmartCheckBox[iSearchCheckBox].Size = new Size(Params.WidthColumn[iColumnIndex] - Params.HorizontalSpace, SmartCheckBox[iSearchCheckBox].Size.Height);
-                        SmartCheckBox[iSearchCheckBox].Size -= (i >= (Params.NbColumn - 1) * l_iNbRowMax) ?
+                        SmartCheckBox[iSearchCheckBox].Size -= (iColumnIndex == Params.NbColumn - 1) ?
                             new Size(Params.HorizontalSpace, 0) : new Size(0, 0);
                         
                             SmartCheckBox[iSearchCheckBox].ResizeAuto();
@@ -893,7 +897,7 @@ namespace GUI
         {
             int l_iIndexTextBox = -1, l_iIndexList = -1, l_iIndexCheckBox = -1;
             int l_Size = 0;
-            for (int i = 0; i < x_iIndex; ++i)
+            for (int i = 0; i <= x_iIndex; ++i)
             {
                 switch (TextBoxAssociation[i].Type)
                 {
