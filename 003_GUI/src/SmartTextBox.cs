@@ -188,6 +188,11 @@ namespace GUI
             m_TBCond.Width = Size.Width - m_lbField.Width - Params.SpaceLbTb;
         }
 
+        private static string QuoteSqlValue(string x_Value)
+        {
+            return "'" + x_Value.Replace("\\", "\\\\").Replace("'", "''") + "'";
+        }
+
         public void SetCondition()
         {
             if (InputTextBox != "")
@@ -199,7 +204,7 @@ namespace GUI
                         break;
                     case ParamsTextBox.Fonction.RequetePure:
                         CheckAndReplaceGhostChar();
-                        Condition = Params.Field.Replace("\n", " ") + "=" + InputTextBox;
+                        Condition = Params.Field.Replace("\n", " ") + "=" + QuoteSqlValue(InputTextBox);
                         break;
                     default:
                         MessageBox.Show("Error switch SmartTextBox.cs l148");
