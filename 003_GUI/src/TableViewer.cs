@@ -409,6 +409,10 @@ namespace GUI
 		public void DeleteRow()
 		{
 			string primaryKeySelected = PrimaryKeySelected;
+			if (m_ConnectedDataBase == null || string.IsNullOrEmpty(primaryKeySelected))
+			{
+				return;
+			}
 			System.Windows.Forms.DialogResult dialogResult = System.Windows.Forms.MessageBox.Show("Do you want to delete the row corresponding with the primary key : '" + primaryKeySelected + "' ?", "Delete row", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question);
 			switch (dialogResult)
 			{
