@@ -459,7 +459,7 @@ namespace ZenreRo.Tests
             string l_strTestPoint = "INSERT INTO `BOM` (`PCB`, `Quantity`, `Value`, `Part Number`, `Part Reference`, `PCB Footprint`) VALUES ('" + m_strPCB + "', 1, 'TP', 'T_J5_TP', 'TP1', 'TP');";
             InsertBOM();
             Write(l_strTestPoint);
-            Write("UPDATE `BOM` SET `Value`='NC', `Modified`=1, `Comment`='T_J5; not fitted', `OldFieldValue`='Val:10k|SDesc:Resistor 10k' WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='R2';");
+            Write("UPDATE `BOM` SET `Value`='NC', `Modified`=1, `Comment`='T_J5; 2\" not fitted', `OldFieldValue`='Val:10k|SDesc:Resistor 10k' WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='R2';");
             Write("UPDATE `BOM` SET `NoExport`=1, `Modified`=1 WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='TP1';");
             PCBADetails l_window = OpenBOM();
             string l_strFile = Path.Combine(m_strFolder, "T_J5_ModRef.csv");
@@ -474,7 +474,7 @@ namespace ZenreRo.Tests
             Assert.Contains("Import succeeded : read 2 references from import file and imported 2 references to new BOM", m_Dialogs.Messages);
             Assert.Equal(new[] { "R1 10k False", "R2 NC True", "R3 10k False", "TP1 TP True" }, BOM("Value", "Modified").Skip(1));
             Assert.Equal("TP1 True", BOM("NoExport")[4]);
-            Assert.Equal("T_J5; not fitted", BOM("Comment")[2].Substring(3));
+            Assert.Equal("T_J5; 2\" not fitted", BOM("Comment")[2].Substring(3));
         }
 
         /// <summary>

@@ -122,17 +122,25 @@ namespace ZenreRo.Tests
         public void AddPNSetsWorkflowUserStatusesAndLog()
         {
             Sql("INSERT INTO `PartType` (`Part Type`) VALUES ('T_PN_TYPE');");
-            using (new PNDialogAnswer(DialogResult.OK))
+            using (new PNDialogAnswer(DialogResult.Yes, DialogResult.OK))
             {
                 Click(m_Program.Main.MTabPN.ButtonCreated, "Add PN");
                 AddInDataBase l_form = Open<AddInDataBase>();
                 l_form.SetValue("PartNumber", "Part Number", "T_PN_NEW1");
+                l_form.SetValue("PartNumber", "Short Description", "T desc, new");
+                // Closing with Yes to saving, without the Part Type: nothing saved, the form stays
+                l_form.DataChanged = true;
+                l_form.Close();
+                Application.DoEvents();
+                Assert.False(l_form.IsDisposed);
                 l_form.SetValue("PartType", "Part Type", "T_PN_TYPE");
                 l_form.SendToDataBase();
                 Application.DoEvents();
             }
             Assert.Equal("admin|2|5|1", Value("SELECT CONCAT_WS('|', `WorkflowUser`, `ECAD Status`, `Multi-Source Status`, `WorkflowStatus`) FROM `PartNumber` WHERE `Part Number`='T_PN_NEW1';"));
             Assert.Equal("1", Value("SELECT `NextStatus` FROM `LogWorkflow` WHERE `Type`='PN' AND `Reference`='T_PN_NEW1';"));
+            // The log reads each column's value, a comma in the description notwithstanding
+            Assert.Equal("Part Type: T_PN_TYPE", Value("SELECT `Comment2` FROM `Log` WHERE `Action` LIKE '% Add [T\\_PN\\_NEW1]' ORDER BY `N°` DESC LIMIT 1;"));
         }
 
         [Fact]
@@ -197,12 +205,15 @@ namespace ZenreRo.Tests
         [InlineData("Copy PN + new MPNs", 1)]
         public void CopyPN(string x_strButton, int x_iMPNs)
         {
+            InsertPN("T_PN_C0", 3);
             InsertPN("T_PN_C1", 3);
             string l_strMPN = InsertMPN("T_PN_C1", "T_PN_MPNC", 3);
             using (new PNDialogAnswer(DialogResult.No, DialogResult.OK))
             {
-                ClickPNTab("T_PN_C1", x_strButton);
+                ClickPNTab("T_PN_C1", x_strButton, "T_PN_C*");
                 AddInDataBase l_form = Open<AddInDataBase>();
+                // The MPNs come from the copied PN, whatever row the list shows at saving
+                m_Program.Main.MTabPN.GoToRow("Part Number", "T_PN_C0");
                 l_form.SetValue("PartNumber", "Part Number", "T_PN_C2");
                 l_form.SendToDataBase();
                 Application.DoEvents();
@@ -546,6 +557,10 @@ namespace ZenreRo.Tests
             Assert.Equal(x_strExpected, m_Program.Main.RequestSimplifier.GetMultiSourceStatus("T_PN_MS"));
             m_Program.Main.m_ActPNDetails.UpdateMultiSourceStatusAndRefreshLists("T_PN_MS");
             Assert.Equal(x_strExpected, Value("SELECT `Multi-Source Status` FROM `PartNumber` WHERE `Part Number`='T_PN_MS';"));
+            // The update for a PN that does not exist changes no other PN
+            Sql("UPDATE `PartNumber` SET `Multi-Source Status`=4 WHERE `Part Number`='T_PN_MS';");
+            m_Program.Main.m_ActPNDetails.UpdateMultiSourceStatusAndRefreshLists("T_PN_MS_GONE");
+            Assert.Equal("4", Value("SELECT `Multi-Source Status` FROM `PartNumber` WHERE `Part Number`='T_PN_MS';"));
         }
 
         /// <summary>
