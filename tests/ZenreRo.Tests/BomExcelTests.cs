@@ -14,16 +14,16 @@ namespace ZenreRo.Tests
 {
     /// <summary>
     /// BOM import and export and the delivery note export, through the Excel stand-in, with the
-    /// settings of Parameters.JSON, on the T_B3_ rows of the test database
+    /// settings of Parameters.JSON, on the T_EXCEL_ rows of the test database
     /// </summary>
     [Collection("Database")]
     public class BomExcelTests : IDisposable
     {
-        private const string m_strPCB = "T_B3_PCB_01_01A";
+        private const string m_strPCB = "T_EXCEL_PCB_01_01A";
         private readonly ManageDataBase m_Db = TestDataBase.Create();
         private readonly JSONParameters m_Params = JsonConvert.DeserializeObject<JSONParameters>(
             File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Parameters.JSON")));
-        private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_B3_" + Guid.NewGuid().ToString("N"));
+        private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_EXCEL_" + Guid.NewGuid().ToString("N"));
         private string m_strDN = null;
 
         /// <summary>
@@ -33,11 +33,11 @@ namespace ZenreRo.Tests
         public BomExcelTests()
         {
             Cleanup();
-            Write(MySQLRequestCreator.InsertInTable("Case", "Case=T_B3_0603", "WorkflowStatus=3"));
-            Write(MySQLRequestCreator.InsertInTable("PartNumber", "Part Number=T_B3_R10K", "Short Description=Resistor 10k",
-                "Case=T_B3_0603", "Value=10k", "PCB_Footprint=R0603", "WorkflowStatus=3"));
-            Write(MySQLRequestCreator.InsertInTable("PartNumber", "Part Number=T_B3_C100N", "Short Description=Capacitor 100nF",
-                "Case=T_B3_0603", "Value=100nF", "PCB_Footprint=C0603", "WorkflowStatus=2"));
+            Write(MySQLRequestCreator.InsertInTable("Case", "Case=T_EXCEL_0603", "WorkflowStatus=3"));
+            Write(MySQLRequestCreator.InsertInTable("PartNumber", "Part Number=T_EXCEL_R10K", "Short Description=Resistor 10k",
+                "Case=T_EXCEL_0603", "Value=10k", "PCB_Footprint=R0603", "WorkflowStatus=3"));
+            Write(MySQLRequestCreator.InsertInTable("PartNumber", "Part Number=T_EXCEL_C100N", "Short Description=Capacitor 100nF",
+                "Case=T_EXCEL_0603", "Value=100nF", "PCB_Footprint=C0603", "WorkflowStatus=2"));
             Write(MySQLRequestCreator.InsertInTable("PCBAssembly", "PCB=" + m_strPCB, "Description=Test board", "Path=" + m_strFolder));
             Directory.CreateDirectory(m_strFolder);
             TestDataBase.LogInAs(m_Db, "admin");
@@ -58,7 +58,7 @@ namespace ZenreRo.Tests
             string[] l_strTables = { "BOMorder.PN", "BL.MFG Order", "MFGorder.MFG Order", "BOM.PCB", "PCBAssembly.PCB", "PartNumberAssembly.Part Number",
                 "MfrPartNumber.Mfr Item No", "MfrName.Manufacturer Name", "PartNumber.Part Number", "Case.Case" };
             foreach (string[] l_strTableField in l_strTables.Select(x_str => x_str.Split(new[] { '.' }, 2)))
-                Write(MySQLRequestCreator.DeleteTableRowFromCond(l_strTableField[0], MySQLRequestCreator.CreateCondition(l_strTableField[0], l_strTableField[1], "T_B3*")));
+                Write(MySQLRequestCreator.DeleteTableRowFromCond(l_strTableField[0], MySQLRequestCreator.CreateCondition(l_strTableField[0], l_strTableField[1], "T_EXCEL*")));
         }
 
         /// <summary>
@@ -80,17 +80,17 @@ namespace ZenreRo.Tests
         /// </summary>
         private void InsertBOM()
         {
-            foreach (string l_strRow in new[] { "R1,T_B3_R10K,10k,3,Resistor 10k", "R2,T_B3_R10K,10k,3,Resistor 10k", "C1,T_B3_C100N,100nF,2,Capacitor 100nF", "R3,T_B3_R10K,NC,NULL,Resistor 10k" })
+            foreach (string l_strRow in new[] { "R1,T_EXCEL_R10K,10k,3,Resistor 10k", "R2,T_EXCEL_R10K,10k,3,Resistor 10k", "C1,T_EXCEL_C100N,100nF,2,Capacitor 100nF", "R3,T_EXCEL_R10K,NC,NULL,Resistor 10k" })
             {
                 string[] l_strValues = l_strRow.Split(',');
                 Write(MySQLRequestCreator.InsertInTable("BOM", "PCB=" + m_strPCB, "Part Reference=" + l_strValues[0], "Part Number=" + l_strValues[1],
                     "Value=" + l_strValues[2], "WorkflowStatus=" + l_strValues[3], "Short Description=" + l_strValues[4]));
             }
-            Write(MySQLRequestCreator.InsertInTable("MfrName", "Manufacturer Name=T_B3 Mfr"));
-            string l_strMfr = m_Db.SendRequest(MySQLRequestCreator.SelectInTable("MfrName", "ID", MySQLRequestCreator.CreateCondition("MfrName", "Manufacturer Name", "T_B3 Mfr")), ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
-            Write(MySQLRequestCreator.InsertInTable("MfrPartNumber", "Mfr Item No=T_B3-MPN-1", "Manufacturer Name=" + l_strMfr));
-            string l_strMPN = m_Db.SendRequest(MySQLRequestCreator.SelectInTable("MfrPartNumber", "ID", MySQLRequestCreator.CreateCondition("MfrPartNumber", "Mfr Item No", "T_B3-MPN-1")), ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
-            Write(MySQLRequestCreator.InsertInTable("PartNumberAssembly", "Part Number=T_B3_R10K", "Mfr Part Number ID=" + l_strMPN));
+            Write(MySQLRequestCreator.InsertInTable("MfrName", "Manufacturer Name=T_EXCEL Mfr"));
+            string l_strMfr = m_Db.SendRequest(MySQLRequestCreator.SelectInTable("MfrName", "ID", MySQLRequestCreator.CreateCondition("MfrName", "Manufacturer Name", "T_EXCEL Mfr")), ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
+            Write(MySQLRequestCreator.InsertInTable("MfrPartNumber", "Mfr Item No=T_EXCEL-MPN-1", "Manufacturer Name=" + l_strMfr));
+            string l_strMPN = m_Db.SendRequest(MySQLRequestCreator.SelectInTable("MfrPartNumber", "ID", MySQLRequestCreator.CreateCondition("MfrPartNumber", "Mfr Item No", "T_EXCEL-MPN-1")), ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
+            Write(MySQLRequestCreator.InsertInTable("PartNumberAssembly", "Part Number=T_EXCEL_R10K", "Mfr Part Number ID=" + l_strMPN));
         }
 
         /// <summary>
@@ -104,17 +104,17 @@ namespace ZenreRo.Tests
             using (XLWorkbook l_book = new XLWorkbook())
             {
                 IXLWorksheet l_sheet = l_book.AddWorksheet("BOM");
-                l_sheet.Cell("A1").Value = "T_B3 test board";
+                l_sheet.Cell("A1").Value = "T_EXCEL test board";
                 l_sheet.Cell("A10").Value = "Bill Of Materials        December 14,2025      15:40:00";
                 object[][] l_rows =
                 {
                     new object[] { "Item", "Quantity", "Part Number", "Value", "Short Description", "Reference", "PCB Footprint", "WorkflowStatus" },
                     new object[0],
                     new object[0],
-                    new object[] { 1, 2, "T_B3_R10K", "10k", "Resistor 10k", "R1", "R0603", 3 },
+                    new object[] { 1, 2, "T_EXCEL_R10K", "10k", "Resistor 10k", "R1", "R0603", 3 },
                     new object[] { "", "", "", "", "", "R2", "R0603", 3 },
                     new object[] { 2, 1, x_strPNofC1, "100nF", "Capacitor 100nF", "C1", "C0603", 2 },
-                    new object[] { 3, 1, "T_B3_R10K", "NC", "Resistor 10k", "R3", "R0603", 3 }
+                    new object[] { 3, 1, "T_EXCEL_R10K", "NC", "Resistor 10k", "R3", "R0603", 3 }
                 };
                 for (int l_iRow = 0; l_iRow < l_rows.Length; l_iRow++)
                 {
@@ -154,16 +154,16 @@ namespace ZenreRo.Tests
         public void ImportBOM()
         {
             ManageBOM l_bom = new ManageBOM(m_Db);
-            using (DialogAnswer l_answer = new DialogAnswer(WriteCaptureBOM("bad.xlsx", "T_B3_UNKNOWN")))
+            using (DialogAnswer l_answer = new DialogAnswer(WriteCaptureBOM("bad.xlsx", "T_EXCEL_UNKNOWN")))
             {
                 Assert.Equal(ErrorType.Critical, l_bom.ImportBOM(m_strPCB, m_Params.ImportBOM));
-                Assert.Contains(l_answer.Messages, x_str => x_str.StartsWith("The PN 'T_B3_UNKNOWN' defined in the BOM Import Excel file does not exist"));
+                Assert.Contains(l_answer.Messages, x_str => x_str.StartsWith("The PN 'T_EXCEL_UNKNOWN' defined in the BOM Import Excel file does not exist"));
             }
             Assert.Empty(BOMRows());
 
-            using (DialogAnswer l_answer = new DialogAnswer(WriteCaptureBOM("good.xlsx", "T_B3_C100N")))
+            using (DialogAnswer l_answer = new DialogAnswer(WriteCaptureBOM("good.xlsx", "T_EXCEL_C100N")))
                 Assert.Equal(ErrorType.NoError, l_bom.ImportBOM(m_strPCB, m_Params.ImportBOM));
-            Assert.Equal(new[] { "C1 T_B3_C100N 100nF False", "R1 T_B3_R10K 10k False", "R2 T_B3_R10K 10k False", "R3 T_B3_R10K NC False" }, BOMRows());
+            Assert.Equal(new[] { "C1 T_EXCEL_C100N 100nF False", "R1 T_EXCEL_R10K 10k False", "R2 T_EXCEL_R10K 10k False", "R3 T_EXCEL_R10K NC False" }, BOMRows());
             string l_strReport = File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt"));
             Assert.Contains("File name : good.xlsx", l_strReport);
             Assert.Contains(" 4 records read", l_strReport);
@@ -189,9 +189,9 @@ namespace ZenreRo.Tests
             Assert.Equal(new[] { "PCBA :", m_strPCB, "Description :", "Test board" }, l_cells.Skip(1).Take(2).SelectMany(x_row => x_row.Take(2)));
             int l_iHeader = l_cells.FindIndex(x_row => x_row[0] == "ID");
             Assert.Equal(new[] { "ID", "Part Number", "Description", "Part Reference", "PN Qty", "Comment", "Manufacturer", "MPN", "Status" }, l_cells[l_iHeader]);
-            Assert.Equal(new[] { "1", "T_B3_R10K", "Resistor 10k", "R1, R2", "2", "", "", "", "Approved" }, l_cells[l_iHeader + 1]);
-            Assert.Equal(new[] { "2", "", "", "", "", "", "T_B3 Mfr", "T_B3-MPN-1", "" }, l_cells[l_iHeader + 2]);
-            Assert.Contains(l_cells, x_row => x_row[1] == "T_B3_C100N" && x_row[3] == "C1");
+            Assert.Equal(new[] { "1", "T_EXCEL_R10K", "Resistor 10k", "R1, R2", "2", "", "", "", "Approved" }, l_cells[l_iHeader + 1]);
+            Assert.Equal(new[] { "2", "", "", "", "", "", "T_EXCEL Mfr", "T_EXCEL-MPN-1", "" }, l_cells[l_iHeader + 2]);
+            Assert.Contains(l_cells, x_row => x_row[1] == "T_EXCEL_C100N" && x_row[3] == "C1");
             Assert.Contains(l_cells, x_row => x_row[1] == "Not Mounted" && x_row[3] == "R3");
             Assert.True(File.Exists(Path.Combine(m_strFolder, m_strPCB + "_C70_ASSEMBLY.xls")));
             Assert.Contains("1 PN without MPNs", File.ReadAllText(Path.Combine(m_strFolder, "BOM_EXPORT.txt")));
@@ -205,12 +205,12 @@ namespace ZenreRo.Tests
         public void SentDeliveryNote()
         {
             InsertBOM();
-            Write(MySQLRequestCreator.InsertInTable("MFGorder", "MFG Order=T_B3_MO1", "PCBA=" + m_strPCB, "Boards Qty=2"));
-            Write(MySQLRequestCreator.InsertInTable("BL", "MFG Order=T_B3_MO1"));
-            string l_strCondition = MySQLRequestCreator.CreateCondition("BL", "MFG Order", "T_B3_MO1");
+            Write(MySQLRequestCreator.InsertInTable("MFGorder", "MFG Order=T_EXCEL_MO1", "PCBA=" + m_strPCB, "Boards Qty=2"));
+            Write(MySQLRequestCreator.InsertInTable("BL", "MFG Order=T_EXCEL_MO1"));
+            string l_strCondition = MySQLRequestCreator.CreateCondition("BL", "MFG Order", "T_EXCEL_MO1");
             string l_strDN = m_strDN = m_Db.SendRequest(MySQLRequestCreator.SelectInTable("BL", "DN N°", l_strCondition), ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
-            Write(MySQLRequestCreator.InsertInTable("BOMorder", "DN N°=" + l_strDN, "PN=T_B3_R10K", "Delivered Qty=4", "Unitary Qty=2"));
-            Write(MySQLRequestCreator.InsertInTable("BOMorder", "DN N°=" + l_strDN, "PN=T_B3_C100N", "Delivered Qty=2", "Unitary Qty=1"));
+            Write(MySQLRequestCreator.InsertInTable("BOMorder", "DN N°=" + l_strDN, "PN=T_EXCEL_R10K", "Delivered Qty=4", "Unitary Qty=2"));
+            Write(MySQLRequestCreator.InsertInTable("BOMorder", "DN N°=" + l_strDN, "PN=T_EXCEL_C100N", "Delivered Qty=2", "Unitary Qty=1"));
             Condition[] l_BOMCondition = new Condition[]
             {
                 new Condition() { Table = "BOM", Restriction = "PCB=$CurrentPCB" },
@@ -218,7 +218,7 @@ namespace ZenreRo.Tests
                 new Condition() { Table = "BOM", Restriction = "Value=!TP" },
                 new Condition() { Table = "BOM", Restriction = "Value=!VIS" }
             };
-            string l_strFile = Path.Combine(m_strFolder, "Delivery_Notes", "T_B3_DN.xls");
+            string l_strFile = Path.Combine(m_strFolder, "Delivery_Notes", "T_EXCEL_DN.xls");
             using (new DialogAnswer(l_strFile))
                 Assert.True(new ManageStock(m_Db).SentDeliveryNote(l_strDN, m_Params.ExportDeliveryNote, l_BOMCondition));
 
@@ -227,8 +227,8 @@ namespace ZenreRo.Tests
             Assert.Equal("DELIVERY NOTE N° " + l_strDN, l_cells[0][0]);
             int l_iHeader = l_cells.FindIndex(x_row => x_row[0] == "Item");
             Assert.Equal(new[] { "Item", "Part Number", "Description", "Quantity", "Unitary Qty" }, l_cells[l_iHeader]);
-            Assert.Equal(new[] { "1", "T_B3_C100N", "Capacitor 100nF", "2", "1" }, l_cells[l_iHeader + 1]);
-            Assert.Equal(new[] { "2", "T_B3_R10K", "Resistor 10k", "4", "2" }, l_cells[l_iHeader + 2]);
+            Assert.Equal(new[] { "1", "T_EXCEL_C100N", "Capacitor 100nF", "2", "1" }, l_cells[l_iHeader + 1]);
+            Assert.Equal(new[] { "2", "T_EXCEL_R10K", "Resistor 10k", "4", "2" }, l_cells[l_iHeader + 2]);
         }
     }
 

@@ -13,14 +13,14 @@ namespace ZenreRo.Tests
 {
     /// <summary>
     /// Manufacturing order window, its pick dialog (PNCheckBox) and its return dialog (PNreturnBox),
-    /// opened from the program's PCBA tab on the T_F2_ rows of the test database
+    /// opened from the program's PCBA tab on the T_MO_ rows of the test database
     /// </summary>
     [Collection("Program")]
     public class MfrOrderTests : IDisposable
     {
-        private const string m_strPCB = "T_F2_PCBA";
+        private const string m_strPCB = "T_MO_PCBA";
         private readonly ProgramFixture m_Program;
-        private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_F2_" + Guid.NewGuid().ToString("N"));
+        private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_MO_" + Guid.NewGuid().ToString("N"));
         private readonly string m_strDNSent;
         private readonly string m_strDNPrep;
 
@@ -37,19 +37,19 @@ namespace ZenreRo.Tests
             Cleanup();
             Directory.CreateDirectory(m_strFolder);
             Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `WorkflowStatus`) VALUES "
-                + "('T_F2_A', 'part A', 3), ('T_F2_B', 'part B', 3), ('T_F2_C', 'part C', 3), ('T_F2_D', 'part D', 3);");
+                + "('T_MO_A', 'part A', 3), ('T_MO_B', 'part B', 3), ('T_MO_C', 'part C', 3), ('T_MO_D', 'part D', 3);");
             Write("INSERT INTO `PCBAssembly` (`PCB`, `Revision`, `Designer`, `Path`) VALUES ('" + m_strPCB + "', '01A', 'admin', '" + m_strFolder + "/');");
-            Write("INSERT INTO `BOM` (`PCB`, `Part Number`, `Part Reference`, `Value`, `Short Description`) VALUES ('" + m_strPCB + "', 'T_F2_A', 'A1', 'a', 'part A'), "
-                + "('" + m_strPCB + "', 'T_F2_A', 'A2', 'a', 'part A'), ('" + m_strPCB + "', 'T_F2_B', 'B1', 'b', 'part B'), "
-                + "('" + m_strPCB + "', 'T_F2_C', 'C1', 'c', 'part C'), ('" + m_strPCB + "', 'T_F2_D', 'D1', 'd', 'part D');");
-            Write("INSERT INTO `Stock` (`Part Number`, `Stock`, `Cabinet/Shelf`, `Drawer`, `Box`) VALUES ('T_F2_A', 40, 'PT', '41', '12'), "
-                + "('T_F2_B', 20, 'T_F2 shelf', '1', '2'), ('T_F2_C', 10, 'T_F2 shelf', '1', '1');");
-            Write("INSERT INTO `MFGorder` (`MFG Order`, `PCBA`, `Boards Qty`) VALUES ('T_F2_MO1', '" + m_strPCB + "', 5);");
-            Write("INSERT INTO `BL` (`MFG Order`, `Sent`, `Emission Date`) VALUES ('T_F2_MO1', 1, NOW());");
-            m_strDNSent = Read("SELECT MAX(`DN N°`) FROM `BL` WHERE `MFG Order`='T_F2_MO1';");
-            Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_F2_MO1', 0);");
-            m_strDNPrep = Read("SELECT MAX(`DN N°`) FROM `BL` WHERE `MFG Order`='T_F2_MO1';");
-            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) VALUES (" + m_strDNSent + ", 'T_F2_A', 12, 2), (" + m_strDNSent + ", 'T_F2_B', 8, 1);");
+            Write("INSERT INTO `BOM` (`PCB`, `Part Number`, `Part Reference`, `Value`, `Short Description`) VALUES ('" + m_strPCB + "', 'T_MO_A', 'A1', 'a', 'part A'), "
+                + "('" + m_strPCB + "', 'T_MO_A', 'A2', 'a', 'part A'), ('" + m_strPCB + "', 'T_MO_B', 'B1', 'b', 'part B'), "
+                + "('" + m_strPCB + "', 'T_MO_C', 'C1', 'c', 'part C'), ('" + m_strPCB + "', 'T_MO_D', 'D1', 'd', 'part D');");
+            Write("INSERT INTO `Stock` (`Part Number`, `Stock`, `Cabinet/Shelf`, `Drawer`, `Box`) VALUES ('T_MO_A', 40, 'PT', '41', '12'), "
+                + "('T_MO_B', 20, 'T_MO shelf', '1', '2'), ('T_MO_C', 10, 'T_MO shelf', '1', '1');");
+            Write("INSERT INTO `MFGorder` (`MFG Order`, `PCBA`, `Boards Qty`) VALUES ('T_MO_MO1', '" + m_strPCB + "', 5);");
+            Write("INSERT INTO `BL` (`MFG Order`, `Sent`, `Emission Date`) VALUES ('T_MO_MO1', 1, NOW());");
+            m_strDNSent = Read("SELECT MAX(`DN N°`) FROM `BL` WHERE `MFG Order`='T_MO_MO1';");
+            Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_MO_MO1', 0);");
+            m_strDNPrep = Read("SELECT MAX(`DN N°`) FROM `BL` WHERE `MFG Order`='T_MO_MO1';");
+            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) VALUES (" + m_strDNSent + ", 'T_MO_A', 12, 2), (" + m_strDNSent + ", 'T_MO_B', 8, 1);");
         }
 
         public void Dispose()
@@ -62,13 +62,13 @@ namespace ZenreRo.Tests
 
         private void Cleanup()
         {
-            Write("DELETE `BOMorder` FROM `BOMorder` JOIN `BL` ON `BOMorder`.`DN N°`=`BL`.`DN N°` WHERE `BL`.`MFG Order` LIKE 'T\\_F2\\_%';");
-            Write("DELETE FROM `BL` WHERE `MFG Order` LIKE 'T\\_F2\\_%';");
-            Write("DELETE FROM `MFGorder` WHERE `MFG Order` LIKE 'T\\_F2\\_%';");
-            Write("DELETE FROM `BOM` WHERE `PCB` LIKE 'T\\_F2\\_%';");
-            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'T\\_F2\\_%';");
-            Write("DELETE FROM `Stock` WHERE `Part Number` LIKE 'T\\_F2\\_%';");
-            Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_F2\\_%';");
+            Write("DELETE `BOMorder` FROM `BOMorder` JOIN `BL` ON `BOMorder`.`DN N°`=`BL`.`DN N°` WHERE `BL`.`MFG Order` LIKE 'T\\_MO\\_%';");
+            Write("DELETE FROM `BL` WHERE `MFG Order` LIKE 'T\\_MO\\_%';");
+            Write("DELETE FROM `MFGorder` WHERE `MFG Order` LIKE 'T\\_MO\\_%';");
+            Write("DELETE FROM `BOM` WHERE `PCB` LIKE 'T\\_MO\\_%';");
+            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'T\\_MO\\_%';");
+            Write("DELETE FROM `Stock` WHERE `Part Number` LIKE 'T\\_MO\\_%';");
+            Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_MO\\_%';");
         }
 
         private void Write(string x_strRequest)
@@ -131,8 +131,8 @@ namespace ZenreRo.Tests
         /// </summary>
         private string PrepareC(int x_iQty)
         {
-            string l_strStockID = Read("SELECT `ID` FROM `Stock` WHERE `Part Number`='T_F2_C';");
-            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`, `Stock ID`) VALUES (" + m_strDNPrep + ", 'T_F2_C', " + x_iQty + ", 1, " + l_strStockID + ");");
+            string l_strStockID = Read("SELECT `ID` FROM `Stock` WHERE `Part Number`='T_MO_C';");
+            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`, `Stock ID`) VALUES (" + m_strDNPrep + ", 'T_MO_C', " + x_iQty + ", 1, " + l_strStockID + ");");
             return l_strStockID;
         }
 
@@ -145,7 +145,7 @@ namespace ZenreRo.Tests
         public void ManufacturingOrder_ListsTheOrdersAndTheDeliveredPartsOfEachView()
         {
             ManufacturingOrder l_window = OpenOrder();
-            Assert.Equal("T_F2_MO1", l_window.SelectedMFGOrder);
+            Assert.Equal("T_MO_MO1", l_window.SelectedMFGOrder);
             Assert.Equal(m_strDNPrep, l_window.DeliveryNoteSelected);
             List<string> l_counts = new List<string>();
             foreach (string l_strView in l_window.m_CBQtyFilter.Items.Cast<string>().ToList())
@@ -153,8 +153,8 @@ namespace ZenreRo.Tests
                 l_window.m_CBQtyFilter.Text = l_strView;
                 l_counts.Add(l_strView + ":" + string.Join(",", Column(l_window, "Part Number")));
             }
-            Assert.Equal(new[] { "Stock only:T_F2_A,T_F2_B", "Sent only:T_F2_A,T_F2_B", "In prep.:", "Supplied by MFR:", "Synthesis:T_F2_A,T_F2_B",
-                "All:T_F2_A,T_F2_B", "Returned:", "Remaining:T_F2_C,T_F2_D", "To return:T_F2_A,T_F2_B" }, l_counts);
+            Assert.Equal(new[] { "Stock only:T_MO_A,T_MO_B", "Sent only:T_MO_A,T_MO_B", "In prep.:", "Supplied by MFR:", "Synthesis:T_MO_A,T_MO_B",
+                "All:T_MO_A,T_MO_B", "Returned:", "Remaining:T_MO_C,T_MO_D", "To return:T_MO_A,T_MO_B" }, l_counts);
         }
 
         /// <summary>
@@ -185,11 +185,11 @@ namespace ZenreRo.Tests
         [Fact]
         public void EditMfgOrder_SavedUnchanged_KeepsItsDate()
         {
-            Write("UPDATE `MFGorder` SET `Date`='2026-03-04 10:20:30' WHERE `MFG Order`='T_F2_MO1';");
+            Write("UPDATE `MFGorder` SET `Date`='2026-03-04 10:20:30' WHERE `MFG Order`='T_MO_MO1';");
             Click(OpenOrder(), "Edit MFG order");
             using (JobDialogs l_dialogs = Dialogs("OK"))
                 m_Program.Main.FormAdd.SendToDataBase();
-            Assert.Equal("2026-03-04 10:20:30", Read("SELECT CAST(`Date` AS CHAR) FROM `MFGorder` WHERE `MFG Order`='T_F2_MO1';"));
+            Assert.Equal("2026-03-04 10:20:30", Read("SELECT CAST(`Date` AS CHAR) FROM `MFGorder` WHERE `MFG Order`='T_MO_MO1';"));
         }
 
         /// <summary>
@@ -200,10 +200,10 @@ namespace ZenreRo.Tests
         {
             ManufacturingOrder l_window = OpenOrder();
             l_window.m_SqlListDelivery.ActionOnList.m_ActDClickSqlList();
-            Assert.Equal("T_F2_C", Find<Label>(m_Program.Main.FormPNCheckBox, "m_lbTitlePN").Text);
+            Assert.Equal("T_MO_C", Find<Label>(m_Program.Main.FormPNCheckBox, "m_lbTitlePN").Text);
             l_window.m_CBQtyFilter.Text = "To return";
             l_window.m_SqlListDelivery.ActionOnList.m_ActDClickSqlList();
-            Assert.Equal("T_F2_A", m_Program.Main.FormPNReturnBox.CurrentPartNumber);
+            Assert.Equal("T_MO_A", m_Program.Main.FormPNReturnBox.CurrentPartNumber);
         }
 
         /// <summary>
@@ -214,8 +214,8 @@ namespace ZenreRo.Tests
         public void GetJustGetAllBackAll_FillTheQuantityToTake()
         {
             PrepareC(3);
-            Write("INSERT INTO `Stock` (`Part Number`, `Stock`, `On Order`, `Remark`) VALUES ('T_F2_C', 50, 1, '" + m_strPCB + "'), ('T_F2_C', 60, 1, 'T_F2 other');");
-            PNCheckBox l_box = CheckPN(OpenOrder(), "T_F2_C");
+            Write("INSERT INTO `Stock` (`Part Number`, `Stock`, `On Order`, `Remark`) VALUES ('T_MO_C', 50, 1, '" + m_strPCB + "'), ('T_MO_C', 60, 1, 'T_MO other');");
+            PNCheckBox l_box = CheckPN(OpenOrder(), "T_MO_C");
             Assert.Equal(2, l_box.SqlListStock.TotalRow);
             IntTextBox l_qty = Find<IntTextBox>(l_box, "m_TBQty");
             Assert.Equal(3, l_qty.iValue);
@@ -231,20 +231,20 @@ namespace ZenreRo.Tests
         public void OK_TakesThePartsFromStockIntoThePreparation()
         {
             ManufacturingOrder l_window = OpenOrder();
-            Click(CheckPN(l_window, "T_F2_C"), "OK");
-            Assert.Equal("5", Read("SELECT `Stock` FROM `Stock` WHERE `Part Number`='T_F2_C';"));
-            Assert.Equal(m_strDNPrep + "/5/1", Read("SELECT CONCAT_WS('/', `DN N°`, `Delivered Qty`, `Unitary Qty`) FROM `BOMorder` WHERE `PN`='T_F2_C';"));
-            Assert.Equal(new[] { "T_F2_D" }, Column(l_window, "Part Number"));
+            Click(CheckPN(l_window, "T_MO_C"), "OK");
+            Assert.Equal("5", Read("SELECT `Stock` FROM `Stock` WHERE `Part Number`='T_MO_C';"));
+            Assert.Equal(m_strDNPrep + "/5/1", Read("SELECT CONCAT_WS('/', `DN N°`, `Delivered Qty`, `Unitary Qty`) FROM `BOMorder` WHERE `PN`='T_MO_C';"));
+            Assert.Equal(new[] { "T_MO_D" }, Column(l_window, "Part Number"));
         }
 
         [Fact]
         public void NextPrevious_StepThroughThePNsToPrepare()
         {
             ManufacturingOrder l_window = OpenOrder();
-            Click(CheckPN(l_window, "T_F2_C"), "Next");
-            Assert.Equal("T_F2_D", Find<Label>(m_Program.Main.FormPNCheckBox, "m_lbTitlePN").Text);
+            Click(CheckPN(l_window, "T_MO_C"), "Next");
+            Assert.Equal("T_MO_D", Find<Label>(m_Program.Main.FormPNCheckBox, "m_lbTitlePN").Text);
             Click(m_Program.Main.FormPNCheckBox, "Previous");
-            Assert.Equal("T_F2_C", Find<Label>(m_Program.Main.FormPNCheckBox, "m_lbTitlePN").Text);
+            Assert.Equal("T_MO_C", Find<Label>(m_Program.Main.FormPNCheckBox, "m_lbTitlePN").Text);
             Assert.Single(Application.OpenForms.OfType<PNCheckBox>());
         }
 
@@ -252,7 +252,7 @@ namespace ZenreRo.Tests
         public void Get1stPrep_LoadsThePreparationOfThePN()
         {
             string l_strStockID = PrepareC(3);
-            PNCheckBox l_box = CheckPN(OpenOrder(), "T_F2_C");
+            PNCheckBox l_box = CheckPN(OpenOrder(), "T_MO_C");
             Click(l_box, "Back all");
             Click(l_box, "Get 1st prep.");
             Assert.Equal(3, Find<IntTextBox>(l_box, "m_TBQty").iValue);
@@ -263,36 +263,36 @@ namespace ZenreRo.Tests
         public void ReturnOK_PutsThePotentialReturnBackIntoStock()
         {
             ManufacturingOrder l_window = OpenOrder();
-            PNreturnBox l_box = ReturnPN(l_window, "T_F2_A");
+            PNreturnBox l_box = ReturnPN(l_window, "T_MO_A");
             Assert.Equal(2, Find<IntTextBox>(l_box, "m_TBReturned").iValue);
             Click(l_box, "OK");
-            Assert.Equal("42", Read("SELECT `Stock` FROM `Stock` WHERE `Part Number`='T_F2_A';"));
-            Assert.Equal("True", Read("SELECT `Returned` FROM `BOMorder` WHERE `PN`='T_F2_A';"));
-            Assert.Equal(new[] { "T_F2_B" }, Column(l_window, "Part Number"));
+            Assert.Equal("42", Read("SELECT `Stock` FROM `Stock` WHERE `Part Number`='T_MO_A';"));
+            Assert.Equal("True", Read("SELECT `Returned` FROM `BOMorder` WHERE `PN`='T_MO_A';"));
+            Assert.Equal(new[] { "T_MO_B" }, Column(l_window, "Part Number"));
         }
 
         [Fact]
         public void ReturnNextPrevious_StepThroughThePNsToReturn()
         {
-            PNreturnBox l_box = ReturnPN(OpenOrder(), "T_F2_A");
+            PNreturnBox l_box = ReturnPN(OpenOrder(), "T_MO_A");
             Click(l_box, "Next");
-            Assert.Equal("T_F2_B", m_Program.Main.FormPNReturnBox.CurrentPartNumber);
+            Assert.Equal("T_MO_B", m_Program.Main.FormPNReturnBox.CurrentPartNumber);
             Assert.Equal("3", Find<Label>(m_Program.Main.FormPNReturnBox, "m_lbQtyExpected").Text);
             Click(m_Program.Main.FormPNReturnBox, "Previous");
-            Assert.Equal("T_F2_A", m_Program.Main.FormPNReturnBox.CurrentPartNumber);
+            Assert.Equal("T_MO_A", m_Program.Main.FormPNReturnBox.CurrentPartNumber);
         }
 
         [Fact]
         public void CleanAll_SetsEveryPotentialReturnReturnedWithoutStock()
         {
-            PNreturnBox l_box = ReturnPN(OpenOrder(), "T_F2_A");
+            PNreturnBox l_box = ReturnPN(OpenOrder(), "T_MO_A");
             using (JobDialogs l_dialogs = Dialogs("OK", "OK"))
             {
                 Click(l_box, "Clean All !!");
                 Assert.Equal("'2' potential return part(s) have been returned automatically", l_dialogs.Messages.Last());
             }
             Assert.Equal("2", Read("SELECT COUNT(*) FROM `BOMorder` WHERE `Returned`=1 AND `DN N°`=" + m_strDNSent + ";"));
-            Assert.Equal("40", Read("SELECT `Stock` FROM `Stock` WHERE `Part Number`='T_F2_A';"));
+            Assert.Equal("40", Read("SELECT `Stock` FROM `Stock` WHERE `Part Number`='T_MO_A';"));
         }
     }
 }

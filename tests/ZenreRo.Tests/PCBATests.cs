@@ -12,14 +12,14 @@ namespace ZenreRo.Tests
 {
     /// <summary>
     /// PCBA tab, BOM window (PCBADetails) and BOM reference form, driven through the buttons of the
-    /// program's main window, on the TJFIVE*/T_J5_ rows of the test database
+    /// program's main window, on the TBOARD*/T_PCBA_ rows of the test database
     /// </summary>
     [Collection("Program")]
     public class PCBATests : IDisposable
     {
-        private const string m_strPCB = "TJFIVE901_01_01A";
+        private const string m_strPCB = "TBOARD901_01_01A";
         private readonly ProgramFixture m_Program;
-        private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_J5_" + Guid.NewGuid().ToString("N"));
+        private readonly string m_strFolder = Path.Combine(Path.GetTempPath(), "T_PCBA_" + Guid.NewGuid().ToString("N"));
         private readonly JobDialogs m_Dialogs = new JobDialogs();
         private readonly TabControl m_Tabs;
         private readonly TabPage m_TabBefore;
@@ -37,14 +37,14 @@ namespace ZenreRo.Tests
             m_Program.SignInAdmin();
             Cleanup();
             Directory.CreateDirectory(m_strFolder);
-            Write("INSERT INTO `Case` (`Case`, `WorkflowStatus`) VALUES ('T_J5_0603', 3);");
+            Write("INSERT INTO `Case` (`Case`, `WorkflowStatus`) VALUES ('T_PCBA_0603', 3);");
             Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `Case`, `Value`, `PCB_Footprint`, `WorkflowStatus`) VALUES "
-                + "('T_J5_R10K', 'Resistor 10k', 'T_J5_0603', '10k', 'R0603', 3), ('T_J5_C100N', 'Capacitor 100nF', 'T_J5_0603', '100nF', 'C0603', 1);");
+                + "('T_PCBA_R10K', 'Resistor 10k', 'T_PCBA_0603', '10k', 'R0603', 3), ('T_PCBA_C100N', 'Capacitor 100nF', 'T_PCBA_0603', '100nF', 'C0603', 1);");
             Write("INSERT INTO `PCBAssembly` (`PCB`, `Revision`, `Designer`, `Path`) VALUES ('" + m_strPCB + "', '01A', 'admin', '" + m_strFolder + "/');");
             m_Tabs = (TabControl)m_Program.Main.Controls.Find("m_tabControl", true)[0];
             m_TabBefore = m_Tabs.SelectedTab;
             m_Tabs.SelectedTab = m_Tabs.TabPages["m_tabPCBA"];
-            m_Program.Main.MTabPCBA.SetFilterValue("PCBAssembly", "PCB", "TJFIVE*");
+            m_Program.Main.MTabPCBA.SetFilterValue("PCBAssembly", "PCB", "TBOARD*");
             m_Program.Main.MTabPCBA.RefreshList();
         }
 
@@ -66,12 +66,12 @@ namespace ZenreRo.Tests
 
         private void Cleanup()
         {
-            Write("DELETE FROM `BOM` WHERE `PCB` LIKE 'TJFIVE%';");
-            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'TJFIVE%' OR `PCB`='" + m_strAdded + "';");
-            Write("DELETE FROM `Projects` WHERE `Project` LIKE 'T\\_J5\\_%';");
-            Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_J5\\_%';");
-            Write("DELETE FROM `Case` WHERE `Case` LIKE 'T\\_J5\\_%';");
-            Write("DELETE FROM `Log` WHERE `Action` LIKE '%TJFIVE%' OR `Comment1` LIKE '%TJFIVE%';");
+            Write("DELETE FROM `BOM` WHERE `PCB` LIKE 'TBOARD%';");
+            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'TBOARD%' OR `PCB`='" + m_strAdded + "';");
+            Write("DELETE FROM `Projects` WHERE `Project` LIKE 'T\\_PCBA\\_%';");
+            Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_PCBA\\_%';");
+            Write("DELETE FROM `Case` WHERE `Case` LIKE 'T\\_PCBA\\_%';");
+            Write("DELETE FROM `Log` WHERE `Action` LIKE '%TBOARD%' OR `Comment1` LIKE '%TBOARD%';");
         }
 
         private void Write(string x_strRequest)
@@ -129,8 +129,8 @@ namespace ZenreRo.Tests
         private void InsertBOM()
         {
             Write("INSERT INTO `BOM` (`PCB`, `Item Number`, `Quantity`, `Value`, `Short Description`, `Part Number`, `Part Reference`, `PCB Footprint`, `ALT_SYMBOLS`, `WorkflowStatus`) VALUES "
-                + "('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_J5_R10K', 'R1', 'R0603', '', 3), ('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_J5_R10K', 'R2', 'R0603', '', 3), "
-                + "('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_J5_R10K', 'R3', 'R0603', '', 3), ('" + m_strPCB + "', 2, 1, '100nF', 'Capacitor 100nF', 'T_J5_C100N', 'C1', 'C0603', '', 1);");
+                + "('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_PCBA_R10K', 'R1', 'R0603', '', 3), ('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_PCBA_R10K', 'R2', 'R0603', '', 3), "
+                + "('" + m_strPCB + "', 1, 1, '10k', 'Resistor 10k', 'T_PCBA_R10K', 'R3', 'R0603', '', 3), ('" + m_strPCB + "', 2, 1, '100nF', 'Capacitor 100nF', 'T_PCBA_C100N', 'C1', 'C0603', '', 1);");
         }
 
         /// <summary>
@@ -226,13 +226,13 @@ namespace ZenreRo.Tests
             m_Dialogs.Answer("Next PCB rev.|OK");
             Click(l_form, "Set revisions ...");
             Assert.Equal(m_strAdded, l_form.GetValue("PCBAssembly", "PCB"));
-            m_Dialogs.Answer("=T_J5_Project");
+            m_Dialogs.Answer("=T_PCBA_Project");
             Click(l_form, "Add project...");
             Click(l_form, "Add");
             Assert.Contains("PCBAssembly " + m_strAdded + " has been added successfully", m_Dialogs.Messages);
-            Assert.Equal(@"01A T_J5_Project admin V:\EnCours\" + m_strAdded.Replace("_01A", "") + @"\A60\",
+            Assert.Equal(@"01A T_PCBA_Project admin V:\EnCours\" + m_strAdded.Replace("_01A", "") + @"\A60\",
                 string.Join(" ", Read("SELECT `Revision`, `Project`, `Designer`, `Path` FROM `PCBAssembly` WHERE `PCB`='" + m_strAdded + "';").Rows[0].ItemArray));
-            Assert.Equal(1, Read("SELECT * FROM `Projects` WHERE `Project`='T_J5_Project';").Rows.Count);
+            Assert.Equal(1, Read("SELECT * FROM `Projects` WHERE `Project`='T_PCBA_Project';").Rows.Count);
         }
 
         /// <summary>
@@ -244,12 +244,12 @@ namespace ZenreRo.Tests
             Write("UPDATE `PCBAssembly` SET `Protected`=1 WHERE `PCB`='" + m_strPCB + "';");
             ClickTab("Modify PCBA (C+DClic)");
             AddInDataBase l_form = Opened<AddInDataBase>();
-            l_form.SetValue("PCBAssembly", "Description", "T_J5 board");
+            l_form.SetValue("PCBAssembly", "Description", "T_PCBA board");
             // Its folder is not the standard one: kept (No)
             m_Dialogs.Answer("No");
             Click(l_form, "Update");
             Assert.Contains("PCBAssembly " + m_strPCB + " has been updated", m_Dialogs.Messages);
-            Assert.Equal("T_J5 board True", string.Join(" ", Read("SELECT `Description`, `Protected` FROM `PCBAssembly` WHERE `PCB`='" + m_strPCB + "';").Rows[0].ItemArray));
+            Assert.Equal("T_PCBA board True", string.Join(" ", Read("SELECT `Description`, `Protected` FROM `PCBAssembly` WHERE `PCB`='" + m_strPCB + "';").Rows[0].ItemArray));
         }
 
         /// <summary>
@@ -288,14 +288,14 @@ namespace ZenreRo.Tests
         [Fact]
         public void CopyPCBA_TakesItsData()
         {
-            Write("UPDATE `PCBAssembly` SET `Description`='T_J5 source' WHERE `PCB`='" + m_strPCB + "';");
+            Write("UPDATE `PCBAssembly` SET `Description`='T_PCBA source' WHERE `PCB`='" + m_strPCB + "';");
             m_strAdded = Utils.GuessNextPCB(m_Program.DataBase);
             ClickTab("Copy PCBA");
             AddInDataBase l_form = Opened<AddInDataBase>();
             Assert.Equal(m_strAdded, l_form.GetValue("PCBAssembly", "PCB"));
             Click(l_form, "Add");
             Assert.Contains("PCBAssembly " + m_strAdded + " has been added successfully", m_Dialogs.Messages);
-            Assert.Equal(@"T_J5 source V:\EnCours\" + m_strAdded.Replace("_01A", "") + @"\A60\",
+            Assert.Equal(@"T_PCBA source V:\EnCours\" + m_strAdded.Replace("_01A", "") + @"\A60\",
                 string.Join(" ", Read("SELECT `Description`, `Path` FROM `PCBAssembly` WHERE `PCB`='" + m_strAdded + "';").Rows[0].ItemArray));
         }
 
@@ -307,7 +307,7 @@ namespace ZenreRo.Tests
         public void ViewBOM_ColoursTheWorkflowStatus()
         {
             InsertBOM();
-            Write("UPDATE `PartNumber` SET `WorkflowStatus`=4 WHERE `Part Number`='T_J5_R10K';");
+            Write("UPDATE `PartNumber` SET `WorkflowStatus`=4 WHERE `Part Number`='T_PCBA_R10K';");
             PCBADetails l_window = OpenBOM();
             Assert.Equal(new[] { "R1", "R2", "R3", "C1" }, Column(l_window, "Part Reference").OrderBy(x_str => x_str[0] == 'C').ThenBy(x_str => x_str));
             DataGridView l_grid = Grid(l_window);
@@ -348,7 +348,7 @@ namespace ZenreRo.Tests
         {
             InsertBOM();
             PCBADetails l_window = OpenBOM();
-            m_Dialogs.Answer("=T_J5_C100N", "=C2 C3", "Yes", "No");
+            m_Dialogs.Answer("=T_PCBA_C100N", "=C2 C3", "Yes", "No");
             Click(l_window, "Add Reference");
             Assert.Equal(new[] { "C1 100nF False False", "C2 100nF True True" }, BOM("Value", "Added", "Modified").Where(x_str => x_str.StartsWith("C")));
             Assert.Equal(5, Column(l_window, "Part Reference").Length);
@@ -365,7 +365,7 @@ namespace ZenreRo.Tests
         {
             InsertBOM();
             PCBADetails l_window = OpenBOM();
-            m_Dialogs.Answer("=T_J5_R10K", "=" + x_strRef);
+            m_Dialogs.Answer("=T_PCBA_R10K", "=" + x_strRef);
             Click(l_window, "Add Reference");
             Assert.Contains(m_Dialogs.Messages, x_str => x_str.StartsWith(x_strMessage));
             Assert.Equal(4, BOM("Value").Length);
@@ -400,11 +400,11 @@ namespace ZenreRo.Tests
             InsertBOM();
             PCBADetails l_window = OpenBOM();
             AddInDataBase l_form = ModifyReference(l_window, "R2");
-            l_form.SetValue("BOM", "Comment", "T_J5 not fitted");
+            l_form.SetValue("BOM", "Comment", "T_PCBA not fitted");
             Tick(CheckBox(l_form, "Not Mounted (NC)"));
             m_Dialogs.Answer("OK");
             Click(l_form, "Update All references");
-            Assert.Equal(new[] { "R1 NC True T_J5 not fitted", "R2 NC True T_J5 not fitted", "R3 NC True T_J5 not fitted" }, BOM("Value", "Modified", "Comment").Skip(1));
+            Assert.Equal(new[] { "R1 NC True T_PCBA not fitted", "R2 NC True T_PCBA not fitted", "R3 NC True T_PCBA not fitted" }, BOM("Value", "Modified", "Comment").Skip(1));
             l_form = ModifyReference(l_window, "R3");
             m_Dialogs.Answer("OK", "OK");
             Click(l_form, "Back All to initial prop.");
@@ -424,9 +424,9 @@ namespace ZenreRo.Tests
             Assert.False(CheckBox(l_form, "Not Mounted (NC)").Enabled);
             Click(l_form, "Update This reference");
             Assert.Contains(m_Dialogs.Messages, x_str => x_str.StartsWith("The 'Short-Circuit' or 'Replaced by' PN to be associated with the SC/RP value is not existing"));
-            l_form.SetValue("BOM", "SC_PN", "T_J5_C100N");
+            l_form.SetValue("BOM", "SC_PN", "T_PCBA_C100N");
             Click(l_form, "Update This reference");
-            Assert.Equal("R1 SC T_J5_C100N", BOM("Value", "SC_PN")[1]);
+            Assert.Equal("R1 SC T_PCBA_C100N", BOM("Value", "SC_PN")[1]);
         }
 
         /// <summary>
@@ -456,13 +456,13 @@ namespace ZenreRo.Tests
         public void ModifiedReferences_ExportThenImport()
         {
             // A test point without workflow status, excluded from export, in both BOMs
-            string l_strTestPoint = "INSERT INTO `BOM` (`PCB`, `Quantity`, `Value`, `Part Number`, `Part Reference`, `PCB Footprint`) VALUES ('" + m_strPCB + "', 1, 'TP', 'T_J5_TP', 'TP1', 'TP');";
+            string l_strTestPoint = "INSERT INTO `BOM` (`PCB`, `Quantity`, `Value`, `Part Number`, `Part Reference`, `PCB Footprint`) VALUES ('" + m_strPCB + "', 1, 'TP', 'T_PCBA_TP', 'TP1', 'TP');";
             InsertBOM();
             Write(l_strTestPoint);
-            Write("UPDATE `BOM` SET `Value`='NC', `Modified`=1, `Comment`='T_J5; 2\" not fitted', `OldFieldValue`='Val:10k|SDesc:Resistor 10k' WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='R2';");
+            Write("UPDATE `BOM` SET `Value`='NC', `Modified`=1, `Comment`='T_PCBA; 2\" not fitted', `OldFieldValue`='Val:10k|SDesc:Resistor 10k' WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='R2';");
             Write("UPDATE `BOM` SET `NoExport`=1, `Modified`=1 WHERE `PCB`='" + m_strPCB + "' AND `Part Reference`='TP1';");
             PCBADetails l_window = OpenBOM();
-            string l_strFile = Path.Combine(m_strFolder, "T_J5_ModRef.csv");
+            string l_strFile = Path.Combine(m_strFolder, "T_PCBA_ModRef.csv");
             m_Dialogs.Answer(l_strFile);
             Click(l_window, "Export Modified Ref.");
             Assert.Equal(3, File.ReadAllLines(l_strFile).Length);
@@ -474,7 +474,7 @@ namespace ZenreRo.Tests
             Assert.Contains("Import succeeded : read 2 references from import file and imported 2 references to new BOM", m_Dialogs.Messages);
             Assert.Equal(new[] { "R1 10k False", "R2 NC True", "R3 10k False", "TP1 TP True" }, BOM("Value", "Modified").Skip(1));
             Assert.Equal("TP1 True", BOM("NoExport")[4]);
-            Assert.Equal("T_J5; 2\" not fitted", BOM("Comment")[2].Substring(3));
+            Assert.Equal("T_PCBA; 2\" not fitted", BOM("Comment")[2].Substring(3));
         }
 
         /// <summary>
@@ -483,13 +483,13 @@ namespace ZenreRo.Tests
         [Fact]
         public void ImportExternalBOM()
         {
-            string l_strFile = WriteXlsx("T_J5_ext.xlsx", new[] { new object[] { "Ref. Des.", "PN", "NC" }, new object[] { "R1", "T_J5_R10K", "" },
-                new object[] { "C1", "T_J5_C100N", "NC" }, new object[] { "C2", "T_J5_UNKNOWN", "" } });
+            string l_strFile = WriteXlsx("T_PCBA_ext.xlsx", new[] { new object[] { "Ref. Des.", "PN", "NC" }, new object[] { "R1", "T_PCBA_R10K", "" },
+                new object[] { "C1", "T_PCBA_C100N", "NC" }, new object[] { "C2", "T_PCBA_UNKNOWN", "" } });
             PCBADetails l_window = OpenBOM();
             m_Dialogs.Answer(l_strFile);
             Click(l_window, "Import external BOM");
             Assert.Equal(new[] { "C1 NC", "R1 10k" }, BOM("Value"));
-            Assert.Contains("The PN 'T_J5_UNKNOWN   ' defined in the BOM Import Excel file for part reference 'C2'", File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt")));
+            Assert.Contains("The PN 'T_PCBA_UNKNOWN ' defined in the BOM Import Excel file for part reference 'C2'", File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt")));
         }
 
         /// <summary>
@@ -504,18 +504,18 @@ namespace ZenreRo.Tests
             Directory.CreateDirectory(Path.Combine(m_strFolder, "A60"));
             Directory.CreateDirectory(Path.Combine(m_strFolder, "Allegro"));
             Write("UPDATE `PCBAssembly` SET `Path`='" + (m_strFolder + @"\A60\").Replace("\\", "\\\\") + "' WHERE `PCB`='" + m_strPCB + "';");
-            string l_strPlace = Path.Combine(m_strFolder, "Allegro", "T_J5_place.txt");
+            string l_strPlace = Path.Combine(m_strFolder, "Allegro", "T_PCBA_place.txt");
             File.WriteAllLines(l_strPlace, new[] { "VERSION = 2.0", "UUNITS = MILLIMETERS", "", "", "",
                 "R1   !  10.0 !  5.0 !  90 ! t ! R0603 ! x", "C1   !  20.0 !  5.0 !   0 ! m ! C0603 ! x", "TP1  !  30.0 !  5.0 !   0 ! t ! TP ! x" });
-            string l_strOut = Path.Combine(Path.GetTempPath(), "TJFIVE901_01");
+            string l_strOut = Path.Combine(Path.GetTempPath(), "TBOARD901_01");
             try
             {
                 PCBADetails l_window = OpenBOM();
                 m_Dialogs.Answer(l_strPlace);
                 Click(l_window, "Export placement");
                 string l_strBase = Path.Combine(l_strOut, m_strPCB, m_strPCB + "_SM902Place");
-                Assert.Equal(new[] { "C1   !  20.0 !  5.0 !   0 !b! C0603 ! T_J5_C100N", "R1   !  10.0 !  5.0 !  90 !t! R0603 ! T_J5_R10K" }, File.ReadAllLines(l_strBase + ".txt"));
-                Assert.Equal(new[] { "C1   ! -20.0 !  5.0 ! 180 !t! C0603 ! T_J5_C100N" }, File.ReadAllLines(l_strBase + "_Bottom.txt"));
+                Assert.Equal(new[] { "C1   !  20.0 !  5.0 !   0 !b! C0603 ! T_PCBA_C100N", "R1   !  10.0 !  5.0 !  90 !t! R0603 ! T_PCBA_R10K" }, File.ReadAllLines(l_strBase + ".txt"));
+                Assert.Equal(new[] { "C1   ! -20.0 !  5.0 ! 180 !t! C0603 ! T_PCBA_C100N" }, File.ReadAllLines(l_strBase + "_Bottom.txt"));
                 Assert.Contains("(TP) not found in filtered BOM", File.ReadAllText(l_strBase + "_Log.txt"));
             }
             finally
@@ -532,11 +532,11 @@ namespace ZenreRo.Tests
         private string WriteCaptureBOM(int x_iStatusC1)
         {
             object[] l_empty = new object[0];
-            return WriteXlsx("T_J5_cis.xlsx", new[] { new object[] { "T_J5 board" }, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty,
+            return WriteXlsx("T_PCBA_cis.xlsx", new[] { new object[] { "T_PCBA board" }, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty, l_empty,
                 new object[] { "Bill Of Materials        December 14,2025      15:40:00" }, l_empty,
                 new object[] { "Item", "Quantity", "Part Number", "Value", "Short Description", "Reference", "PCB Footprint", "WorkflowStatus" }, l_empty, l_empty,
-                new object[] { 1, 2, "T_J5_R10K", "10k", "Resistor 10k", "R1", "R0603", 3 }, new object[] { "", "", "", "", "", "R2", "R0603", 3 },
-                new object[] { 2, 1, "T_J5_C100N", "100nF", "Capacitor 100nF", "C1", "C0603", x_iStatusC1 } });
+                new object[] { 1, 2, "T_PCBA_R10K", "10k", "Resistor 10k", "R1", "R0603", 3 }, new object[] { "", "", "", "", "", "R2", "R0603", 3 },
+                new object[] { 2, 1, "T_PCBA_C100N", "100nF", "Capacitor 100nF", "C1", "C0603", x_iStatusC1 } });
         }
 
         /// <summary>
@@ -548,7 +548,7 @@ namespace ZenreRo.Tests
         {
             m_Dialogs.Answer(WriteCaptureBOM(2));
             ClickTab("Import BOM PN");
-            Assert.Equal(new[] { "C1 T_J5_C100N", "R1 T_J5_R10K", "R2 T_J5_R10K" }, BOM("Part Number"));
+            Assert.Equal(new[] { "C1 T_PCBA_C100N", "R1 T_PCBA_R10K", "R2 T_PCBA_R10K" }, BOM("Part Number"));
             Assert.Equal(true, Read("SELECT `Import OK` FROM `PCBAssembly` WHERE `PCB`='" + m_strPCB + "';").Rows[0][0]);
         }
 
@@ -561,7 +561,7 @@ namespace ZenreRo.Tests
             m_Dialogs.Answer(WriteCaptureBOM(1));
             ClickTab("Import BOM PN");
             Assert.Empty(BOM());
-            Assert.Contains("Error  : RefDes C1    for PN T_J5_C100N      with value 100nF      has a workflow status 'New'", File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt")));
+            Assert.Contains("Error  : RefDes C1    for PN T_PCBA_C100N    with value 100nF      has a workflow status 'New'", File.ReadAllText(Path.Combine(m_strFolder, "BOM_IMPORT.txt")));
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace ZenreRo.Tests
         /// </summary>
         [Theory]
         [InlineData("UPDATE `PCBAssembly` SET `Archived`=1 WHERE `PCB`='" + m_strPCB + "';", "The PCB " + m_strPCB + " is archived : can not import BOM")]
-        [InlineData("INSERT INTO `BOM` (`PCB`, `Part Number`, `Part Reference`) VALUES ('" + m_strPCB + "', 'T_J5_R10K', 'R9');", "A BOM is already attached to this PCBA\nPlease delete it first before importing a new one")]
+        [InlineData("INSERT INTO `BOM` (`PCB`, `Part Number`, `Part Reference`) VALUES ('" + m_strPCB + "', 'T_PCBA_R10K', 'R9');", "A BOM is already attached to this PCBA\nPlease delete it first before importing a new one")]
         public void ImportBOM_Refused(string x_strSetUp, string x_strMessage)
         {
             Write(x_strSetUp);
@@ -621,14 +621,14 @@ namespace ZenreRo.Tests
         {
             Directory.CreateDirectory(Path.Combine(m_strFolder, "A60"));
             Directory.CreateDirectory(Path.Combine(m_strFolder, "allegro"));
-            File.WriteAllText(Path.Combine(m_strFolder, "allegro", "T_J5_board.brd"), "");
+            File.WriteAllText(Path.Combine(m_strFolder, "allegro", "T_PCBA_board.brd"), "");
             Write("UPDATE `PCBAssembly` SET `Path`='" + (m_strFolder + @"\A60\").Replace("\\", "\\\\") + "' WHERE `PCB`='" + m_strPCB + "';");
             long l_lStart = StubLogLength();
             ClickTab("Folder...");
             ClickTab("Allegro...");
-            string l_strLog = StubLogSince(l_lStart, "T_J5_board.brd");
+            string l_strLog = StubLogSince(l_lStart, "T_PCBA_board.brd");
             Assert.Contains("xdg-open [" + m_strFolder + @"\A60]", l_strLog);
-            Assert.Contains(m_strFolder + @"\allegro/T_J5_board.brd]", l_strLog);
+            Assert.Contains(m_strFolder + @"\allegro/T_PCBA_board.brd]", l_strLog);
             Assert.Empty(m_Dialogs.Messages);
         }
 
@@ -640,7 +640,7 @@ namespace ZenreRo.Tests
         public void Capture_OpensTheProject()
         {
             string l_strProject = Path.Combine(m_strFolder, m_strPCB + "_A60.opj");
-            File.WriteAllLines(l_strProject, new[] { "(ExpressProject \"T_J5\"", "  (Configuration", "    (Netlist_TAB \"0\")", "  )", ")" });
+            File.WriteAllLines(l_strProject, new[] { "(ExpressProject \"T_PCBA\"", "  (Configuration", "    (Netlist_TAB \"0\")", "  )", ")" });
             long l_lStart = StubLogLength();
             ClickTab("Capture...");
             Assert.Contains("Open " + l_strProject, StubLogSince(l_lStart, l_strProject));
@@ -661,14 +661,14 @@ namespace ZenreRo.Tests
         /// </summary>
         private string[] WritePDFs()
         {
-            string l_strBoard = Path.Combine(m_strFolder, "allegro", "TJFIVE901_01");
+            string l_strBoard = Path.Combine(m_strFolder, "allegro", "TBOARD901_01");
             Directory.CreateDirectory(Path.Combine(m_strFolder, "A60"));
             Directory.CreateDirectory(Path.Combine(l_strBoard, "PDF"));
-            string[] l_strFiles = { Path.Combine(m_strFolder, "A60", m_strPCB + "_a60.pdf"), Path.Combine(l_strBoard, "PDF", "TJFIVE901_01.pdf"),
-                Path.Combine(l_strBoard, "TJFIVE901_01-a56-PCB technical specification.pdf") };
+            string[] l_strFiles = { Path.Combine(m_strFolder, "A60", m_strPCB + "_a60.pdf"), Path.Combine(l_strBoard, "PDF", "TBOARD901_01.pdf"),
+                Path.Combine(l_strBoard, "TBOARD901_01-a56-PCB technical specification.pdf") };
             foreach (string l_strFile in l_strFiles)
                 File.WriteAllText(l_strFile, "");
-            File.WriteAllText(Path.Combine(m_strFolder, "allegro", "TJFIVE901_01.brd"), "");
+            File.WriteAllText(Path.Combine(m_strFolder, "allegro", "TBOARD901_01.brd"), "");
             Write("UPDATE `PCBAssembly` SET `Path`='" + (m_strFolder + @"\A60\").Replace("\\", "\\\\") + "' WHERE `PCB`='" + m_strPCB + "';");
             return l_strFiles;
         }

@@ -20,7 +20,7 @@ namespace ZenreRo.Tests
     [Collection("Program")]
     public class StartUpTests
     {
-        private const string m_strUser = "T_J1_USER";
+        private const string m_strUser = "T_STARTUP_USER";
         private static readonly string m_strStubLog = Environment.GetEnvironmentVariable("ZENRERO_STUB_LOG") ?? "/tmp/zenrero-stubs.log";
         private readonly ProgramFixture m_Program;
 
@@ -153,10 +153,10 @@ namespace ZenreRo.Tests
         [Fact]
         public void StartTimer_OpensTheWorkflowNotifications_WhoseListCopiesAPN()
         {
-            Write("INSERT INTO `PartNumber` (`Part Number`, `WorkflowStatus`, `WorkflowUser`) VALUES ('T_J1_NOTIFY', " + (int)ManageWorkflow.WorkflowStatus.New + ", 'admin'), "
-                + "('T_J1_PNA', " + (int)ManageWorkflow.WorkflowStatus.Verified + ", 'admin');");
-            Write("INSERT INTO `MfrPartNumber` (`Mfr Item No`) VALUES ('T_J1_MPN');");
-            Write("INSERT INTO `PartNumberAssembly` (`Part Number`, `Mfr Part Number ID`, `WorkflowStatus`) SELECT 'T_J1_PNA', `ID`, " + (int)ManageWorkflow.WorkflowStatus.New + " FROM `MfrPartNumber` WHERE `Mfr Item No`='T_J1_MPN';");
+            Write("INSERT INTO `PartNumber` (`Part Number`, `WorkflowStatus`, `WorkflowUser`) VALUES ('T_STARTUP_NOTIFY', " + (int)ManageWorkflow.WorkflowStatus.New + ", 'admin'), "
+                + "('T_STARTUP_PNA', " + (int)ManageWorkflow.WorkflowStatus.Verified + ", 'admin');");
+            Write("INSERT INTO `MfrPartNumber` (`Mfr Item No`) VALUES ('T_STARTUP_MPN');");
+            Write("INSERT INTO `PartNumberAssembly` (`Part Number`, `Mfr Part Number ID`, `WorkflowStatus`) SELECT 'T_STARTUP_PNA', `ID`, " + (int)ManageWorkflow.WorkflowStatus.New + " FROM `MfrPartNumber` WHERE `Mfr Item No`='T_STARTUP_MPN';");
             try
             {
                 System.Windows.Forms.Timer l_timer = (System.Windows.Forms.Timer)typeof(MainForm).GetField("m_timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_Program.Main);
@@ -175,11 +175,11 @@ namespace ZenreRo.Tests
                 // "PNA list": the table viewer copies the PN of its selected row to the clipboard
                 FindButton(l_notify, "PNA list").PerformClick();
                 TableViewer l_viewer = Application.OpenForms.OfType<TableViewer>().Last();
-                AllControls(l_viewer).OfType<SqlList>().Single().GoToRowWithValue("Part Number", "T_J1_PNA");
+                AllControls(l_viewer).OfType<SqlList>().Single().GoToRowWithValue("Part Number", "T_STARTUP_PNA");
                 Button l_button = FindButton(l_viewer, "PN");
                 Assert.Same(l_button, l_viewer.GetChildAtPoint(l_button.Location + new System.Drawing.Size(l_button.Width / 2, l_button.Height / 2), GetChildAtPointSkip.Invisible));
                 l_button.PerformClick();
-                Assert.Equal("T_J1_PNA", Clipboard.GetText());
+                Assert.Equal("T_STARTUP_PNA", Clipboard.GetText());
                 l_viewer.Close();
 
                 FindButton(l_notify, "Ok").PerformClick();
@@ -187,9 +187,9 @@ namespace ZenreRo.Tests
             }
             finally
             {
-                Write("DELETE FROM `PartNumberAssembly` WHERE `Part Number`='T_J1_PNA';");
-                Write("DELETE FROM `MfrPartNumber` WHERE `Mfr Item No`='T_J1_MPN';");
-                Write("DELETE FROM `PartNumber` WHERE `Part Number` IN ('T_J1_NOTIFY', 'T_J1_PNA');");
+                Write("DELETE FROM `PartNumberAssembly` WHERE `Part Number`='T_STARTUP_PNA';");
+                Write("DELETE FROM `MfrPartNumber` WHERE `Mfr Item No`='T_STARTUP_MPN';");
+                Write("DELETE FROM `PartNumber` WHERE `Part Number` IN ('T_STARTUP_NOTIFY', 'T_STARTUP_PNA');");
             }
         }
 
@@ -317,7 +317,7 @@ namespace ZenreRo.Tests
         [Fact]
         public void RecordForm_AddThenUpdateAtTheClosePrompt_WritesTheRowAndItsLog()
         {
-            const string l_strCase = "T_J1_CASE1";
+            const string l_strCase = "T_STARTUP_CASE1";
             Write("DELETE FROM `Case` WHERE `Case`='" + l_strCase + "';");
             Write("DELETE FROM `Log` WHERE `Action` LIKE 'Case%[" + l_strCase + "]';");
             m_Program.Main.m_TBTableGBTable.Text = "Case";
@@ -398,25 +398,25 @@ namespace ZenreRo.Tests
         }
 
         [Theory]
-        [InlineData("Part Number", "T_J1_F_A*", "T_J1_F_A1 T_J1_F_A2")]
-        [InlineData("Part Number", "T_J1_F_A1|T_J1_F_B1", "T_J1_F_A1 T_J1_F_B1")]
-        [InlineData("Part Number", "T_J1_F_*&!T_J1_F_A2", "T_J1_F_A1 T_J1_F_B1")]
-        [InlineData("Part Number", "T_J1_F_*&<>T_J1_F_A1", "T_J1_F_A2 T_J1_F_B1")]
-        [InlineData("Part Number", "!(T_J1_F_A*)", "T_J1_F_B1")]
-        [InlineData("Short Description", "VOID", "T_J1_F_B1")]
-        [InlineData("Short Description", "!VOID&*j1*", "T_J1_F_A1 T_J1_F_A2")]
+        [InlineData("Part Number", "T_STARTUP_F_A*", "T_STARTUP_F_A1 T_STARTUP_F_A2")]
+        [InlineData("Part Number", "T_STARTUP_F_A1|T_STARTUP_F_B1", "T_STARTUP_F_A1 T_STARTUP_F_B1")]
+        [InlineData("Part Number", "T_STARTUP_F_*&!T_STARTUP_F_A2", "T_STARTUP_F_A1 T_STARTUP_F_B1")]
+        [InlineData("Part Number", "T_STARTUP_F_*&<>T_STARTUP_F_A1", "T_STARTUP_F_A2 T_STARTUP_F_B1")]
+        [InlineData("Part Number", "!(T_STARTUP_F_A*)", "T_STARTUP_F_B1")]
+        [InlineData("Short Description", "VOID", "T_STARTUP_F_B1")]
+        [InlineData("Short Description", "!VOID&*j1*", "T_STARTUP_F_A1 T_STARTUP_F_A2")]
         public void FilterBox_Syntax_SelectsTheRows(string x_strField, string x_strFilter, string x_strExpected)
         {
-            Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `WorkflowStatus`) VALUES ('T_J1_F_A1', 'j1 one', 1), ('T_J1_F_A2', 'j1 two', 1), ('T_J1_F_B1', NULL, 1);");
+            Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `WorkflowStatus`) VALUES ('T_STARTUP_F_A1', 'j1 one', 1), ('T_STARTUP_F_A2', 'j1 two', 1), ('T_STARTUP_F_B1', NULL, 1);");
             try
             {
                 m_Program.Main.MTabPN.SetFilterValue("PartNumber", x_strField, x_strFilter);
-                Assert.Equal(x_strExpected.Split(' '), FirstColumn(m_Program.Main.MTabPN.GetList(), "T_J1_F_"));
+                Assert.Equal(x_strExpected.Split(' '), FirstColumn(m_Program.Main.MTabPN.GetList(), "T_STARTUP_F_"));
             }
             finally
             {
                 FindButton(m_Program.Main.m_tabControl.TabPages["m_tabPN"], "Clear All Filters").PerformClick();
-                Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_J1\\_F\\_%';");
+                Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_STARTUP\\_F\\_%';");
             }
             Assert.Equal("1", m_Program.Main.MTabPN.FilterCondition);
         }
@@ -425,30 +425,30 @@ namespace ZenreRo.Tests
         public void Refresh_AfterAnAddThenADelete_SelectsTheNewRowThenTheRowAbove()
         {
             TabPage l_tab = m_Program.Main.m_tabControl.TabPages["m_tabPN"];
-            Write("INSERT INTO `PartNumber` (`Part Number`, `WorkflowStatus`) VALUES ('T_J1_R1', 1), ('T_J1_R3', 1);");
+            Write("INSERT INTO `PartNumber` (`Part Number`, `WorkflowStatus`) VALUES ('T_STARTUP_R1', 1), ('T_STARTUP_R3', 1);");
             try
             {
                 m_Program.Main.SetTabFocus("m_tabPN");
-                m_Program.Main.MTabPN.SetFilterValue("PartNumber", "Part Number", "T_J1_R*");
-                m_Program.Main.MTabPN.GoToRow("Part Number", "T_J1_R3");
+                m_Program.Main.MTabPN.SetFilterValue("PartNumber", "Part Number", "T_STARTUP_R*");
+                m_Program.Main.MTabPN.GoToRow("Part Number", "T_STARTUP_R3");
 
-                Write("INSERT INTO `PartNumber` (`Part Number`, `WorkflowStatus`) VALUES ('T_J1_R2', 1);");
+                Write("INSERT INTO `PartNumber` (`Part Number`, `WorkflowStatus`) VALUES ('T_STARTUP_R2', 1);");
                 FindButton(l_tab, "Refresh").PerformClick();
-                Assert.Equal("T_J1_R2", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
+                Assert.Equal("T_STARTUP_R2", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
 
-                Write("DELETE FROM `PartNumber` WHERE `Part Number`='T_J1_R2';");
+                Write("DELETE FROM `PartNumber` WHERE `Part Number`='T_STARTUP_R2';");
                 FindButton(l_tab, "Refresh").PerformClick();
-                Assert.Equal("T_J1_R1", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
+                Assert.Equal("T_STARTUP_R1", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
 
                 FindButton(l_tab, "Last").PerformClick();
-                Assert.Equal("T_J1_R3", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
+                Assert.Equal("T_STARTUP_R3", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
                 FindButton(l_tab, "Refresh").PerformClick();
-                Assert.Equal("T_J1_R3", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
+                Assert.Equal("T_STARTUP_R3", m_Program.Main.MTabPN.GetSelectedValue("Part Number"));
             }
             finally
             {
                 FindButton(l_tab, "Clear All Filters").PerformClick();
-                Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_J1\\_R%';");
+                Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_STARTUP\\_R%';");
             }
         }
 
@@ -473,7 +473,7 @@ namespace ZenreRo.Tests
         [Fact]
         public void AuditLog_EveryWriteOfTheProgram_IsLoggedAndShownByTheLogButton()
         {
-            const string l_strCase = "T_J1_CASE2";
+            const string l_strCase = "T_STARTUP_CASE2";
             Write("DELETE FROM `Log` WHERE `Action` LIKE 'Case%[" + l_strCase + "]';");
             TabPage l_tab = m_Program.Main.m_tabControl.TabPages["m_tabCase"];
             string l_strStockID;
@@ -482,14 +482,14 @@ namespace ZenreRo.Tests
                 // Insert and update (key first, as the record form sends it) sent by the program,
                 // a stock row logged apart
                 m_Program.DataBase.SendRequest(MySQLRequestCreator.InsertInTable("Case", new[] { "Case=" + l_strCase, "Pin Number=NULL", "Comment=old", "Jedec Name=NULL", "Allegro_PCB_Footprint=NULL" }), ManageDataBase.Access.Write);
-                m_Program.DataBase.SendRequest(MySQLRequestCreator.UpdateTable("Case", new[] { "Case=" + l_strCase, "Comment=new", "Jedec Name=J1" }, MySQLRequestCreator.CreateCondition("Case", "Case", l_strCase)), ManageDataBase.Access.Write);
+                m_Program.DataBase.SendRequest(MySQLRequestCreator.UpdateTable("Case", new[] { "Case=" + l_strCase, "Comment=new", "Jedec Name=SO8" }, MySQLRequestCreator.CreateCondition("Case", "Case", l_strCase)), ManageDataBase.Access.Write);
                 l_strStockID = m_Program.DataBase.SendInsertRequest(MySQLRequestCreator.InsertInTable("Stock", new[] { "Part Number=" + l_strCase, "Stock=5", "Cabinet/Shelf=PT" }), ManageDataBase.Access.Write).ToString();
 
                 DataTable l_log = Log("Log", "Case%[" + l_strCase + "]");
                 Assert.Equal(new[] { "Case Add [" + l_strCase + "]", "Case Modify [" + l_strCase + "]" }, l_log.AsEnumerable().Select(x_row => x_row["Action"].ToString()));
                 Assert.Equal(new object[] { "PCB Footprint: ", "Comment: old", "Jedec: ", "Pin Number: " },
                     new[] { "Comment1", "Comment2", "Comment3", "Comment4" }.Select(x_col => l_log.Rows[0][x_col]));
-                Assert.Equal(new object[] { "Comment: new", "old", "Jedec Name: J1", "" },
+                Assert.Equal(new object[] { "Comment: new", "old", "Jedec Name: SO8", "" },
                     new[] { "Comment1", "OldComment1", "Comment2", "OldComment2" }.Select(x_col => l_log.Rows[1][x_col]));
                 DataTable l_logStock = Log("LogStock", "Stock Location Add [" + l_strStockID + "]");
                 Assert.Equal(new object[] { "PN: " + l_strCase, "Stock Location: 5", "Cabinet: PT" },
@@ -523,7 +523,7 @@ namespace ZenreRo.Tests
                     m_Program.Main.FormTableViewer.Close();
                 }
                 l_log = Log("Log", "Case Delete [" + l_strCase + "]");
-                Assert.Equal(new object[] { "PCB Footprint: ", "Comment: new", "Jedec: J1", "Pin Number: " },
+                Assert.Equal(new object[] { "PCB Footprint: ", "Comment: new", "Jedec: SO8", "Pin Number: " },
                     new[] { "Comment1", "Comment2", "Comment3", "Comment4" }.Select(x_col => l_log.Rows[0][x_col]));
             }
             finally

@@ -12,18 +12,18 @@ namespace ZenreRo.Tests
 {
     /// <summary>
     /// PN stock view, stock location form, Pater Noster / carousel and the stock location chooser,
-    /// driven from the program's PN tab on the T_J6_ rows of the test database
+    /// driven from the program's PN tab on the T_STOCK_ rows of the test database
     /// </summary>
     [Collection("Program")]
     public class StockTests : IDisposable
     {
-        private const string m_strPN = "T_J6_PN1";
-        private const string m_strCarousel = "CA_TJ6";
+        private const string m_strPN = "T_STOCK_PN1";
+        private const string m_strCarousel = "CA_TSTOCK";
         private readonly ProgramFixture m_Program;
 
         /// <summary>
         /// One PN: a PT location (40 parts), a reserved carousel one (7), one on order (100 for
-        /// T_J6_PCBA), 12 parts in preparation, 25 sent for 2 x 10 boards (5 to return) and 20 in
+        /// T_STOCK_PCBA), 12 parts in preparation, 25 sent for 2 x 10 boards (5 to return) and 20 in
         /// another delivery note (none to return)
         /// </summary>
         public StockTests(ProgramFixture x_program)
@@ -34,13 +34,13 @@ namespace ZenreRo.Tests
             Write("INSERT INTO `PartNumber` (`Part Number`, `Short Description`, `WorkflowStatus`) VALUES ('" + m_strPN + "', 'stock test', 1);");
             Write("INSERT INTO `Stock` (`Part Number`, `Stock`, `Cabinet/Shelf`, `Drawer`, `Box`, `Reserved`, `On Order`, `Remark`) VALUES "
                 + "('" + m_strPN + "', 40, 'PT', '42', '12', 0, 0, NULL), ('" + m_strPN + "', 7, '" + m_strCarousel + "', '1', '1', 1, 0, NULL), "
-                + "('" + m_strPN + "', 100, 'order 1', 'T_J6 distributor', 'admin', 0, 1, 'T_J6_PCBA');");
-            Write("INSERT INTO `PCBAssembly` (`PCB`, `Revision`) VALUES ('T_J6_PCBA', '01A');");
-            Write("INSERT INTO `MFGorder` (`MFG Order`, `PCBA`, `Boards Qty`) VALUES ('T_J6_MO1', 'T_J6_PCBA', 10);");
-            Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_J6_MO1', 1), ('T_J6_MO1', 0);");
-            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) SELECT `DN N°`, '" + m_strPN + "', IF(`Sent`, 25, 12), 2 FROM `BL` WHERE `MFG Order`='T_J6_MO1';");
-            Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_J6_MO1', 1);");
-            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) SELECT MAX(`DN N°`), '" + m_strPN + "', 20, 2 FROM `BL` WHERE `MFG Order`='T_J6_MO1';");
+                + "('" + m_strPN + "', 100, 'order 1', 'T_STOCK distributor', 'admin', 0, 1, 'T_STOCK_PCBA');");
+            Write("INSERT INTO `PCBAssembly` (`PCB`, `Revision`) VALUES ('T_STOCK_PCBA', '01A');");
+            Write("INSERT INTO `MFGorder` (`MFG Order`, `PCBA`, `Boards Qty`) VALUES ('T_STOCK_MO1', 'T_STOCK_PCBA', 10);");
+            Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_STOCK_MO1', 1), ('T_STOCK_MO1', 0);");
+            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) SELECT `DN N°`, '" + m_strPN + "', IF(`Sent`, 25, 12), 2 FROM `BL` WHERE `MFG Order`='T_STOCK_MO1';");
+            Write("INSERT INTO `BL` (`MFG Order`, `Sent`) VALUES ('T_STOCK_MO1', 1);");
+            Write("INSERT INTO `BOMorder` (`DN N°`, `PN`, `Delivered Qty`, `Unitary Qty`) SELECT MAX(`DN N°`), '" + m_strPN + "', 20, 2 FROM `BL` WHERE `MFG Order`='T_STOCK_MO1';");
         }
 
         public void Dispose()
@@ -56,13 +56,13 @@ namespace ZenreRo.Tests
 
         private void Cleanup()
         {
-            Write("DELETE `BOMorderPT` FROM `BOMorderPT` JOIN `Stock` ON `BOMorderPT`.`Stock ID`=`Stock`.`ID` WHERE `Stock`.`Part Number` LIKE 'T\\_J6\\_%';");
-            Write("DELETE `BOMorder` FROM `BOMorder` JOIN `BL` ON `BOMorder`.`DN N°`=`BL`.`DN N°` WHERE `BL`.`MFG Order` LIKE 'T\\_J6\\_%';");
-            Write("DELETE FROM `BL` WHERE `MFG Order` LIKE 'T\\_J6\\_%';");
-            Write("DELETE FROM `MFGorder` WHERE `MFG Order` LIKE 'T\\_J6\\_%';");
-            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'T\\_J6\\_%';");
-            Write("DELETE FROM `Stock` WHERE `Part Number` LIKE 'T\\_J6\\_%';");
-            Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_J6\\_%';");
+            Write("DELETE `BOMorderPT` FROM `BOMorderPT` JOIN `Stock` ON `BOMorderPT`.`Stock ID`=`Stock`.`ID` WHERE `Stock`.`Part Number` LIKE 'T\\_STOCK\\_%';");
+            Write("DELETE `BOMorder` FROM `BOMorder` JOIN `BL` ON `BOMorder`.`DN N°`=`BL`.`DN N°` WHERE `BL`.`MFG Order` LIKE 'T\\_STOCK\\_%';");
+            Write("DELETE FROM `BL` WHERE `MFG Order` LIKE 'T\\_STOCK\\_%';");
+            Write("DELETE FROM `MFGorder` WHERE `MFG Order` LIKE 'T\\_STOCK\\_%';");
+            Write("DELETE FROM `PCBAssembly` WHERE `PCB` LIKE 'T\\_STOCK\\_%';");
+            Write("DELETE FROM `Stock` WHERE `Part Number` LIKE 'T\\_STOCK\\_%';");
+            Write("DELETE FROM `PartNumber` WHERE `Part Number` LIKE 'T\\_STOCK\\_%';");
         }
 
         private void Write(string x_strRequest)
@@ -134,9 +134,9 @@ namespace ZenreRo.Tests
         private void PrepareAndMoveToPT()
         {
             Write("UPDATE `Stock` SET `Reserved`=0 WHERE `Part Number`='" + m_strPN + "';");
-            string l_strDN = m_Program.DataBase.SendRequest("SELECT `DN N°` FROM `BL` WHERE `MFG Order`='T_J6_MO1' AND `Sent`=0;", ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
-            m_Program.Main.m_ActMfrOrder.CheckPrepPN(m_strPN, 5, "T_J6_MO1", l_strDN, null,
-                new ManageStock.ExtraFilter() { m_reserved = CheckState.Indeterminate, m_onOrder = CheckState.Indeterminate, m_paterNoster = CheckState.Indeterminate }, true, "T_J6_PCBA");
+            string l_strDN = m_Program.DataBase.SendRequest("SELECT `DN N°` FROM `BL` WHERE `MFG Order`='T_STOCK_MO1' AND `Sent`=0;", ManageDataBase.Access.ForceRead).Rows[0][0].ToString();
+            m_Program.Main.m_ActMfrOrder.CheckPrepPN(m_strPN, 5, "T_STOCK_MO1", l_strDN, null,
+                new ManageStock.ExtraFilter() { m_reserved = CheckState.Indeterminate, m_onOrder = CheckState.Indeterminate, m_paterNoster = CheckState.Indeterminate }, true, "T_STOCK_PCBA");
             PNCheckBox l_box = m_Program.Main.FormPNCheckBox;
             l_box.SqlListStock.GoToRowWithValue("Cabinet/Shelf", m_strCarousel);
             Find<IntTextBox>(l_box, "m_TBQty").iValue = 5;
@@ -162,7 +162,7 @@ namespace ZenreRo.Tests
             Assert.Equal("7", Find<Label>(l_view, "m_lbListSumStock").Text);
 
             Find<RadioButton>(l_view, "m_OptOnOrder").Checked = true;
-            Assert.Equal(new[] { "T_J6 distributor" }, Column(l_view, "Distributor"));
+            Assert.Equal(new[] { "T_STOCK distributor" }, Column(l_view, "Distributor"));
             Assert.Equal("100", Find<Label>(l_view, "m_lbListSumOnOrder").Text);
             Find<RadioButton>(l_view, "m_OptInPrep").Checked = true;
             Assert.Equal(new[] { "12" }, Column(l_view, "Delivered Qty"));
@@ -178,10 +178,10 @@ namespace ZenreRo.Tests
         {
             AddInDataBase l_form = NewLocation();
             l_form.SetValue("Stock", "Stock", "15");
-            l_form.SetValue("Stock", "Cabinet/Shelf", "T_J6 shelf");
+            l_form.SetValue("Stock", "Cabinet/Shelf", "T_STOCK shelf");
             using (JobDialogs l_dialogs = Dialogs("OK"))
                 Find<Button>(l_form, "m_BtnAddButton").PerformClick();
-            Assert.Contains("15/T_J6 shelf", Locations().Values);
+            Assert.Contains("15/T_STOCK shelf", Locations().Values);
             Assert.Equal(new[] { "40", "7", "15" }, Column(m_Program.Main.FormViewStockPN, "Stock"));
         }
 
@@ -349,11 +349,11 @@ namespace ZenreRo.Tests
         [InlineData("PT", "43", "1", false, "PT Stock Location drawer '43' is not within range [1..42]")]
         [InlineData("PT", "0", "1", false, "PT Stock Location drawer '0' is not within range [1..42]")]
         [InlineData("PT", "1", "13", false, "PT Stock Location box '13' is not within range [1..12]")]
-        [InlineData("PT", "42", "12", false, "Stock Location 'PT/42/12' for this PN located in PT also exists in PT for PN [T_J6_PN1]")]
+        [InlineData("PT", "42", "12", false, "Stock Location 'PT/42/12' for this PN located in PT also exists in PT for PN [T_STOCK_PN1]")]
         [InlineData("PT", "42", "12", true, null)]
         [InlineData(m_strCarousel, "67", "1", false, "CA Stock Location drawer '67' is not within range [1..66]")]
         [InlineData(m_strCarousel, "66", "91", false, "CA Stock Location box '91' is not within range [1..90]")]
-        [InlineData(m_strCarousel, "1", "1", false, "Stock Location '" + m_strCarousel + "/1/1' for this PN located in CA also exists in CA for PN [T_J6_PN1]")]
+        [InlineData(m_strCarousel, "1", "1", false, "Stock Location '" + m_strCarousel + "/1/1' for this PN located in CA also exists in CA for PN [T_STOCK_PN1]")]
         public void CheckNewStock_RefusesSlotsOutOfRangeAndDoubles(string x_strCabinet, string x_strDrawer, string x_strBox, bool x_bOwnLocation, string x_strExpected)
         {
             string l_strID = x_bOwnLocation ? Locations().First(x_loc => x_loc.Value.EndsWith("/" + x_strCabinet + "/" + x_strDrawer + "/" + x_strBox)).Key : "";
