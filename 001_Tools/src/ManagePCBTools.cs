@@ -1443,8 +1443,6 @@ namespace Tools
         /// </summary>
         public bool OpenConfig(string x_file)
         {
-            bool l_ret = false;
-
             try
             {
                 string[] l_lines;

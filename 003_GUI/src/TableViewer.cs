@@ -423,7 +423,7 @@ namespace GUI
 			}
 			// Backslashes are doubled and single quotes doubled so the key survives as a MySQL
 			// string literal, e.g. O'Neil becomes 'O''Neil'.
-			string quotedKey = (primaryKeySelected == null) ? null : ("'" + primaryKeySelected.Replace("\\", "\\\\").Replace("'", "''") + "'");
+			string quotedKey = "'" + primaryKeySelected.Replace("\\", "\\\\").Replace("'", "''") + "'";
 			m_ConnectedDataBase.SendRequest(MySQLRequestCreator.DeleteTableRowFromFieldValue(m_strCurrentTable, m_strFieldID + "=" + quotedKey), Tools.ManageDataBase.Access.Write);
 			RefreshData();
 		}
