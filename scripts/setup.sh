@@ -37,6 +37,6 @@ GRANT ALL PRIVILEGES ON epdb.* TO 'epdb'@'127.0.0.1';
 GRANT ALL PRIVILEGES ON epdb.* TO 'epdb'@'localhost';
 FLUSH PRIVILEGES;
 SQL
-mariadb epdb < 002_ZenreRo/Database/schema.sql
+mariadb epdb < ZenreRo/Database/schema.sql
 
 dotnet build ZenreRo.sln -nologo -v q

@@ -4,13 +4,13 @@
 # its output folder (which holds Parameters.JSON), under Xvfb when there is no display.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-[ -f 002_ZenreRo/bin/Debug/net48/ZenreRo.exe ] || dotnet build 002_ZenreRo/ZenreRo.csproj -nologo -v q
+[ -f ZenreRo/bin/Debug/net48/ZenreRo.exe ] || dotnet build ZenreRo/ZenreRo.csproj -nologo -v q
 export MONO_IOMAP=all
 export PATH="$PWD/stubs/bin:$PATH"
 mkdir -p /tmp/zenrero
 sh stubs/carousel.sh & CAROUSEL=$!
 trap 'kill $CAROUSEL' EXIT
 for i in $(seq 1 50); do [ -e /tmp/zenrero-sm902 ] && break; sleep 0.1; done
-cd 002_ZenreRo/bin/Debug/net48
+cd ZenreRo/bin/Debug/net48
 RUN=""; [ -n "${DISPLAY:-}" ] || RUN="xvfb-run -a"
 LD_PRELOAD=/tmp/zenrero-ptymodem.so $RUN mono ZenreRo.exe

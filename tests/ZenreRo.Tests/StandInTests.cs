@@ -25,7 +25,7 @@ namespace ZenreRo.Tests
         /// </summary>
         private static IniFile.IniParameters ShippedIniParameters()
         {
-            return JsonConvert.DeserializeObject<IniFile.IniParameters>(File.ReadAllText("../../../../../002_ZenreRo/EPDB_ini.json"));
+            return JsonConvert.DeserializeObject<IniFile.IniParameters>(File.ReadAllText("../../../../../ZenreRo/EPDB_ini.json"));
         }
 
         private static long Length(string x_strFile)
