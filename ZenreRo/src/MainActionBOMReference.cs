@@ -113,9 +113,9 @@ namespace ZenreRo
                 new string[] { "Update This reference",              "Update All references",                                                                                      "Back This to initial prop.",                                                                                   "Back All to initial prop." },
                 new string[] { "Update the current reference with these ref. properties",  "Update all the references having the same PN & values with these ref. properties", "Set back this reference to its initial ref. properties", "Set back all the references having the same PN & Short Description & values to their initial ref. properties" }, new Action[] { () => 
                 {
-                    // This button list has four labels but three actions; "Update All references"
-                    // has no action at this index, so indexes of labels and actions do not line
-                    // up.
+                    // The first label and tooltip rename the Add button, which keeps its own
+                    // action ("Update This reference"); the three actions go with the three other
+                    // labels, this one with "Update All references".
                     m_Main.FormAdd.UpdateAllAndSendToDB();
                 }, () => 
                 {
