@@ -1071,7 +1071,6 @@ namespace Tools
             ManageExcel mExcel = new ManageExcel();
             FileStream oFile = null;
             //search condition has PN criteria inside, so each PN found in search result needs to be searched in second table
-            List<Condition> conditionsPN = new List<Condition>();
             DataTable[] dataTables = null;
             //Init error report file
             StringBuilder sbErrLog = new StringBuilder();

@@ -356,7 +356,6 @@ namespace Tools
         public static void InitLog(ManageDataBase x_ConnectedDataBase, string x_strRequest)
         {
 
-            RequestSimplifier requestEditor = new RequestSimplifier(x_ConnectedDataBase);
             List<String> lstLogRequest = new List<string>();
 
             InitTableViewer();

@@ -7,14 +7,12 @@ namespace Tools
 {
     public static class ManageMail
     {
-        static SmtpClient m_client;
         public static void Init(MailingParams x_mailingParams)
         {
         }
 
         public static void SendMail(string x_fromMailAddr, string x_toMailAddr, string x_ccMailAddr, string x_subject, string x_body)
         {
-            // NX79
             try
             {
                 // The message is opened through a mailto URI handed to the shell, so

@@ -133,7 +133,7 @@ namespace Tools
 
             // One colour per copper layer up to NB_MAX_LAYERS: index 0 is top, 11 is bottom, the
             // rest are inner layers.
-            GVPColors = new Color[12] { Color.Cyan, Color.BlueViolet, Color.Brown, Color.CadetBlue, Color.Chocolate,
+            GVPColors = new Color[NB_MAX_LAYERS] { Color.Cyan, Color.BlueViolet, Color.Brown, Color.CadetBlue, Color.Chocolate,
                                       Color.DarkRed, Color.DarkSeaGreen, Color.Fuchsia, Color.Khaki, Color.Purple,
                                       Color.Sienna, Color.Gold };
         }

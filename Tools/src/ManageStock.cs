@@ -426,7 +426,7 @@ namespace Tools
 
                 string l_strWorkflowRequest = ManageBOM.GetPNforBomExportRequest(x_BOMCondition, l_strPCBA);
                 l_strWorkflowRequest = "SELECT * FROM (" + l_strWorkflowRequest + ") AS INNER_TBL WHERE ";
-                l_strWorkflowRequest += String.Format("WorkflowStatus <> {0} AND WorkflowStatus <> {1} AND `Part Number` NOT LIKE 'Not Mounted'", 2, 3);
+                l_strWorkflowRequest += String.Format("WorkflowStatus <> {0} AND WorkflowStatus <> {1} AND `Part Number` NOT LIKE 'Not Mounted'", (int)ManageWorkflow.WorkflowStatus.Verified, (int)ManageWorkflow.WorkflowStatus.Approved);
                 DataTable l_dtWorkflow = m_ConnectedDataBase.SendRequest(l_strWorkflowRequest, ManageDataBase.Access.Read);
                 if (l_dtWorkflow.Rows.Count > 0)
                 {

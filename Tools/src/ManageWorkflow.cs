@@ -1215,9 +1215,9 @@ namespace Tools
             // [0] LIB's MAIL:                raised when rejected
             // [1] USER's MAIL:               raised if to be deleted or to be verified
             // [2] LIB's notification MAIL:   raised if verification
-            x_mailMessageRequested = new bool[(int)(3)];
+            x_mailMessageRequested = new bool[3];
             // A new bool array already starts with all values false.
-            for (int i = 0; i < (int)(3); ++i)
+            for (int i = 0; i < 3; ++i)
                 x_mailMessageRequested[i] = false;
 
             // Get the workflow status

@@ -473,12 +473,12 @@ namespace Tools
         /// <returns>The Multi-Source Status of the PN.</returns>
         public string GetMultiSourceStatus(string x_strPartNumber)
         {
-            int iResult = 4;  // default : undefined
+            int iResult = (int)ManageWorkflow.MultiSourceStatus.Undefined;
             int iMPNnumber = GetMfrPartNumberID(x_strPartNumber).Length;
             int iUsedMPNnumber = 0;
 
             if (iMPNnumber <= 0)
-                iResult = 5;  // red - no MPN attached
+                iResult = (int)ManageWorkflow.MultiSourceStatus.NoAttachedMPN;  // red
             else
             {
                 // no point checking if there are no MPN attached
@@ -488,9 +488,9 @@ namespace Tools
                 {
                     // green
                     if (iNbApprovedVerifiedNPRDs > 1)
-                        iResult = 2;  // multiple
+                        iResult = (int)ManageWorkflow.MultiSourceStatus.MultipleApproved;
                     else
-                        iResult = 1;  // single
+                        iResult = (int)ManageWorkflow.MultiSourceStatus.SingleApproved;
                 }
                 else
                 {
@@ -499,22 +499,22 @@ namespace Tools
                     {
                         // orange
                         if (iNbRestrictedVerifiedNPRDs > 1)
-                            iResult = 7;  // multiple
+                            iResult = (int)ManageWorkflow.MultiSourceStatus.MultipleRestricted;
                         else
-                            iResult = 6;  // single
+                            iResult = (int)ManageWorkflow.MultiSourceStatus.SingleRestricted;
                     }
                     else
                     {
                         // red
                         int iNbForbiddenVerifiedNPRDs = Utils.StringToInt(ConnectedDataBase.SendRequest(RequestGetMPNnumberFromPurchasingState(x_strPartNumber, "Forbidden", "Approved|Verified", true), ManageDataBase.Access.Read).Rows[0][0].ToString());  // number of Forbidden MPNs
                         if (iNbForbiddenVerifiedNPRDs == iMPNnumber)
-                            iResult = 3;
+                            iResult = (int)ManageWorkflow.MultiSourceStatus.AllForbidden;
                         else
                         {
                             // grey
                             iUsedMPNnumber = Utils.StringToInt(ConnectedDataBase.SendRequest(RequestGetMPNnumberFromPurchasingState(x_strPartNumber, null, null, false), ManageDataBase.Access.Read).Rows[0][0].ToString());     // number of used MPNs
                             if (iUsedMPNnumber > 0)
-                                iResult = 8;
+                                iResult = (int)ManageWorkflow.MultiSourceStatus.UnusedMPN;
                         }
                     }
                 }

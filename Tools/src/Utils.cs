@@ -56,7 +56,6 @@ namespace Tools
             // An unknown name does not throw; Color.FromName returns a color that is not a known
             // color and has all ARGB components zero.
             Color c = Color.FromName(x_color);
-            bool success = false;
             return c;
         }
 
