@@ -1542,8 +1542,8 @@ namespace Tools
         /// <returns>The color string.</returns>
         public string GetWorkflowColor(ManageWorkflow.WorkflowStatus x_status)
         {
-            DataTable susResult = ConnectedDataBase.SendRequest(MySQLRequestCreator.SelectInTable("WorkflowStatus", new[] { "Color" }, MySQLRequestCreator.CreateCondition("WorkflowStatus", "ID", ((int)x_status).ToString())), ManageDataBase.Access.Read);
-            return susResult.Rows.Count > 0 ? (string)susResult.Rows[0][0] : "Black";
+            DataTable dtResult = ConnectedDataBase.SendRequest(MySQLRequestCreator.SelectInTable("WorkflowStatus", new[] { "Color" }, MySQLRequestCreator.CreateCondition("WorkflowStatus", "ID", ((int)x_status).ToString())), ManageDataBase.Access.Read);
+            return dtResult.Rows.Count > 0 ? (string)dtResult.Rows[0][0] : "Black";
         }
 
         #endregion

@@ -416,21 +416,21 @@ namespace ZenreRo {
 				RequestSimplifier l_requestSimplifier = new RequestSimplifier(m_ConnectedDataBase);
 				for (int iPosTB = 0; iPosTB < m_Insert.InputTextBox.Count; iPosTB++) {
 					string l_strTB = "";
-					SmartTextBox l_ActTedtBox = m_Insert.InputTextBox[iPosTB];
-					if (l_ActTedtBox.Params.IsDateTime) {
+					SmartTextBox l_TextBox = m_Insert.InputTextBox[iPosTB];
+					if (l_TextBox.Params.IsDateTime) {
                         try {
                             // Column names in the result use spaces where field names contain line
                             // breaks.
-                            object l_RawData = l_DataTableResult.Rows[0][l_ActTedtBox.Params.Field.Replace('\n', ' ')];
+                            object l_RawData = l_DataTableResult.Rows[0][l_TextBox.Params.Field.Replace('\n', ' ')];
                             if( l_RawData is DBNull ) l_strTB = "";
                             else l_strTB = ((DateTime)l_RawData).ToString( "s" );
                         } catch { }
 					} else {
-						l_strTB = l_DataTableResult.Rows[0][l_ActTedtBox.Params.Field.Replace('\n', ' ')].ToString();
-                        if ( l_ActTedtBox.AutoGetColorEnabled) l_ActTedtBox.Color = l_requestSimplifier.GetColor(l_ActTedtBox.Params.TableName, l_ActTedtBox.Params.Field, l_strTB);
+						l_strTB = l_DataTableResult.Rows[0][l_TextBox.Params.Field.Replace('\n', ' ')].ToString();
+                        if ( l_TextBox.AutoGetColorEnabled) l_TextBox.Color = l_requestSimplifier.GetColor(l_TextBox.Params.TableName, l_TextBox.Params.Field, l_strTB);
                     }
-					l_ActTedtBox.InputTextBox = l_strTB;
-					l_ActTedtBox.UnselectAll();
+					l_TextBox.InputTextBox = l_strTB;
+					l_TextBox.UnselectAll();
 				}
 
 				if (m_picture != null) {

@@ -18,9 +18,9 @@ namespace ZenreRo
         #region Buttons
         public static List<STParamsButton> InitListMPNDetailsBottom(MPNDetails x_form, MainForm x_main)
         {
-            List<STParamsButton> l_ldcblt = new List<STParamsButton>();
+            List<STParamsButton> l_Buttons = new List<STParamsButton>();
             // Modify PN button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -48,7 +48,7 @@ namespace ZenreRo
                 }
                 );
             // View PN details and MPN button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -64,7 +64,7 @@ namespace ZenreRo
                 }
                 );
             // View PN from DB button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -80,7 +80,7 @@ namespace ZenreRo
                 }
                 );
             // Clipboard PN button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -96,7 +96,7 @@ namespace ZenreRo
                 }
                 );
             // Clipboard Desc button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -112,7 +112,7 @@ namespace ZenreRo
                 }
                 );
             // Clipboard Case button
-            l_ldcblt.Add(
+            l_Buttons.Add(
                 new STParamsButton()
                 {
                     m_ActButton = () =>
@@ -127,7 +127,7 @@ namespace ZenreRo
                 }
                 );
             // View PN's Package Outline button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -143,14 +143,14 @@ namespace ZenreRo
                 }
                 );
             // Disabled hidden placeholder for slot 7, so the search button keeps slot 8.
-            l_ldcblt.Add(new STParamsButton()
+            l_Buttons.Add(new STParamsButton()
             {
                 m_bEnable = false,
                 m_iIndex = 7,
                 m_strBtnText = "Hidden btn",
                 m_bHide = true
             });
-            l_ldcblt.Add(
+            l_Buttons.Add(
                 new STParamsButton()
                 {
                     m_ActButton = () =>
@@ -164,7 +164,7 @@ namespace ZenreRo
                     m_strBtnText = "Associated PCBAs"
                 }
                 );
-            return l_ldcblt;
+            return l_Buttons;
         }
         #endregion
 

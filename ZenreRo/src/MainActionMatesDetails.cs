@@ -104,9 +104,9 @@ namespace ZenreRo
         /// </summary>
         public static List<STParamsButton> InitListMatesDetailsBottom(MatesDetails x_form, MainForm x_main)
         {
-            List<STParamsButton> l_ldcblt = new List<STParamsButton>();
+            List<STParamsButton> l_Buttons = new List<STParamsButton>();
             // Modify PN button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -136,7 +136,7 @@ namespace ZenreRo
                 }
                 );
             // View PN details and MPN button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -152,7 +152,7 @@ namespace ZenreRo
                 }
                 );
             // View PN from DB button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -168,7 +168,7 @@ namespace ZenreRo
                 }
                 );
             // Clipboard PN button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -184,7 +184,7 @@ namespace ZenreRo
                 }
                 );
             // Clipboard Desc button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -200,7 +200,7 @@ namespace ZenreRo
                 }
                 );
             // Clipboard Case button
-            l_ldcblt.Add(
+            l_Buttons.Add(
                 new STParamsButton()
                 {
                     m_ActButton = () =>
@@ -215,7 +215,7 @@ namespace ZenreRo
                 }
                 );
             // View PN's Package Outline button
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -230,14 +230,14 @@ namespace ZenreRo
                     m_strBtnText = "View Case (S+DClic)"
                 }
                 );
-            l_ldcblt.Add(new STParamsButton()
+            l_Buttons.Add(new STParamsButton()
             {
                 m_bEnable = false,
                 m_iIndex = 7,
                 m_strBtnText = "Hidden btn",
                 m_bHide = true
             });
-            l_ldcblt.Add(
+            l_Buttons.Add(
                 new STParamsButton()
                 {
                     m_ActButton = () =>
@@ -251,7 +251,7 @@ namespace ZenreRo
                     m_strBtnText = "Search in PCBA"
                 }
                 );
-            return l_ldcblt;
+            return l_Buttons;
         }
 
         /// <summary>
@@ -260,9 +260,9 @@ namespace ZenreRo
         /// </summary>
         public static List<STParamsButton> InitListMatesDetailsAdd(MatesDetails x_form, MainForm x_main)
         {
-            List<STParamsButton> l_ldcblt = new List<STParamsButton>();
+            List<STParamsButton> l_Buttons = new List<STParamsButton>();
             // Add Mating PN button 
-            l_ldcblt.Add
+            l_Buttons.Add
                 (
                 new STParamsButton()
                 {
@@ -275,7 +275,7 @@ namespace ZenreRo
                 }
                 );
             // Delete Mating PN button
-            l_ldcblt.Add
+            l_Buttons.Add
                 
                 (
                 new STParamsButton()
@@ -288,7 +288,7 @@ namespace ZenreRo
                     m_strBtnText = "Delete Mating PN"
                 }
                 );
-            return l_ldcblt;
+            return l_Buttons;
         }
         #endregion
 

@@ -66,7 +66,6 @@ namespace ZenreRo
         private void ExportModifiedRef(string x_pcb)
         {
             SaveFileDialog saveFileDialog = new SaveFileDialog();
-            ManageExcel manageXLS = new ManageExcel();
 
             string strFileName = "BOM_ModRef_" + x_pcb;
             saveFileDialog.FileName = strFileName;
@@ -1029,11 +1028,11 @@ namespace ZenreRo
 
             // header BOM
             int headerBOM1 = lines.FindIndex(s => s.EndsWith("(BOM_Property_Combine_7.0"));
-            int nettlistTab = lines.FindIndex(s => s.EndsWith("(Netlist_TAB \"0\")"));
+            int iNetlistTabLine = lines.FindIndex(s => s.EndsWith("(Netlist_TAB \"0\")"));
             if (headerBOM1 == -1)
             {
-                lines.Insert(nettlistTab + 1, "    (BOM_Property_Combine_7.0");
-                lines.Insert(nettlistTab + 2, "       \"{Item}\\t{Quantity}\\t{Value}\\t{Short Description}\\t{Part Number}\\t{Reference}\\t{PCB Footprint}\\t{ALT_SYMBOLS}\\t{WorkflowStatus}\")");
+                lines.Insert(iNetlistTabLine + 1, "    (BOM_Property_Combine_7.0");
+                lines.Insert(iNetlistTabLine + 2, "       \"{Item}\\t{Quantity}\\t{Value}\\t{Short Description}\\t{Part Number}\\t{Reference}\\t{PCB Footprint}\\t{ALT_SYMBOLS}\\t{WorkflowStatus}\")");
                 isWriteNeeded = true;
             }
             else if (lines[headerBOM1 + 1].Contains("{Item}"))
@@ -1048,8 +1047,8 @@ namespace ZenreRo
             int headerBOM2 = lines.FindIndex(s => s.EndsWith("(BOM_Header"));
             if (headerBOM2 == -1)
             {
-                lines.Insert(nettlistTab + 1, "    (BOM_Header");
-                lines.Insert(nettlistTab + 2, "       \"Item\\tQuantity\\tValue\\tShort Description\\tPart Number\\tReference\\tPCB Footprint\\tALT_SYMBOLS\\tWorkflowStatus\")");
+                lines.Insert(iNetlistTabLine + 1, "    (BOM_Header");
+                lines.Insert(iNetlistTabLine + 2, "       \"Item\\tQuantity\\tValue\\tShort Description\\tPart Number\\tReference\\tPCB Footprint\\tALT_SYMBOLS\\tWorkflowStatus\")");
                 isWriteNeeded = true;
             }
             else if (lines[headerBOM2 + 1].Contains("Item"))
@@ -1065,7 +1064,7 @@ namespace ZenreRo
             int headerOpenCSV = lines.FindIndex(s => s.Contains("(Open_BOM_in_Excel"));
             if (headerOpenCSV == -1)
             {
-                lines.Insert(nettlistTab + 1, "    (Open_BOM_in_Excel \"TRUE\")");
+                lines.Insert(iNetlistTabLine + 1, "    (Open_BOM_in_Excel \"TRUE\")");
                 isWriteNeeded = true;
             }
             else if (lines[headerOpenCSV] != "    (Open_BOM_in_Excel \"TRUE\")")
@@ -1077,7 +1076,7 @@ namespace ZenreRo
             int headerOnlyOnePartRefRow = lines.FindIndex(s => s.Contains("(BOM_One_Part_Per_Line"));
             if (headerOnlyOnePartRefRow == -1)
             {
-                lines.Insert(nettlistTab + 1, "    (BOM_One_Part_Per_Line \"TRUE\")");
+                lines.Insert(iNetlistTabLine + 1, "    (BOM_One_Part_Per_Line \"TRUE\")");
                 isWriteNeeded = true;
             }
             else if (lines[headerOnlyOnePartRefRow] != "    (BOM_One_Part_Per_Line \"TRUE\")")

@@ -263,7 +263,7 @@ namespace ZenreRo
                 if (ManageWorkflow.GetCurrentStatus(ManageWorkflow.Type.Case, l_case, "-1") == ManageWorkflow.WorkflowStatus.New && ManageWorkflow.GetCurrentUser(ManageWorkflow.Type.Case, l_case) == "")
                     ManageWorkflow.ChangeStatus(ManageWorkflow.Type.Case, l_case, ManageWorkflow.WorkflowStatus.New, "", true, "", false, "");
             }
-            if (Global.UserAccess.Update) {//EDA-11034 : Update PN.Case. and MPN.PackageCase. when Case is modified
+            if (Global.UserAccess.Update) {// Update PN.Case. and MPN.PackageCase. when Case is modified
                 // Copies each case's Allegro_PCB_Footprint and ALT_SYMBOLS into every PartNumber
                 // row whose Case column names that case. It needs Update access.
                 m_Main.DVPELEC.SendRequest(MySQLRequestCreator.UpdateMultiTable(new string[] { "PartNumber", "Case" }, 

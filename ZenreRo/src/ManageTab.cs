@@ -661,9 +661,9 @@ namespace ZenreRo
 			}
 		}
 
-		public void GoToRow(string x_strColumn, string x_strVaue)
+		public void GoToRow(string x_strColumn, string x_strValue)
 		{
-			m_SmartSqlList.GoToRowWithValue(x_strColumn, x_strVaue);
+			m_SmartSqlList.GoToRowWithValue(x_strColumn, x_strValue);
 		}
 
 		public void AutoSizeList()

@@ -150,9 +150,9 @@ namespace ZenreRo
             m_PanelBtnBottom.Size = m_BtnBottom.GetSize();
 
             m_SqlListPN.ConnectedDataBase = m_ConnectedDataBase;
-            var temqpp= Utils.ChangeSqlListParameters(m_ParamsList, InitWildChar(x_PN), true);
-            m_SqlListPN.Params = temqpp.SqlList;
-            m_SqlListPN.m_ParamsSmartList = temqpp.SmartSqlList;
+            var l_Params = Utils.ChangeSqlListParameters(m_ParamsList, InitWildChar(x_PN), true);
+            m_SqlListPN.Params = l_Params.SqlList;
+            m_SqlListPN.m_ParamsSmartList = l_Params.SmartSqlList;
             m_SqlListPN.ActionOnList = MainActionMatesDetails.InitActionSqlListMatesDetails(this, x_main);
             m_SqlListPN.Desc = "Mating PN(s)";
             m_SqlListPN.RefreshAll();

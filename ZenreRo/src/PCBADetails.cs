@@ -321,7 +321,7 @@ namespace ZenreRo
 
             // Cancelling the prompt gives an empty string, which then goes through the existence
             // check like any other part number.
-            string l_strInputPN = ((object)InputMessage.Show("Enter the PN for the new reference(s) to be added :", "", "Add BOM reference", false, 0, true, false, true))?.ToString() ?? "";
+            string l_strInputPN = InputMessage.Show("Enter the PN for the new reference(s) to be added :", "", "Add BOM reference", false, 0, true, false, true)?.ToString() ?? "";
 
             // Verify if the PN to be added exist
             if (!m_RequestSimplifier.PNExist(l_strInputPN))
@@ -330,9 +330,9 @@ namespace ZenreRo
                 return false;
             }
 
-            string l_strInputPartReference = ((object)InputMessage.Show("Enter the Part Reference(s) for the PN '" + l_strInputPN + "'\n" +
+            string l_strInputPartReference = InputMessage.Show("Enter the Part Reference(s) for the PN '" + l_strInputPN + "'\n" +
                 "(" + m_RequestSimplifier.DataPartNumber(l_strInputPN, "Short Description") + ").\n" +
-                "NB:Multiple references can be added and must be separated with space", "", "Add BOM reference", false, 0, true, false, true))?.ToString() ?? "";
+                "NB:Multiple references can be added and must be separated with space", "", "Add BOM reference", false, 0, true, false, true)?.ToString() ?? "";
 
             // Parsing String with space and verify the validity of each part reference
 
