@@ -756,8 +756,8 @@ namespace Tools
             int iIndex = 0;
             DataTable dtOld = x_ConnectedDataBase.SendRequest(MySQLRequestCreator.SelectAllInTable(x_strTable, 
                 MySQLRequestCreator.CreateCondition(x_strTable, strConditions)), Access.ForceRead);
-            string strField = "";
-            String strValue = "";
+            string strValue = "";
+            String strField = "";
             List<string> lstLogRequest = new List<string>();
             lstLogRequest.Add("Action=" + x_strAlias + " Modify [" + strPrimaryKeyConcat + "]");
             // No stored row was found for the key, so the watched columns are logged with the
@@ -766,12 +766,12 @@ namespace Tools
             {
                 for (int i = 0; i < dtOld.Columns.Count; i++)
                 {
-                    strField = GetValue(x_strRequest, dtOld.Columns[i].ColumnName, RequestType.Update);
-                    if (iIndex < 4 && strField != "#?#")
+                    strValue = GetValue(x_strRequest, dtOld.Columns[i].ColumnName, RequestType.Update);
+                    if (iIndex < 4 && strValue != "#?#")
                     {
-                        if (strField.ToUpper() != (dtOld.Rows[0][dtOld.Columns[i].ColumnName]?.ToString() ?? "").ToUpper())
+                        if (strValue.ToUpper() != (dtOld.Rows[0][dtOld.Columns[i].ColumnName]?.ToString() ?? "").ToUpper())
                         {
-                            lstLogRequest.Add(string.Format("Comment{0}={1}: {2}", iIndex + 1, dtOld.Columns[i].ColumnName, strField));
+                            lstLogRequest.Add(string.Format("Comment{0}={1}: {2}", iIndex + 1, dtOld.Columns[i].ColumnName, strValue));
                             lstLogRequest.Add(string.Format("OldComment{0}={1}", iIndex + 1, dtOld.Rows[0][dtOld.Columns[i].ColumnName]));
                             iIndex++;
                         }
@@ -783,14 +783,14 @@ namespace Tools
             {
                 for (int i = 0; i < x_strDefault?.Length; i++)
                 {
-                    strValue = GetAlias(x_strDefault[i], 0);
+                    strField = GetAlias(x_strDefault[i], 0);
                     if(i < 4)
                     {
-                        lstLogRequest.Add(string.Format("Comment{0}={1}: {2}", i + 1, strValue, GetValue(x_strRequest, x_strDefault[i], RequestType.Update)));
+                        lstLogRequest.Add(string.Format("Comment{0}={1}: {2}", i + 1, strField, GetValue(x_strRequest, x_strDefault[i], RequestType.Update)));
                     }
                     else if(i < 8)
                     {
-                        lstLogRequest.Add(string.Format("OldComment{0}={1}: {2}", i - 3, strValue, GetValue(x_strRequest, x_strDefault[i], RequestType.Update)));
+                        lstLogRequest.Add(string.Format("OldComment{0}={1}: {2}", i - 3, strField, GetValue(x_strRequest, x_strDefault[i], RequestType.Update)));
                     }
                 }
             }

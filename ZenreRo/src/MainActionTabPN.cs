@@ -190,13 +190,11 @@ namespace ZenreRo
 				if( m_Main.FormAdd?.HasBeenSentToDB == true )
 				{
 					string l_strCase = m_Main.FormAdd.GetValue( "Case", "Case" );
-					// The Schematic Part value is read into l_strFootprint, and the ECAD test
-					// below checks it.
-					string l_strFootprint = m_Main.FormAdd.GetValue( "PartNumber", "Schematic Part" );
+					string l_strSchematicPart = m_Main.FormAdd.GetValue( "PartNumber", "Schematic Part" );
 					string l_strPN = m_Main.FormAdd.GetValue( "PartNumber", "Part Number" );
 					// The PCB footprint and alternate symbols come from the Case record, not from
 					// the form. An empty Case gives whatever DataCase returns for it.
-					string l_strPCB = m_Main.RequestSimplifier.DataCase( l_strCase, "Allegro_PCB_Footprint" );
+					string l_strFootprint = m_Main.RequestSimplifier.DataCase( l_strCase, "Allegro_PCB_Footprint" );
 					string l_strSymbol = m_Main.RequestSimplifier.DataCase( l_strCase, "ALT_SYMBOLS" );
 
 					// Copie des MPNs
@@ -212,16 +210,16 @@ namespace ZenreRo
 					// path nor "NONE". Every other case gives 2. This is the per-PN form of the
 					// rule in ECADStatusAllUpdate.
 					if( !string.IsNullOrEmpty( l_strCase ) &&
-						 (!string.IsNullOrEmpty( l_strPCB )) &&
 						 (!string.IsNullOrEmpty( l_strFootprint )) &&
-						 l_strFootprint != "L:\\CAPTURE_LIB\\" &&
-						 l_strFootprint != "NONE" )
+						 (!string.IsNullOrEmpty( l_strSchematicPart )) &&
+						 l_strSchematicPart != "L:\\CAPTURE_LIB\\" &&
+						 l_strSchematicPart != "NONE" )
 					{
 						l_strECADCompleted = "1";
 					}
 
 					List<string> l_lField = new List<string>();
-					l_lField.Add( "PCB_Footprint" + "=" + l_strPCB );
+					l_lField.Add( "PCB_Footprint" + "=" + l_strFootprint );
 					l_lField.Add( "ALT_SYMBOLS" + "=" + l_strSymbol );
 					l_lField.Add( $"ECAD Status={l_strECADCompleted}" );
 					l_lField.Add( "Multi-Source Status" + "=" + m_Main.RequestSimplifier.GetMultiSourceStatus( l_strPN ) );

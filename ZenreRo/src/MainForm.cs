@@ -19,9 +19,9 @@ namespace ZenreRo
         public MainForm()
         {
             m_ManageParams = new ManageParameters();
-            // bStartApp is true when the app must close, not start. Every failure below sets it or
+            // bCloseApp is true when the app must close. Every failure below sets it or
             // ORs it in, and the form then closes on Load.
-            bool bStartApp = !Tools.IniFile.GetIniParams(ref IniParameters);
+            bool bCloseApp = !Tools.IniFile.GetIniParams(ref IniParameters);
             // The navigation icon order is 0 first, 1 last, 2 previous and 3 next.
             NavigationButtons.IconArray = new Icon[4];
             NavigationButtons.IconArray[0] = Properties.Resources.First;
@@ -29,32 +29,32 @@ namespace ZenreRo
             NavigationButtons.IconArray[3] = Properties.Resources.Next;
             NavigationButtons.IconArray[2] = Properties.Resources.Previous;
 
-            if (!bStartApp && IniParameters.Path.CadenceInstallDir != "")
+            if (!bCloseApp && IniParameters.Path.CadenceInstallDir != "")
             {
                 m_ManageParams.CadenceInstallDir = IniParameters.Path.CadenceInstallDir;
             }
 
-            if (!bStartApp && IniParameters.Path.Allegro != "")
+            if (!bCloseApp && IniParameters.Path.Allegro != "")
             {
                 m_ManageParams.Allegro = IniParameters.Path.Allegro;
             }
 
-            if (!bStartApp && IniParameters.Path.AllegroViewer != "")
+            if (!bCloseApp && IniParameters.Path.AllegroViewer != "")
             {
                 m_ManageParams.AllegroViewer = IniParameters.Path.AllegroViewer;
             }
 
-            bStartApp |= !GetParams();
+            bCloseApp |= !GetParams();
 
             InitializeComponent();
-            if (!bStartApp)
+            if (!bCloseApp)
             {
                 DVPELEC = new ManageDataBase(Params.LogInInformation);
                 // The connection is opened and closed straight away only to test that the database
                 // is reachable.
-                bStartApp = !DVPELEC.Open();
+                bCloseApp = !DVPELEC.Open();
                 DVPELEC.Close();
-                if (!bStartApp)
+                if (!bCloseApp)
                 {
                     RequestSimplifier = new RequestSimplifier(DVPELEC);
                     ToolsBOM = new ManageBOM(DVPELEC);
@@ -100,7 +100,7 @@ namespace ZenreRo
                         case Tools.LogIn.ConnectionStatus.Failed:
                             // A failed or cancelled login still finishes the setup below; the form
                             // is closed on Load.
-                            bStartApp = true;
+                            bCloseApp = true;
                             break;
                     }
 
@@ -208,7 +208,7 @@ namespace ZenreRo
             }
             // Closing is deferred to Load so the form finishes construction. CloseAlert is cleared
             // so no exit confirmation is asked.
-            if (bStartApp)
+            if (bCloseApp)
                 Load += new EventHandler((_, __) =>
                 {
                     CloseAlert = false;

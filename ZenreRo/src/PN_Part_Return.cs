@@ -604,7 +604,7 @@ namespace ZenreRo
         /// </summary>
         public bool UpdateStock()
         {
-            bool l_bError = false;
+            bool l_bUpdated = false;
             int l_iUpdatedStock = m_TBReturned.iValue;
             // The ID of the selected row is used. The write below only runs if the list has at
             // least one row and a row is selected.
@@ -634,10 +634,9 @@ namespace ZenreRo
                 m_ConnectedDataBase.SendRequest(MySQLRequestCreator.UpdateTable("Stock",
                     new string[] { "Stock=" + (iStockValue + l_iUpdatedStock) },
                     MySQLRequestCreator.CreateCondition("Stock", "ID", stockId)), ManageDataBase.Access.Write);
-                // Despite its name, l_bError is true when the update succeeded.
-                l_bError = true;
+                l_bUpdated = true;
             }
-            return l_bError;
+            return l_bUpdated;
         }
 
         /// <summary>
