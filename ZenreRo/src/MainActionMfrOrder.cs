@@ -36,10 +36,10 @@ namespace ZenreRo
         /// <param name="x_strDN">The delivery note receiving the preparation (not sent yet)</param>
         /// <param name="x_strBOMorderID">The preparation to load, null or "" for none</param>
         /// <param name="x_ExtraFilter">Reserved / on order / PT filter of the stock list, kept from the previous PN</param>
-        /// <param name="x_bPTtoPN">Move the rest of the location to the PT, kept from the previous PN</param>
+        /// <param name="x_bPNtoPT">Move the rest of the location to the PT, kept from the previous PN</param>
         /// <param name="x_strPCBAforPotReturn">PCBA whose reserved and on order stock is offered</param>
         public void CheckPrepPN(string x_strPN, int x_iRemainQty, string x_strMFGOrder, string x_strDN, string x_strBOMorderID,
-            ManageStock.ExtraFilter x_ExtraFilter, bool x_bPTtoPN, string x_strPCBAforPotReturn)
+            ManageStock.ExtraFilter x_ExtraFilter, bool x_bPNtoPT, string x_strPCBAforPotReturn)
         {
             // NextPN and PreviousPN give null past the ends of the list.
             if (x_strPN == null)
@@ -59,7 +59,7 @@ namespace ZenreRo
             else
             {
                 m_Main.FormPNCheckBox = new PNCheckBox(m_Main.DVPELEC, m_Main.Params.SqlListStockDetailsStock, x_strPN, x_iRemainQty, x_strMFGOrder, x_strDN,
-                    x_strBOMorderID, x_ExtraFilter, x_bPTtoPN, x_strPCBAforPotReturn, m_Main.m_ActPNCheckBox);
+                    x_strBOMorderID, x_ExtraFilter, x_bPNtoPT, x_strPCBAforPotReturn, m_Main.m_ActPNCheckBox);
             }
         }
 

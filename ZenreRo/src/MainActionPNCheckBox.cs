@@ -88,7 +88,7 @@ namespace ZenreRo
                         // The filter and direction are copied before Close, because they are read
                         // from the pick dialog that is about to close.
                         ManageStock.ExtraFilter l_extraFilter = m_Main.FormPNCheckBox.ExtraFilter;
-                        bool l_bPTtoPN = m_Main.FormPNCheckBox.PNtoPT;
+                        bool l_bPNtoPT = m_Main.FormPNCheckBox.PNtoPT;
                         m_Main.FormPNCheckBox?.Close();
                         if (CheckMfgOrder())
                         {
@@ -101,7 +101,7 @@ namespace ZenreRo
                             m_Main.FormManufacturingOrder.SelectedDN,
                             m_Main.FormManufacturingOrder.BOMorderID,
                             l_extraFilter,
-                            l_bPTtoPN,
+                            l_bPNtoPT,
                             m_Main.FormManufacturingOrder.PCBAforPotReturn);
                             // Refreshes only after a stock change; the plain Next and Previous
                             // buttons skip it because nothing was written.
@@ -118,7 +118,7 @@ namespace ZenreRo
                     // Same order as OK and Next without UpdateStock: save the values, close, then
                     // open the next part number.
                     ManageStock.ExtraFilter l_extraFilter = m_Main.FormPNCheckBox.ExtraFilter;
-                    bool l_bPTtoPN = m_Main.FormPNCheckBox.PNtoPT;
+                    bool l_bPNtoPT = m_Main.FormPNCheckBox.PNtoPT;
                     m_Main.FormPNCheckBox?.Close();
                     if (CheckMfgOrder())
                     {
@@ -129,7 +129,7 @@ namespace ZenreRo
                         m_Main.FormManufacturingOrder.SelectedDN,
                         m_Main.FormManufacturingOrder.BOMorderID,
                         l_extraFilter,
-                        l_bPTtoPN,
+                        l_bPNtoPT,
                         m_Main.FormManufacturingOrder.PCBAforPotReturn);
                     }
                 }, m_bEnable = true, m_iIndex = 1, m_strBtnText = "Next", m_strToolTipText = "Go to next PN of the list to be checked (no prep. created and no stock quantities set)", m_icon = Properties.Resources.Next, m_relWidth = -20
@@ -140,7 +140,7 @@ namespace ZenreRo
                 m_ActButton = () =>
                 {
                     ManageStock.ExtraFilter l_extraFilter = m_Main.FormPNCheckBox.ExtraFilter;
-                    bool l_bPTtoPN = m_Main.FormPNCheckBox.PNtoPT;
+                    bool l_bPNtoPT = m_Main.FormPNCheckBox.PNtoPT;
                     m_Main.FormPNCheckBox?.Close();
                     if (CheckMfgOrder())
                     {
@@ -154,7 +154,7 @@ namespace ZenreRo
                         m_Main.FormManufacturingOrder.SelectedDN,
                         m_Main.FormManufacturingOrder.BOMorderID,
                         l_extraFilter,
-                        l_bPTtoPN,
+                        l_bPNtoPT,
                         m_Main.FormManufacturingOrder.PCBAforPotReturn);
                     }
                 }, m_bEnable = true, m_iIndex = 2, m_strBtnText = "Previous", m_strToolTipText = "Go to previous PN of the list to be checked (no prep. created and no stock quantities set)", m_icon = Properties.Resources.Previous, m_relWidth = -20

@@ -63,7 +63,7 @@ namespace ZenreRo
             m_BtnAreaBottom.HeightButton = 25;
             m_BtnAreaBottom.PaddingVertical = 0;
             m_BtnAreaBottom.WidthButton = 120;
-            List<Params.STParamsButton> ParamsBtnBottom = InitBtnPNReturnBoxBottom(x_strPartNumber);
+            List<Params.STParamsButton> ParamsBtnBottom = InitBtnChooseStockBoxBottom(x_strPartNumber);
             m_BtnAreaBottom.CreateButton(ParamsBtnBottom.Count);
             m_BtnAreaBottom.ChangeParameter(ParamsBtnBottom);
             m_PanelBtnBottom.Size = m_BtnAreaBottom.GetSize();
@@ -77,7 +77,7 @@ namespace ZenreRo
         /// <summary>
         /// Init the bottom buttons
         /// </summary>
-        private List<Params.STParamsButton> InitBtnPNReturnBoxBottom(string x_strPartNumber)
+        private List<Params.STParamsButton> InitBtnChooseStockBoxBottom(string x_strPartNumber)
         {
             List<Params.STParamsButton> l_ParamButtons = new List<Params.STParamsButton>();
             l_ParamButtons.Add(new Params.STParamsButton
