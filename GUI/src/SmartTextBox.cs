@@ -188,11 +188,6 @@ namespace GUI
             m_TBCond.Width = Size.Width - m_lbField.Width - Params.SpaceLbTb;
         }
 
-        private static string QuoteSqlValue(string x_Value)
-        {
-            return "'" + x_Value.Replace("\\", "\\\\").Replace("'", "''") + "'";
-        }
-
         public void SetCondition()
         {
             if (InputTextBox != "")
@@ -204,7 +199,7 @@ namespace GUI
                         break;
                     case ParamsTextBox.Fonction.RequetePure:
                         CheckAndReplaceGhostChar();
-                        Condition = Params.Field.Replace("\n", " ") + "=" + QuoteSqlValue(InputTextBox);
+                        Condition = Params.Field.Replace("\n", " ") + "='" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(InputTextBox) + "'";
                         break;
                     default:
                         MessageBox.Show("Error switch SmartTextBox.cs l148");
