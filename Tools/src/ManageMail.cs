@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Mail;
 using System.Windows.Forms;
 
@@ -22,10 +23,9 @@ namespace Tools
                 if (!string.IsNullOrEmpty(x_ccMailAddr))
                 {
                     string[] toList = x_toMailAddr.Split(';');
-                    foreach (string to in toList)
-                        x_ccMailAddr = x_ccMailAddr.Replace(to, "");
+                    x_ccMailAddr = string.Join(";", x_ccMailAddr.Split(';').Where(x_strCc => !toList.Contains(x_strCc)));
 
-                    // Removing an address leaves its separator behind; this collapses one doubled
+                    // An empty entry of the Cc list leaves a doubled ';'; this collapses one doubled
                     // ';' per pair but not longer runs.
                     x_ccMailAddr = x_ccMailAddr.Replace(";;", ";");
 

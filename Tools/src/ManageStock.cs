@@ -289,10 +289,11 @@ namespace Tools
 
             l_lstCondition.Add(new Condition() { Table = "Stock", Restriction = "Part Number=" + l_strPNCondition });
             string l_strOtherCondition = CreateExtraCondition(l_lstCondition, x_extraFilter);
-            string l_strRequest = MySQLRequestCreator.SelectInMultitable(new Table[] { new Table() { TableName = "Stock", Columns = new Column[] { new Column() { Field = "(SUM)Stock(DEFAULT)0", Alias = "Stock Qty" }, new Column() { Field = "Part Number" } } } }, null, l_lstCondition.ToArray(), new TableField[] { new TableField() { TableName = "Stock", Field = "Part Number" } });
+            string l_strRequest = MySQLRequestCreator.SelectInMultitable(new Table[] { new Table() { TableName = "Stock", Columns = new Column[] { new Column() { Field = "(SUM)Stock(DEFAULT)0", Alias = "Stock Qty" }, new Column() { Field = "Part Number" } } } }, null, (l_strOtherCondition == "" ? l_lstCondition : l_lstCondition.Take(1)).ToArray(), new TableField[] { new TableField() { TableName = "Stock", Field = "Part Number" } });
 
+            // The OR part goes in brackets with the filter's AND conditions, after the part numbers
             if (l_strOtherCondition != "")
-                l_strRequest = l_strRequest.Insert(l_strRequest.IndexOf("GROUP"), l_strOtherCondition);
+                l_strRequest = l_strRequest.Insert(l_strRequest.IndexOf("GROUP"), " AND ((" + MySQLRequestCreator.CreateCondition(l_lstCondition.Skip(1).ToArray(), true) + ")" + l_strOtherCondition + ") ");
 
             l_DT_result = m_ConnectedDataBase.SendRequest(l_strRequest, ManageDataBase.Access.Read);
 
@@ -372,6 +373,7 @@ namespace Tools
                         l_excel.Open(x_strPath);
                         l_excel.WriteDataTable(new DataTable[] { x_DataTable }, x_strPath, x_Params.WidthColumn, x_Params.TitleText, x_Params.StyleTitle, ManageDataTable.GetColumnName(x_DataTable), x_Params.StyleHeader, x_Params.StyleHeaderTable, x_bExportToPDF, x_Params.RightHeaderPDF, x_Params.LeftHeaderPDF, x_Params.RightFooterPDF, x_Params.LeftFooterPDF, null);
                         l_excel.Close();
+                        l_bResult = true;
                     }
                     catch
                     {

@@ -375,7 +375,7 @@ namespace Tools
                 // Line 0 of "ls -l" on a directory is the "total" line, so the first entry's mode
                 // string is on line 1. Locked expects "dr-xr-xr-x", unlocked "drwxrwxr-x"; only
                 // the mode prefix is compared.
-                l_bLogGood = lines.Length != 0 && lines[1].StartsWith(value);
+                l_bLogGood = lines.Length > 1 && lines[1].StartsWith(value);
             }
             return l_bLogGood;
         }
@@ -445,7 +445,7 @@ namespace Tools
                     string[] lines = File.ReadAllLines(l_logFileFinalPath);
                     // Index 5 of the mode string is the group write bit: in "drwxrwxr-x" it is
                     // 'w', in "dr-xr-xr-x" it is '-'.
-                    l_BisLocked = lines.Length != 0 && lines[1][5] == 'w';
+                    l_BisLocked = lines.Length > 1 && lines[1][5] != 'w';
                     // The batch file is deleted so the second batch can be written under the same
                     // name.
                     if (File.Exists(l_batchFile)) File.Delete(l_batchFile);
@@ -495,7 +495,7 @@ namespace Tools
                 string[] lines1 = File.ReadAllLines(l_logFileFinalPath);
                 // Character 10 follows the ten mode characters, where ls marks extra access data;
                 // '.' is what this check expects once the ACLs are gone.
-                l_bLogGood = lines1.Length != 0 && lines1[1][10] == '.';
+                l_bLogGood = lines1.Length > 1 && lines1[1][10] == '.';
             }
             return l_bLogGood;
         }
@@ -1100,7 +1100,7 @@ namespace Tools
             string l_strPCBDesc = l_RequestSimplifier.DataPCBA(l_strCurrentPCB, "Description");
 
             // Change the parameters
-            ExportExcel l_ParamClone = x_Params;
+            ExportExcel l_ParamClone = (ExportExcel)x_Params.Clone();
             for (int i = 0; i < l_ParamClone.TitleText.GetLength(0); i++)
             {
                 for (int j = 0; j < l_ParamClone.TitleText.GetLength(1); j++)
@@ -1170,7 +1170,7 @@ namespace Tools
         }
         public static ExportExcel ChangeExcelParam(ExportExcel x_ParamsToChange, Dictionary<string, string> x_DataToChange)
         {
-            // Unlike the delivery-note version, this works on a clone, so the caller's template
+            // Like the delivery-note version, this works on a clone, so the caller's template
             // stays reusable.
             ExportExcel tmp = (ExportExcel)x_ParamsToChange.Clone();
             string[] keys = x_DataToChange.Keys.ToArray();

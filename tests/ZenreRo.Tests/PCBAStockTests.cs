@@ -118,6 +118,9 @@ namespace ZenreRo.Tests
             Assert.Equal(new[] { "T_PS_C 1 0 5", "T_PS_R 2 120 25" }, Rows(l_form, "Part Number", "Qty/board", "Stock Qty", "In prep/Sent Qty"));
             ((CheckBox)l_form.Controls.Find("m_CBReserved", true)[0]).CheckState = CheckState.Unchecked;
             Assert.Equal(new[] { "T_PS_C 0", "T_PS_R 100" }, Rows(l_form, "Part Number", "Stock Qty"));
+            // The sums hold the PNs asked for alone: T_PS_R reserved for the PCBA is not in T_PS_C's
+            ManageStock.ExtraFilter l_filter = new ManageStock.ExtraFilter() { m_reserved = CheckState.Indeterminate, m_reservedCriteria = m_strPCB, m_onOrder = CheckState.Indeterminate, m_onOrderCriteria = m_strPCB };
+            Assert.Empty(new ManageStock(m_Program.DataBase).SumStockPN(new[] { "T_PS_C" }, l_filter).Rows);
 
             View(l_form, "Details");
             Assert.Equal(new[] { "T_PS_R 100 A" }, Rows(l_form, "Part Number", "Stock", "Cabinet/Shelf"));

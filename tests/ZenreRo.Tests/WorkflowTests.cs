@@ -304,7 +304,12 @@ namespace ZenreRo.Tests
             Assert.Equal(new[] { "PN", "t_wf_lib2", $"Reassigned by [admin] to lib. [t_wf_lib2]" }, new[] { l_log[l_log.Count - 3][0], l_log[l_log.Count - 3][5], l_log[l_log.Count - 3][6] });
             Assert.All(l_log.Skip(l_log.Count - 2), x_row => Assert.Equal("t_wf_lib2", x_row[5]));
             Assert.Equal(c_strUser, Read($"SELECT `WorkflowUser` FROM `PartNumber` WHERE `Part Number`='{c_strPN}';"));
-            Assert.Contains("mailto:t_wf_lib2@localhost?Cc=admin@localhost;&Subject=DVPELEC LIB REQ to [t_wf_lib2] from [admin]", Uri.UnescapeDataString(Mails()));
+            Assert.Contains("mailto:t_wf_lib2@localhost?Cc=admin@localhost&Subject=DVPELEC LIB REQ to [t_wf_lib2] from [admin]", Uri.UnescapeDataString(Mails()));
+
+            // A To list that ends with ';', whose address is part of another Cc address
+            ManageMail.SendMail("admin@localhost", "n@localhost;", "admin@localhost;n@localhost", "T_WF mail", "");
+            for (int i = 0; i < 50 && !Mails().Contains("T_WF%20mail"); i++) System.Threading.Thread.Sleep(100);
+            Assert.Contains("mailto:n@localhost;?Cc=admin@localhost&Subject=T_WF mail", Uri.UnescapeDataString(Mails()));
         }
 
         [Fact]
