@@ -334,7 +334,7 @@ namespace ZenreRo
         {
             int l_iView = m_CBQtyFilter.SelectedIndex;
             DataTable l_DataTable = (l_iView == m_iViewRemaining) ? m_dtRemaining : (l_iView == m_iViewToReturn) ? m_dtToReturn : m_SqlListDelivery.CurrentDataTable;
-            ExportExcel l_Params = Utils.ChangeCharAllParamExportDeliveryNote((ExportExcel)m_ParamsExportDelivery[l_iView].Clone(), DeliveryNoteSelected, m_ConnectedDataBase);
+            ExportExcel l_Params = Utils.ChangeCharAllParamExportDeliveryNote(m_ParamsExportDelivery[l_iView], DeliveryNoteSelected, m_ConnectedDataBase);
 
             // Files go into the Delivery_Notes folder of the PCBA, as the sent delivery notes.
             string l_strPath = m_RequestSimplifier.DataPCBA(PCBASelected, "Path");
